@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using Newtonsoft.Json;
+
+using APIClient.CytaLio.Response;
+
+namespace APIClient.CytaLio.Request
+{
+    /// <summary>
+    /// Fetches the terms and conditions text. It reuses PrivacyRP because the reply has the same
+    /// textData shape.
+    /// </summary>
+    public class TermsRQ : APIClient.Request<PrivacyRP>
+    {
+        protected override void Authorization(HttpClient client)
+        {
+
+        }
+
+        protected override string RequestUri()
+        {
+            return Settings.URLFElsaZa + "/mx/CytaLio/app/public/call_TYC/";
+        }
+
+        protected override HttpContent Body()
+        {
+            // Posts an empty form.
+            return new FormUrlEncodedContent(new List<KeyValuePair<string, string>>());
+        }
+
+        /// <summary>
+        /// Success needs Status equal to "200". Any parse error gives an empty PrivacyRP.
+        /// </summary>
+        protected override PrivacyRP HandleResponse(string responseString)
+        {
+            try
+            {
+                var responseObj = JsonConvert.DeserializeObject<PrivacyRP>(responseString);
+                responseObj.Success = (responseObj.Status == "200");
+                return responseObj;
+            }
+            catch
+            {
+                return new PrivacyRP();
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace ElsaZa.Common
+{
+	public class CustomNavigation : NavigationPage
+	{
+		public CustomNavigation()
+		{
+		}
+	}
+}

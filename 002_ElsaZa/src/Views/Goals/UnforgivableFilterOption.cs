@@ -1,0 +1,36 @@
+using ElsaZa.Views.Reports;
+using ElsaZa.Enums;
+using ElsaZa.Models.Caching;
+using ElsaZa.Models.Entry;
+using ElsaZa.Models.Goals;
+using ElsaZa.Models.SendData;
+using ElsaZa.Models.Sets;
+using ElsaZa.Models.User;
+using ElsaZa.Toolkit;
+using ElsaZa.ViewModels.Goals;
+using Xamarin.CommunityToolkit.Extensions;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ElsaZa.Views.Goals
+{
+    #region [Models]
+    public class UnforgivableFilterOption : IPickerObjectSelected
+    {
+        public int Id { get; set; }
+        public string Description { get; set; }
+        public string GetDescription()
+        {
+            // Returns the stored Description as is, so a null Description gives null.
+            return Description;
+        }
+
+        public long GetSelectedId()
+        {
+            // The int Id widens to long implicitly, so every int value is returned unchanged.
+            return Id;
+        }
+    }
+    #endregion
+}

@@ -1,0 +1,15 @@
+using bravovan;
+using WSClient.Model.Alianzas;
+
+namespace WSClient.Alianzas.response
+{
+    /// <summary>
+    /// Carries only the shared response fields.
+    /// </summary>
+    public class VisitaOfertaRP : Response
+    {
+        public VisitaOfertaRP() : base(true)
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace WSClient.Model.Enum
+{
+    /// <summary>
+    /// Numeric device-type codes. The explicit values are the ones that get sent.
+    /// </summary>
+    public enum DeviceType
+    {
+        ANDROID = 2,
+        IOS = 3
+    }
+}

@@ -1,0 +1,40 @@
+using System;
+using System.Threading.Tasks;
+using WSClient.API.Request;
+using WSClient.API.Response;
+using WSClient.Common;
+using WSClient.Master.Request;
+using static WSClient.API.Services.Responses;
+
+namespace WSClient.Services
+{
+    /// <summary>
+    /// Process-wide singleton, reached through Instance since the constructor is private. It relays
+    /// customer-login and session-close notifications to subscribers.
+    /// </summary>
+    public class LoginService
+    {
+        /// <summary>
+        /// Public fields rather than events, so any caller can replace or clear the subscribers.
+        /// </summary>
+        public AsyncEvent<EventArgs> CustomerLogin;
+        public EventHandler CloseSessionEvent;
+
+        private LoginService() { }
+
+        public static LoginService Instance { get; } = new LoginService();
+
+        /// <summary>
+        /// When no handler is set, the null-conditional yields a null task and awaiting it throws.
+        /// </summary>
+        public async Task LoginCustomerArea()
+        {
+            await CustomerLogin?.InvokeAsync(this, EventArgs.Empty);
+        }
+
+        public void CloseSession()
+        {
+            CloseSessionEvent?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}
