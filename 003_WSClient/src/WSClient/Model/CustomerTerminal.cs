@@ -15,6 +15,7 @@ namespace WSClient.Model
         /// </summary>
         public short Status { get; set; }
         public string FidelyCode { get; set; }
+        public string GarrotorCode { get; set; }
         public long ParentCustomerId { get; set; }
         public long MlmCustomerId { get; set; }
         public string MlmCustomerCard { get; set; }

@@ -1,10 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using WSClient.API.Request;
-using WSClient.API.Response;
 using WSClient.Common;
-using WSClient.Master.Request;
-using static WSClient.API.Services.Responses;
 
 namespace WSClient.Services
 {

@@ -5,7 +5,6 @@ using System.Xml;
 using bravovan;
 using bravovan.CustomerArea;
 using bravovan.Model;
-using Xamarin.Essentials;
 using WSClient.CustomerArea.Response;
 using Common;
 using WSClient.Model;

@@ -8,6 +8,8 @@ namespace WSClient.Model.Enum
     public enum DeviceType
     {
         ANDROID = 2,
-        IOS = 3
+        IOS = 3,
+        Android = ANDROID,
+        Iphone8 = IOS
     }
 }

@@ -9,6 +9,14 @@ namespace WSClient.Model.Enum
     {
         ESTADO = 1,
         MUNICIPIO = 2,
-        COLONIA = 3
+        COLONIA = 3,
+        STATE = ESTADO,
+        MUNICIPALITY = MUNICIPIO,
+        GeoLevel1More = ESTADO,
+        GeoLevel2More = MUNICIPIO,
+        GeoLevel3More = COLONIA,
+        State = ESTADO,
+        Municipality = MUNICIPIO,
+        Location = COLONIA
     }
 }

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
 using WSClient;
-using Xamarin.Essentials;
 
 namespace bravovan.CustomerArea.Request
 {
@@ -144,7 +143,7 @@ namespace bravovan.CustomerArea.Request
                                                TotalDischargedPointsInTransfer = Utilities.ConvertDouble(x1.Element(ns + "totalDischargedPointsInTransfer")?.Value),
                                                DynamicFields = (from x2 in x1.Descendants()
                                                                 where x2.Name.LocalName == "customerDynamicFields"
-                                                                select new WSClient.Model.PersonalInfoDynamicField()
+                                                                select new global::WSClient.Model.PersonalInfoDynamicField()
                                                                 {
                                                                     // Each customerDynamicFields element at any depth
                                                                     // becomes one entry. None gives an empty list.

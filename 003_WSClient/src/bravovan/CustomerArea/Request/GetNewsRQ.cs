@@ -60,7 +60,7 @@ namespace bravovan.CustomerArea.Request
 					AnswerCode = int.Parse(x.Element(ns + "answerCode").Value),
 					News =
 							x.Elements(ns + "news")
-							.Select(x1 => new WSClient.Model.News
+							.Select(x1 => new global::WSClient.Model.News
 							{
 								Id = long.Parse(x1.Element(ns + "id").Value),
 								Title = x1.Element(ns + "title")?.Value,

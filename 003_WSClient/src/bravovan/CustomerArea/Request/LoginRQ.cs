@@ -201,7 +201,7 @@ namespace bravovan.CustomerArea.Request
                     TotalDischargedPointsInSale = Common.Utilities.ConvertDouble(x1.Element(ns + "totalDischargedPointsInSale")?.Value),
                     TotalDischargedPointsInExchanged = Common.Utilities.ConvertDouble(x1.Element(ns + "totalDischargedPointsInExchanged")?.Value),
                     TotalDischargedPointsInTransfer = Common.Utilities.ConvertDouble(x1.Element(ns + "totalDischargedPointsInTransfer")?.Value),
-                    DynamicFields = x1.Descendants(ns + "customerDynamicFields").Select(x2 => new WSClient.Model.PersonalInfoDynamicField
+                    DynamicFields = x1.Descendants(ns + "customerDynamicFields").Select(x2 => new global::WSClient.Model.PersonalInfoDynamicField
                     {
                         Id = long.Parse(x2.Element(ns + "id").Value),
                         Value = x2.Element(ns + "value").Value,
@@ -218,7 +218,7 @@ namespace bravovan.CustomerArea.Request
                     Registration_shop_foreign_id = int.Parse(x1.Element(ns + "registration_shop_foreign_id")?.Value),
                     Registration_net_foreign_id = int.Parse(x1.Element(ns + "registration_net_foreign_id")?.Value)
                 }).First(),
-                Campaign = x.Elements().Where(x1 => x1.Name.LocalName == "campaign").Select(x1 => new WSClient.Model.CustomerCampaign
+                Campaign = x.Elements().Where(x1 => x1.Name.LocalName == "campaign").Select(x1 => new global::WSClient.Model.CustomerCampaign
                 {
                     Id = Common.Utilities.SaveInt64(x1.Element(ns + "id")?.Value),
                     Code = x1.Element(ns + "code")?.Value,
@@ -228,8 +228,8 @@ namespace bravovan.CustomerArea.Request
                     CreditsTag = x1.Element(ns + "creditsTag")?.Value,
                     AmountPrizes = int.Parse(x1.Element(ns + "amountPrizes")?.Value),
                     AmountDayNewsPrizes = int.Parse(x1.Element(ns + "amountDayNewsPrizes")?.Value),
-                    Rights = x1.Descendants().Where(x2 => x2.Name.LocalName == "rights").Select(x2 => new WSClient.Model.CampaignRights()).First(),
-                    OperativeFlagsDTO = x1.Descendants().Where(x2 => x2.Name.LocalName == "operativeFlagsDTO").Select(x2 => new WSClient.Model.OperativeFlagsDTO()).First(),
+                    Rights = x1.Descendants().Where(x2 => x2.Name.LocalName == "rights").Select(x2 => new global::WSClient.Model.CampaignRights()).First(),
+                    OperativeFlagsDTO = x1.Descendants().Where(x2 => x2.Name.LocalName == "operativeFlagsDTO").Select(x2 => new global::WSClient.Model.OperativeFlagsDTO()).First(),
                 }).First(),
                 
             }).First();
