@@ -15,7 +15,6 @@ namespace WSClient.BackOffice.Request
     /// </summary>
     public class VerifyCodeByCustomerRQ : BackOfficeRQ<VerifyCodeByCustomerRP>
     {
-        public string SessionID { get; set; }
         public long CustomerID { get; set; }
         public string VerificationCode { get; set; }
 
