@@ -1,0 +1,94 @@
+// Stand-in for the programme's SOAP back end: its data (accounts, operator credentials, the
+// customer-area sessions) and the rendering of an operation's data file into a SOAP envelope.
+using System.Collections.Concurrent;
+using System.Security;
+using System.Text.Json;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+
+namespace ElsaZa.StandIn
+{
+    public class SoapData
+    {
+        /// <summary>
+        /// Customer-area session token -> id of the account logged in on it ("" until a log-in).
+        /// Static: every server started in one process shares it, so a cached token stays valid.
+        /// </summary>
+        private static readonly ConcurrentDictionary<string, string> Sessions = new ConcurrentDictionary<string, string>();
+
+        private readonly DataFolder data;
+        private readonly Dictionary<string, string> namespaces;
+        private readonly Dictionary<string, Dictionary<string, string>> operators;
+
+        public SoapData(DataFolder data)
+        {
+            this.data = data;
+            namespaces = Load<Dictionary<string, string>>("namespaces.json");
+            operators = Load<Dictionary<string, Dictionary<string, string>>>("operators.json");
+            Accounts = Load<List<Dictionary<string, string>>>("accounts.json");
+        }
+
+        /// <summary>The accounts of accounts.json (changed in memory by password changes).</summary>
+        public List<Dictionary<string, string>> Accounts { get; }
+
+        private T Load<T>(string file) => JsonSerializer.Deserialize<T>(data.Read("soap", file));
+
+        /// <summary>The operator credentials operators.json holds for an operation, if any.</summary>
+        public Dictionary<string, string> OperatorOf(string service, string operation)
+        {
+            return operators.TryGetValue(service + "/" + operation, out var checks) ? checks : null;
+        }
+
+        public string OpenSession(string prefix)
+        {
+            var token = prefix + "-" + Guid.NewGuid().ToString("N");
+            Sessions[token] = "";
+            return token;
+        }
+
+        public void LogIn(string session, Dictionary<string, string> account)
+        {
+            Sessions[session ?? ""] = account["id"];
+        }
+
+        /// <summary>The account logged in on a customer-area session, or null.</summary>
+        public Dictionary<string, string> AccountOf(string session)
+        {
+            return session != null && Sessions.TryGetValue(session, out var id) ? Accounts.Find(a => a["id"] == id) : null;
+        }
+
+        public bool Exists(string service, string file) => data.Exists("soap", service, file);
+
+        /// <summary>
+        /// Reads data/soap/[service]/[file], puts each {{name}} in its place from values, wraps it in
+        /// an envelope binding the prefixes of namespaces.json and, when answerCode is given, sets the
+        /// answer's own answerCode element to it.
+        /// </summary>
+        public string Render(string service, string file, IDictionary<string, string> values, int? answerCode)
+        {
+            var body = Regex.Replace(data.Read("soap", service, file), @"\{\{(\w+)\}\}", m =>
+                values.TryGetValue(m.Groups[1].Value, out var v)
+                    ? SecurityElement.Escape(v)
+                    : throw new InvalidOperationException($"{service}/{file}: no value for {m.Value}"));
+            var doc = XDocument.Parse(Envelope(body));
+            if (answerCode.HasValue)
+            {
+                var answer = doc.Descendants().First(e => e.Name.LocalName == "Body").Elements().First();
+                var code = answer.Elements().FirstOrDefault(e => e.Name.LocalName == "answerCode");
+                if (code != null) code.Value = answerCode.Value.ToString();
+            }
+            return doc.Declaration + Environment.NewLine + doc;
+        }
+
+        public string Fault(string message)
+        {
+            return Envelope($"<soapenv:Fault><faultcode>soapenv:Server</faultcode><faultstring>{SecurityElement.Escape(message)}</faultstring></soapenv:Fault>");
+        }
+
+        private string Envelope(string body)
+        {
+            var declarations = string.Join(" ", namespaces.Select(n => $"xmlns:{n.Key}=\"{n.Value}\""));
+            return $"<?xml version=\"1.0\" encoding=\"utf-8\"?><soapenv:Envelope {declarations}><soapenv:Body>{body}</soapenv:Body></soapenv:Envelope>";
+        }
+    }
+}

@@ -1,0 +1,134 @@
+// Stand-in for the programme's SOAP back end: the few operations whose answer depends on the
+// request (token bootstraps, log-ins, customer look-ups, password changes). Every other operation
+// answers its data file as it stands.
+namespace ElsaZa.StandIn
+{
+    public static class SoapOperations
+    {
+        /// <summary>Session value that every service answers with 998 (session closed).</summary>
+        public const string ClosedSession = "CLOSED-SESSION";
+
+        public const int SessionClosed = 998;
+        public const int WrongCredentials = 77;   // "Username o pass incorrectos"
+        public const int NotRegistered = 59;      // "Este usuario no está registrado"
+
+        /// <summary>
+        /// Customer look-ups: request element -> account field. An account is found when every
+        /// criterion the request fills matches (ignoring case) and at least one is filled.
+        /// </summary>
+        private static readonly Dictionary<string, (string Field, string AccountField)[]> Lookups =
+            new Dictionary<string, (string, string)[]>
+            {
+                ["terminal/SearchCustomerByCard"] = new[] { ("card", "card") },
+                ["terminal/GetInfo"] = new[] { ("card", "card") },
+                ["terminal/SearchCustomerByPersonalData"] = new[] { ("email", "email"), ("card", "card"), ("cellphone", "mobile"), ("name", "name"), ("surname", "surname") },
+                ["terminal/SearchCustomerByPersonalDataByCampaign"] = new[] { ("email", "email"), ("cellphone", "mobile"), ("name", "name"), ("surname", "surname") },
+                ["terminal/SearchCustomerByIdentityCard"] = new[] { ("identityCard", "identityCard") },
+                ["terminal/GetCustomersByDNI"] = new[] { ("identityCard", "identityCard") },
+                ["customerArea/LoginSSO"] = new[] { ("card", "card") },
+                ["customerArea/ChangePasswordByRecovery"] = new[] { ("email", "email") },
+                ["backOffice/ModifyUsernameAndPassword"] = new[] { ("customerId", "id") },
+            };
+
+        /// <summary>Answers one operation: its data file, filled from the account it concerns.</summary>
+        public static string Answer(SoapData soap, string service, string operation, Dictionary<string, string> request)
+        {
+            var file = operation + ".xml";
+            if (!soap.Exists(service, file))
+            {
+                throw new InvalidOperationException($"No data for {service}/{operation} (data/soap/{service}/{file})");
+            }
+            var session = Field(request, "session") ?? Field(request, "sessionID") ?? Field(request, "sessionId");
+            var values = new Dictionary<string, string>();
+            var account = service == "customerArea" ? soap.AccountOf(session) : null;
+            int? failure = null;
+
+            var checks = soap.OperatorOf(service, operation);
+            if (session == ClosedSession)
+            {
+                failure = SessionClosed;
+            }
+            else if (checks != null && checks.Any(c => Field(request, c.Key) != c.Value))
+            {
+                failure = WrongCredentials;
+            }
+            else if (Lookups.TryGetValue(service + "/" + operation, out var criteria))
+            {
+                account = Find(soap, request, criteria);
+                if (account == null) failure = NotRegistered;
+            }
+
+            if (failure == null)
+            {
+                switch (service + "/" + operation)
+                {
+                    case "customerArea/Synchro":
+                        values["session"] = soap.OpenSession("CA");
+                        break;
+                    case "customerArea/Login":
+                        account = soap.Accounts.Find(a => Same(a["username"], Field(request, "username")) && a["password"] == Field(request, "password"));
+                        if (account == null) failure = WrongCredentials;
+                        else soap.LogIn(session, account);
+                        break;
+                    case "customerArea/LoginSSO":
+                        var seller = soap.Accounts.Find(a => a["role"] == "super" && Same(a["username"], Field(request, "operatorUsername")) && a["password"] == Field(request, "operatorPassword"));
+                        if (seller == null) failure = WrongCredentials;
+                        else soap.LogIn(session, account);
+                        break;
+                    case "customerArea/GetCustomer":
+                        if (account == null) failure = SessionClosed;
+                        break;
+                    case "customerArea/ChangePassword":
+                        if (account == null) failure = SessionClosed;
+                        else account["password"] = Field(request, "password");
+                        break;
+                    case "customerArea/ChangePasswordByRecovery":
+                        account["password"] = Field(request, "newPassword");
+                        break;
+                    case "backOffice/ModifyUsernameAndPassword":
+                        account["username"] = Field(request, "username");
+                        account["password"] = Field(request, "password");
+                        break;
+                    case "terminal/SynchroAndLogin":
+                        values["sessionID"] = soap.OpenSession("TE");
+                        break;
+                    case "backOffice/Synchro":
+                        values["sessionId"] = soap.OpenSession("BO");
+                        break;
+                    case "alliances/LoginWS":
+                        values["token"] = soap.OpenSession("AL");
+                        break;
+                    case "travel/LoginOp":
+                        values["sessionID"] = soap.OpenSession("TR");
+                        break;
+                }
+            }
+
+            // Placeholders name the fields of the account concerned: the one found, else the one
+            // logged in on the session, else the first account (the plain customer).
+            foreach (var field in (failure == null ? account : null) ?? soap.Accounts[0])
+            {
+                values.TryAdd(field.Key, field.Value);
+            }
+            if (failure != null && soap.Exists(service, operation + ".error.xml"))
+            {
+                file = operation + ".error.xml";
+            }
+            return soap.Render(service, file, values, failure);
+        }
+
+        private static string Field(Dictionary<string, string> request, string name)
+        {
+            return request.TryGetValue(name, out var value) ? value : null;
+        }
+
+        private static bool Same(string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
+
+        private static Dictionary<string, string> Find(SoapData soap, Dictionary<string, string> request, (string Field, string AccountField)[] criteria)
+        {
+            var given = criteria.Where(c => !string.IsNullOrEmpty(Field(request, c.Field))).ToList();
+            return given.Count == 0 ? null
+                : soap.Accounts.Find(a => given.All(c => a.TryGetValue(c.AccountField, out var v) && Same(v, Field(request, c.Field))));
+        }
+    }
+}
