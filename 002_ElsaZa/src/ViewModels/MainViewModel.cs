@@ -5,7 +5,7 @@ using ElsaZa.Common;
 using ElsaZa.Models;
 using ElsaZa.Models.Main;
 using ElsaZa.Models.Profile;
-using ElsaZa.Session.Principal;
+using static ElsaZa.Session.Principal;
 
 namespace ElsaZa.ViewModels
 {

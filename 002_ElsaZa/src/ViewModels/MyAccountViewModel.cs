@@ -4,7 +4,7 @@ using ElsaZa.Common;
 using ElsaZa.Configuration;
 using ElsaZa.Models;
 using ElsaZa.Models.Profile;
-using ElsaZa.Session.Principal;
+using static ElsaZa.Session.Principal;
 using ElsaZa.Views.Benefits;
 using ElsaZa.Views.MyAccount;
 using ElsaZa.Views.UserInfo;

@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+[assembly: global::Xamarin.Forms.Xaml.XamlResourceId("ElsaZa.Resources.Colors.xaml", "Resources/Colors.xaml", typeof(global::__XamlGeneratedCode__.__Type674ed02d438e4123bec8c1a6576b4f8f))]
 
 namespace __XamlGeneratedCode__ {
 	[global::Xamarin.Forms.Xaml.XamlFilePath("Resources/Colors.xaml")]

@@ -1,4 +1,5 @@
 using Xamarin.Forms;
+[assembly: global::Xamarin.Forms.Xaml.XamlResourceId("ElsaZa.Resources.Fonts.xaml", "Resources/Fonts.xaml", typeof(global::__XamlGeneratedCode__.__Type5dc41955551b4cfaac52187a7350da0e))]
 
 namespace __XamlGeneratedCode__
 {
@@ -11,6 +12,11 @@ namespace __XamlGeneratedCode__
 		private static readonly Color DarkGray = Color.FromHex("#2A2A2A");
 		private static readonly Color Red = Color.FromHex("#F10C1A");
 		private static readonly Color MidGray = Color.FromHex("#666666");
+
+		public __Type5dc41955551b4cfaac52187a7350da0e()
+		{
+			InitializeComponent();
+		}
 
 		private void InitializeComponent()
 		{

@@ -2,6 +2,7 @@ using System;
 using ElsaZa.Configuration;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Application = Xamarin.Forms.Application;
 namespace ElsaZa.Views.Login
 {
     public partial class RequestInfoPage : ContentPage

@@ -5,7 +5,7 @@ using Xamarin.Forms;
 using ElsaZa.Models.PrizeCatalog;
 using ElsaZa.Common;
 using ElsaZa.Views.PrizeCatalog;
-using ElsaZa.ViewModels.BenefitsViewModel;
+using static ElsaZa.ViewModels.BenefitsViewModel;
 
 namespace ElsaZa.Views.Templates.Lists
 {

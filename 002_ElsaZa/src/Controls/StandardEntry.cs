@@ -3,7 +3,7 @@ using Xamarin.Forms;
 namespace ElsaZa.Controls
 {
     [System.ComponentModel.DesignTimeVisible(true)]
-    public class EntryPlus : Entry
+    public class StandardEntry : Entry
     {
         /// <summary>
         /// Plain CLR properties, not bindable: bindings and styles cannot target them, and changing
@@ -15,19 +15,19 @@ namespace ElsaZa.Controls
         /// Defaults are thickness 0, radius 0 and a Transparent colour. All three bind two-way by
         /// default.
         /// </summary>
-        public static BindableProperty BorderThicknessProperty = BindableProperty.Create(nameof(BorderThickness), typeof(int), typeof(EntryPlus), 0, BindingMode.TwoWay);
+        public static BindableProperty BorderThicknessProperty = BindableProperty.Create(nameof(BorderThickness), typeof(int), typeof(StandardEntry), 0, BindingMode.TwoWay);
         public int BorderThickness
         {
             get => (int)GetValue(BorderThicknessProperty);
             set => SetValue(BorderThicknessProperty, value);
         }
-        public static BindableProperty BorderColorProperty = BindableProperty.Create(nameof(BorderColor), typeof(Color), typeof(EntryPlus), Color.Transparent, BindingMode.TwoWay);
+        public static BindableProperty BorderColorProperty = BindableProperty.Create(nameof(BorderColor), typeof(Color), typeof(StandardEntry), Color.Transparent, BindingMode.TwoWay);
         public Color BorderColor
         {
             get => (Color)GetValue(BorderColorProperty);
             set => SetValue(BorderColorProperty, value);
         }
-        public static BindableProperty CornerRadiusProperty = BindableProperty.Create(nameof(CornerRadius), typeof(int), typeof(EntryPlus), 0, BindingMode.TwoWay);
+        public static BindableProperty CornerRadiusProperty = BindableProperty.Create(nameof(CornerRadius), typeof(int), typeof(StandardEntry), 0, BindingMode.TwoWay);
         public int CornerRadius
         {
             get => (int)GetValue(CornerRadiusProperty);
@@ -36,7 +36,7 @@ namespace ElsaZa.Controls
         /// <summary>
         /// Defaults to 5 on every side.
         /// </summary>
-        public static BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(EntryPlus), new Thickness(5), BindingMode.TwoWay);
+        public static BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(StandardEntry), new Thickness(5), BindingMode.TwoWay);
         public new Thickness Padding
         {
             get => (Thickness)GetValue(PaddingProperty);
