@@ -21,11 +21,16 @@ namespace APIClient
         public static string ApiMissionsURL { get; set; }
         public static string ApiMissionsUserName { get; set; }
         public static string ApiMissionsPassword { get; set; }
+        /// <summary>
+        /// Host of ConfigRQ, VersionRQ and MenuRQ. SetConfiguration changes it only when the key
+        /// is present.
+        /// </summary>
+        public static string AppPortalURL { get; set; } = "https://www.loyalty-portal.example";
 
         /// <summary>
-        /// Every key must be present and hold a string. A missing key throws KeyNotFoundException,
-        /// and a non-string value throws InvalidCastException. Values set before the throw stay
-        /// set.
+        /// Every key but AppPortalURL must be present and hold a string. A missing key throws
+        /// KeyNotFoundException, and a non-string value throws InvalidCastException. Values set
+        /// before the throw stay set.
         /// </summary>
         public static void SetConfiguration(Dictionary<string, object> data)
         {
@@ -42,6 +47,7 @@ namespace APIClient
             ApiMissionsURL = (string)data["ApiMissionsURL"];
             ApiMissionsUserName = (string)data["ApiMissionsUserName"];
             ApiMissionsPassword = (string)data["ApiMissionsPassword"];
+            if (data.ContainsKey("AppPortalURL")) AppPortalURL = (string)data["AppPortalURL"];
         }
     }
 }

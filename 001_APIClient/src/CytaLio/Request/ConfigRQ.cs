@@ -53,7 +53,7 @@ namespace APIClient.CytaLio.Request
 
         protected override string RequestUri()
         {
-            return "https://www.loyalty-portal.example/mx/CytaLio/app/public/call_APP_CONFIG/";
+            return Settings.AppPortalURL + "/mx/CytaLio/app/public/call_APP_CONFIG/";
         }
     }
 }

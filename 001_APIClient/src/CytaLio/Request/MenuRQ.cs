@@ -54,7 +54,7 @@ namespace APIClient.CytaLio.Request
 
         protected override string RequestUri()
         {
-            return "https://www.loyalty-portal.example/mx/CytaLio/app/public/call_CMS_Consumos/";
+            return Settings.AppPortalURL + "/mx/CytaLio/app/public/call_CMS_Consumos/";
         }
     }
 }

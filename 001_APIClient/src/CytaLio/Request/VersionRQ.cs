@@ -47,7 +47,7 @@ namespace APIClient.CytaLio.Request
 
         protected override string RequestUri()
         {
-            return "https://www.loyalty-portal.example/mx/CytaLio/app/public/call_APP_CONFIG_VERS/";
+            return Settings.AppPortalURL + "/mx/CytaLio/app/public/call_APP_CONFIG_VERS/";
         }
     }
 }
