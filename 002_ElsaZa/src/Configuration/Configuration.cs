@@ -439,6 +439,29 @@ namespace ElsaZa.Configuration
                 PrizeWarningZone = 5;
                 PrizeWarningCategory = 20;
             }
+
+            // ELSAZA_SERVER (e.g. http://127.0.0.1:5080) points the app at another server: every URL
+            // the service clients are given takes its scheme and host, keeping its own path.
+            var server = System.Environment.GetEnvironmentVariable("ELSAZA_SERVER");
+            if (!string.IsNullOrEmpty(server))
+            {
+                FNETInterfaceURL = OnServer(server, FNETInterfaceURL);
+                AlianzasURL = OnServer(server, AlianzasURL);
+                TRAVEL_URL = OnServer(server, TRAVEL_URL);
+                ApiTransferURL = OnServer(server, ApiTransferURL);
+                ApiMissionsURL = OnServer(server, ApiMissionsURL);
+                URLFElsaZa = OnServer(server, URLFElsaZa);
+                APIClient.Settings.AppPortalURL = server.TrimEnd('/');
+            }
+        }
+
+        /// <summary>
+        /// The URL with the server's scheme and host (and port) in place of its own.
+        /// </summary>
+        private static string OnServer(string server, string url)
+        {
+            var authority = new System.Uri(url).GetLeftPart(System.UriPartial.Authority);
+            return server.TrimEnd('/') + url.Substring(authority.Length);
         }
 
         public void SetWSConfiguration()

@@ -110,7 +110,7 @@ namespace ElsaZa.Session
             var login = await RefreshSession();
             if (!login.Success)
             {
-                if (login.AnswerCode != bravovan.Request<GetCustomerRP>.CommunicationError)
+                if (login.AnswerCode != bravovan.Request<bravovan.CustomerArea.Response.GetCustomerRP>.CommunicationError)
                 {
                     LoginService.Instance.CloseSession();
                 }
