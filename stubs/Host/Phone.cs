@@ -70,19 +70,19 @@ namespace ElsaZa.Host
             return Run(() =>
             {
                 var app = create();
-                Show(app.MainPage);
+                Show(app, app.MainPage);
                 app.PropertyChanging += (s, e) =>
                 {
-                    if (e.PropertyName == nameof(Application.MainPage))
+                    if (e.PropertyName == nameof(Application.MainPage) && app.MainPage != null)
                     {
-                        Hide(app.MainPage);
+                        Post(((IPageController)app.MainPage).SendDisappearing);
                     }
                 };
                 app.PropertyChanged += (s, e) =>
                 {
                     if (e.PropertyName == nameof(Application.MainPage))
                     {
-                        Show(app.MainPage);
+                        Show(app, app.MainPage);
                     }
                 };
                 app.SendStart();
@@ -178,20 +178,19 @@ namespace ElsaZa.Host
             loop.Post(_ => action(), null);
         }
 
-        private static void Show(Page page)
+        /// <summary>
+        /// The page appears once the main thread gets to draw it, unless the app has put another
+        /// in its place by then.
+        /// </summary>
+        private static void Show(Application app, Page page)
         {
-            if (page != null)
+            Post(() =>
             {
-                Post(((IPageController)page).SendAppearing);
-            }
-        }
-
-        private static void Hide(Page page)
-        {
-            if (page != null)
-            {
-                Post(((IPageController)page).SendDisappearing);
-            }
+                if (page != null && app.MainPage == page)
+                {
+                    ((IPageController)page).SendAppearing();
+                }
+            });
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ var app = Phone.Launch(() => new ElsaZa.App());
 Phone.Settle();
 
 var page = Phone.Run(() => Phone.ShownPage(app));
-Console.WriteLine($"{page.GetType().FullName} \"{page.Title}\"");
+Console.WriteLine($"Shown: {page.GetType().FullName}, title \"{page.Title}\"");
 foreach (var error in Phone.Errors)
 {
     Console.Error.WriteLine(error.Message);

@@ -6,8 +6,8 @@ namespace ElsaZa.Views
 {
     /// <summary>
     /// The main page of a líder: one tab per area, each a navigation stack kept in
-    /// NavigationHolder. A tab is one line here, in the order the tabs show, e.g.
-    /// NavigationHolder.Shared.MyAccountNavigation = NavigationHolder.AddTab(this, new MyAccountPage(), "Mi Cuenta", "ico_mi_cuenta").Navigation;
+    /// NavigationHolder. Each tab is one line of the constructor, in the order the tabs show:
+    /// NavigationHolder.Shared.XxxNavigation = NavigationHolder.AddTab(this, rootPage, title, icon).Navigation;
     /// </summary>
     public class MainPage : UFTabbedPage
     {
