@@ -1,7 +1,6 @@
 using System;
 
 using Xamarin.Forms;
-using Lottie.Forms;
 using ElsaZa.Common;
 using ElsaZa.Views.MyAccount;
 using ElsaZa.Models;

@@ -2,7 +2,6 @@
 using System;
 using System.Windows.Input;
 
-using Xamarin.CommunityToolkit.Helpers;
 using Xamarin.Forms;
 
 using bravovan.CustomerArea.Request;

@@ -10,9 +10,7 @@ using WSClient;
 using WSClient.Media.Request;
 using WSClient.Model.Response;
 using Xamarin.Forms;
-using Xamarin.CommunityToolkit.UI.Views;
 using WSClient.Model.Enum;
-using FormsControls.Base;
 
 namespace ElsaZa.ViewModels.Tracking
 {

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using ElsaZa.Common;
-using FormsControls.Base;
 using ElsaZa.Models.Movements;
 using ElsaZa.Session;
 using ElsaZa.Views.Tracking;
-using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Switch = WSClient.Model.Data.Switch.Switch;
 using Task = System.Threading.Tasks.Task;

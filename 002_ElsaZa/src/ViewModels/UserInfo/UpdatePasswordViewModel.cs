@@ -5,7 +5,6 @@ using bravovan.BackOffice.Response;
 using bravovan.CustomerArea.Request;
 using bravovan.CustomerArea.Response;
 using ElsaZa.Common;
-using FormsControls.Base;
 using ElsaZa.Models;
 using ElsaZa.Models.Entry;
 using ElsaZa.Models.Profile;
@@ -13,7 +12,6 @@ using ElsaZa.Views.Templates.Modal;
 using ElsaZa.Views.UserInfo;
 using WSClient;
 using WSClient.Model.Enum;
-using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 
 namespace ElsaZa.ViewModels.UserInfo

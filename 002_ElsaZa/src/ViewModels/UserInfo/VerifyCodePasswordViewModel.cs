@@ -4,7 +4,6 @@ using System.Windows.Input;
 using bravovan.BackOffice.Request;
 using bravovan.BackOffice.Response;
 using ElsaZa.Common;
-using FormsControls.Base;
 using ElsaZa.Models;
 using ElsaZa.Models.Profile;
 using ElsaZa.Session;

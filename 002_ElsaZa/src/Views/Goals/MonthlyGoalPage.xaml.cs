@@ -1,16 +1,10 @@
-using FFImageLoading.Forms;
-
 using ElsaZa.Common;
 using ElsaZa.Controls;
 using ElsaZa.Models.Goals;
 using ElsaZa.ViewModels.Goals;
 
-using Plugin.Media;
-
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-
-using static FFImageLoading.Forms.CachedImage;
 
 namespace ElsaZa.Views.Goals
 {

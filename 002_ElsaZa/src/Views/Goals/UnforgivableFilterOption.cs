@@ -8,7 +8,6 @@ using ElsaZa.Models.Sets;
 using ElsaZa.Models.User;
 using ElsaZa.Toolkit;
 using ElsaZa.ViewModels.Goals;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -4,7 +4,6 @@ using FormsControls.Base;
 using ElsaZa.Common;
 using ElsaZa.Controls;
 using ElsaZa.ViewModels.MyAccount;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,7 +1,6 @@
 using FormsControls.Base;
 using ElsaZa.Controls;
 using ElsaZa.ViewModels.PrizeCatalog;
-using ProgressRing.Forms.Plugin;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;

@@ -3,7 +3,6 @@ using ElsaZa.Middlewares;
 using ElsaZa.Models.PrizeCatalog;
 using ElsaZa.Services;
 using ElsaZa.ViewModels.PrizeCatalog;
-using Microcharts;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

@@ -1,5 +1,4 @@
 using ElsaZa.Models.Entry;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
