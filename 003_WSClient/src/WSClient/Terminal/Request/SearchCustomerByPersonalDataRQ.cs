@@ -54,14 +54,14 @@ namespace WSClient.Terminal.Request
         }
 
         /// <summary>
-        /// Placeholders 3 to 14 take either a complete element or an empty string, so a null
+        /// Placeholders 3 to 13 take either a complete element or an empty string, so a null
         /// property leaves no tag at all rather than an empty one. An empty string is not null and
         /// still yields an element with no content.
         /// </summary>
         protected override string Body()
         {
             // Argument order must match the numbered placeholders: 0 and 1 are the two namespaces,
-            // 2 the session, 3 to 14 the criteria in declared order.
+            // 2 the session, 3 to 13 the criteria in declared order.
             return string.Format(@"<soapenv:Envelope xmlns:soapenv='http://schemas.xmlsoap.org/soap/envelope/' xmlns:fid='{0}' xmlns:fid1='{1}'>
                    <soapenv:Header/>
                    <soapenv:Body>
@@ -78,7 +78,6 @@ namespace WSClient.Terminal.Request
                          {11}              
                          {12}              
                          {13}                                       
-                         {14}
                       </fid:SearchCustomerByPersonalDataRequest>
                    </soapenv:Body>
                 </soapenv:Envelope>",
