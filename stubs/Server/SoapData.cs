@@ -61,19 +61,20 @@ namespace ElsaZa.StandIn
 
         /// <summary>
         /// Reads data/soap/[service]/[file], puts each {{name}} in its place from values, wraps it in
-        /// an envelope binding the prefixes of namespaces.json and, when answerCode is given, sets the
-        /// answer's own answerCode element to it.
+        /// an envelope binding the prefixes of namespaces.json, lets adjust change the answer element and,
+        /// when answerCode is given, sets the answer's own answerCode element to it.
         /// </summary>
-        public string Render(string service, string file, IDictionary<string, string> values, int? answerCode)
+        public string Render(string service, string file, IDictionary<string, string> values, int? answerCode, Action<XElement> adjust = null)
         {
             var body = Regex.Replace(data.Read("soap", service, file), @"\{\{(\w+)\}\}", m =>
                 values.TryGetValue(m.Groups[1].Value, out var v)
                     ? SecurityElement.Escape(v)
                     : throw new InvalidOperationException($"{service}/{file}: no value for {m.Value}"));
             var doc = XDocument.Parse(Envelope(body));
+            var answer = doc.Descendants().First(e => e.Name.LocalName == "Body").Elements().First();
+            adjust?.Invoke(answer);
             if (answerCode.HasValue)
             {
-                var answer = doc.Descendants().First(e => e.Name.LocalName == "Body").Elements().First();
                 var code = answer.Elements().FirstOrDefault(e => e.Name.LocalName == "answerCode");
                 if (code != null) code.Value = answerCode.Value.ToString();
             }

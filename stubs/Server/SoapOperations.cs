@@ -80,14 +80,14 @@ namespace ElsaZa.StandIn
                         break;
                     case "customerArea/ChangePassword":
                         if (account == null) failure = SessionClosed;
-                        else account["password"] = Field(request, "password");
+                        else Set(account, "password", Field(request, "password"));
                         break;
                     case "customerArea/ChangePasswordByRecovery":
-                        account["password"] = Field(request, "newPassword");
+                        Set(account, "password", Field(request, "newPassword"));
                         break;
                     case "backOffice/ModifyUsernameAndPassword":
-                        account["username"] = Field(request, "username");
-                        account["password"] = Field(request, "password");
+                        Set(account, "username", Field(request, "username"));
+                        Set(account, "password", Field(request, "password"));
                         break;
                     case "terminal/SynchroAndLogin":
                         values["sessionID"] = soap.OpenSession("TE");
@@ -114,12 +114,34 @@ namespace ElsaZa.StandIn
             {
                 file = operation + ".error.xml";
             }
-            return soap.Render(service, file, values, failure);
+            else if (failure == null)
+            {
+                // A variant for one request value, e.g. GetGeoLevels.fatherId-9.xml, stands in for the plain file.
+                file = request.Select(f => $"{operation}.{f.Key}-{f.Value}.xml").FirstOrDefault(v => soap.Exists(service, v)) ?? file;
+            }
+            var kind = Field(request, "kind");
+            return soap.Render(service, file, values, failure,
+                operation == "GetMovements" && !string.IsNullOrEmpty(kind) ? answer => KeepKind(answer, kind) : null);
+        }
+
+        /// <summary>GetMovements with a kind: only the movements of that kind, and their count.</summary>
+        private static void KeepKind(System.Xml.Linq.XElement answer, string kind)
+        {
+            var containers = answer.Elements().Where(e => e.Name.LocalName == "movements").ToList();
+            containers.Where(c => c.Descendants().First(e => e.Name.LocalName == "kind").Value != kind).ToList().ForEach(c => c.Remove());
+            var records = answer.Descendants().FirstOrDefault(e => e.Name.LocalName == "recordsTotal");
+            if (records != null) records.Value = answer.Elements().Count(e => e.Name.LocalName == "movements").ToString();
         }
 
         private static string Field(Dictionary<string, string> request, string name)
         {
             return request.TryGetValue(name, out var value) ? value : null;
+        }
+
+        /// <summary>Changes an account field in memory (until the server stops); an empty value leaves it.</summary>
+        private static void Set(Dictionary<string, string> account, string field, string value)
+        {
+            if (!string.IsNullOrEmpty(value)) account[field] = value;
         }
 
         private static bool Same(string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
