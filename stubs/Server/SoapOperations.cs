@@ -1,6 +1,6 @@
 // Stand-in for the programme's SOAP back end: the few operations whose answer depends on the
-// request (token bootstraps, log-ins, customer look-ups, password changes). Every other operation
-// answers its data file as it stands.
+// request (token bootstraps, log-ins, customer look-ups, password and profile changes). Every
+// other operation answers its data file as it stands.
 namespace ElsaZa.StandIn
 {
     public static class SoapOperations
@@ -29,6 +29,15 @@ namespace ElsaZa.StandIn
                 ["customerArea/ChangePasswordByRecovery"] = new[] { ("email", "email") },
                 ["backOffice/ModifyUsernameAndPassword"] = new[] { ("customerId", "id") },
             };
+
+        /// <summary>Customer fields that CA ModifyCustomer changes: request element -> account field.</summary>
+        private static readonly (string Field, string AccountField)[] Modifiable =
+        {
+            ("mailContactData", "email"), ("mobileContactData", "mobile"), ("telephoneContactData", "telephone"),
+            ("name", "name"), ("surname", "surname"), ("gender", "gender"), ("birthdate", "birthdate"),
+            ("address", "address"), ("addressNumber", "addressNumber"), ("addressPrefix", "addressPrefix"), ("zip", "zip"),
+            ("geoLevel1", "geoLevel1"), ("geoLevel2", "geoLevel2"), ("geoLevel3", "geoLevel3"),
+        };
 
         /// <summary>Answers one operation: its data file, filled from the account it concerns.</summary>
         public static string Answer(SoapData soap, string service, string operation, Dictionary<string, string> request)
@@ -82,6 +91,10 @@ namespace ElsaZa.StandIn
                         if (account == null) failure = SessionClosed;
                         else Set(account, "password", Field(request, "password"));
                         break;
+                    case "customerArea/ModifyCustomer":
+                        if (account == null) failure = SessionClosed;
+                        else foreach (var (field, accountField) in Modifiable) Set(account, accountField, Field(request, field));
+                        break;
                     case "customerArea/ChangePasswordByRecovery":
                         Set(account, "password", Field(request, "newPassword"));
                         break;
@@ -127,10 +140,13 @@ namespace ElsaZa.StandIn
         /// <summary>GetMovements with a kind: only the movements of that kind, and their count.</summary>
         private static void KeepKind(System.Xml.Linq.XElement answer, string kind)
         {
-            var containers = answer.Elements().Where(e => e.Name.LocalName == "movements").ToList();
-            containers.Where(c => c.Descendants().First(e => e.Name.LocalName == "kind").Value != kind).ToList().ForEach(c => c.Remove());
+            var movements = answer.Elements().Where(e => e.Name.LocalName == "movements").ToList();
+            foreach (var container in movements.Where(c => c.Descendants().First(e => e.Name.LocalName == "kind").Value != kind))
+            {
+                container.Remove();
+            }
             var records = answer.Descendants().FirstOrDefault(e => e.Name.LocalName == "recordsTotal");
-            if (records != null) records.Value = answer.Elements().Count(e => e.Name.LocalName == "movements").ToString();
+            if (records != null) records.Value = movements.Count(c => c.Parent != null).ToString();
         }
 
         private static string Field(Dictionary<string, string> request, string name)
