@@ -1,6 +1,6 @@
 // Stand-in for the programme's SOAP back end: the few operations whose answer depends on the
-// request (token bootstraps, log-ins, customer look-ups, password changes). Every other operation
-// answers its data file as it stands.
+// request (token bootstraps, log-ins, customer look-ups, password and profile changes). Every
+// other operation answers its data file as it stands.
 namespace ElsaZa.StandIn
 {
     public static class SoapOperations
@@ -29,6 +29,15 @@ namespace ElsaZa.StandIn
                 ["customerArea/ChangePasswordByRecovery"] = new[] { ("email", "email") },
                 ["backOffice/ModifyUsernameAndPassword"] = new[] { ("customerId", "id") },
             };
+
+        /// <summary>Customer fields that CA ModifyCustomer changes: request element -> account field.</summary>
+        private static readonly (string Field, string AccountField)[] Modifiable =
+        {
+            ("mailContactData", "email"), ("mobileContactData", "mobile"), ("telephoneContactData", "telephone"),
+            ("name", "name"), ("surname", "surname"), ("gender", "gender"), ("birthdate", "birthdate"),
+            ("address", "address"), ("addressNumber", "addressNumber"), ("addressPrefix", "addressPrefix"), ("zip", "zip"),
+            ("geoLevel1", "geoLevel1"), ("geoLevel2", "geoLevel2"), ("geoLevel3", "geoLevel3"),
+        };
 
         /// <summary>Answers one operation: its data file, filled from the account it concerns.</summary>
         public static string Answer(SoapData soap, string service, string operation, Dictionary<string, string> request)
@@ -80,14 +89,18 @@ namespace ElsaZa.StandIn
                         break;
                     case "customerArea/ChangePassword":
                         if (account == null) failure = SessionClosed;
-                        else account["password"] = Field(request, "password");
+                        else Set(account, "password", Field(request, "password"));
+                        break;
+                    case "customerArea/ModifyCustomer":
+                        if (account == null) failure = SessionClosed;
+                        else foreach (var (field, accountField) in Modifiable) Set(account, accountField, Field(request, field));
                         break;
                     case "customerArea/ChangePasswordByRecovery":
-                        account["password"] = Field(request, "newPassword");
+                        Set(account, "password", Field(request, "newPassword"));
                         break;
                     case "backOffice/ModifyUsernameAndPassword":
-                        account["username"] = Field(request, "username");
-                        account["password"] = Field(request, "password");
+                        Set(account, "username", Field(request, "username"));
+                        Set(account, "password", Field(request, "password"));
                         break;
                     case "terminal/SynchroAndLogin":
                         values["sessionID"] = soap.OpenSession("TE");
@@ -114,12 +127,37 @@ namespace ElsaZa.StandIn
             {
                 file = operation + ".error.xml";
             }
-            return soap.Render(service, file, values, failure);
+            else if (failure == null)
+            {
+                // A variant for one request value, e.g. GetGeoLevels.fatherId-9.xml, stands in for the plain file.
+                file = request.Select(f => $"{operation}.{f.Key}-{f.Value}.xml").FirstOrDefault(v => soap.Exists(service, v)) ?? file;
+            }
+            var kind = Field(request, "kind");
+            return soap.Render(service, file, values, failure,
+                operation == "GetMovements" && !string.IsNullOrEmpty(kind) ? answer => KeepKind(answer, kind) : null);
+        }
+
+        /// <summary>GetMovements with a kind: only the movements of that kind, and their count.</summary>
+        private static void KeepKind(System.Xml.Linq.XElement answer, string kind)
+        {
+            var movements = answer.Elements().Where(e => e.Name.LocalName == "movements").ToList();
+            foreach (var container in movements.Where(c => c.Descendants().First(e => e.Name.LocalName == "kind").Value != kind))
+            {
+                container.Remove();
+            }
+            var records = answer.Descendants().FirstOrDefault(e => e.Name.LocalName == "recordsTotal");
+            if (records != null) records.Value = movements.Count(c => c.Parent != null).ToString();
         }
 
         private static string Field(Dictionary<string, string> request, string name)
         {
             return request.TryGetValue(name, out var value) ? value : null;
+        }
+
+        /// <summary>Changes an account field in memory (until the server stops); an empty value leaves it.</summary>
+        private static void Set(Dictionary<string, string> account, string field, string value)
+        {
+            if (!string.IsNullOrEmpty(value)) account[field] = value;
         }
 
         private static bool Same(string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
