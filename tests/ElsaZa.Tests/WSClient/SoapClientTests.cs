@@ -22,11 +22,8 @@ namespace ElsaZa.Tests.WSClient
         private const string Card = "7016000418230";
         private const string ClosedSession = "CLOSED-SESSION";
 
-        private readonly StandInFixture server;
-
         public SoapClientTests(StandInFixture server)
         {
-            this.server = server;
             Configure(server.BaseUrl);
             TokenResource.Instance.ClearCustomerAreaToken();
             TokenResource.Instance.ClearTerminalToken();
