@@ -1,3 +1,10 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using ElsaZa.Models.Profile;
+using WSClient;
+using WSClient.BackOffice.Request;
+using WSClient.Model;
+
 namespace ElsaZa.Models
 {
     /// <summary>
@@ -8,5 +15,20 @@ namespace ElsaZa.Models
         public static GoalsHolder Shared { get; } = new GoalsHolder();
 
         private GoalsHolder() { }
+
+        /// <summary>
+        /// The periods of the customer's zone, as the back office lists them (ForeignId is the
+        /// month as yyyyMM). An answer that fails gives an empty list.
+        /// </summary>
+        public async Task<List<Period>> Periods()
+        {
+            var response = await new GetPeriodsRQ
+            {
+                SessionID = await TokenResource.Instance.BackOffice(),
+                ZoneId = CustomerProfile.Instance.ZoneId
+            }.Send();
+
+            return response.Success ? response.Periods : new List<Period>();
+        }
     }
 }
