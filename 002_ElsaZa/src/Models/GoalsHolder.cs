@@ -30,5 +30,11 @@ namespace ElsaZa.Models
 
             return response.Success ? response.Periods : new List<Period>();
         }
+
+        /// <summary>
+        /// The evaluation movements (kind 45) of the period last searched, each with the
+        /// promotions it won (MyPointsHolder.SearchMovementsTracking fills it).
+        /// </summary>
+        public List<MovementContainer> MovementsEvaluation { get; set; } = new List<MovementContainer>();
     }
 }
