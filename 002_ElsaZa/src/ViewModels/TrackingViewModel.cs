@@ -1,5 +1,4 @@
 using ElsaZa.Configuration;
-using ElsaZa.Models.MyAccount;
 using ElsaZa.Views.Tracking;
 using ElsaZa.ViewModels.Tracking;
 using ElsaZa.Views.Templates.Modal;

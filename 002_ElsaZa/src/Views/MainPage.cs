@@ -16,6 +16,7 @@ namespace ElsaZa.Views
         public MainPage()
         {
             BindingContext = ViewModel = new MainViewModel();
+            NavigationHolder.Shared.TrackingNavigation = NavigationHolder.AddTab(this, new TrackingPage(), "Seguimiento", "ico_seguimiento").Navigation;
         }
 
         protected override async void OnAppearing()

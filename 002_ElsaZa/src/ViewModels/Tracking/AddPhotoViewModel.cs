@@ -7,8 +7,6 @@ using ElsaZa.Session;
 using ElsaZa.Views.Templates.Modal;
 using ElsaZa.Views.Tracking;
 using WSClient;
-using WSClient.Media.Request;
-using WSClient.Model.Response;
 using Xamarin.Forms;
 using WSClient.Model.Enum;
 

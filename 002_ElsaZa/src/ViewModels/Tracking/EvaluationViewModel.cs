@@ -5,7 +5,6 @@ using ElsaZa.Models.Movements;
 using ElsaZa.Session;
 using ElsaZa.Views.Tracking;
 using Xamarin.Forms;
-using Switch = WSClient.Model.Data.Switch.Switch;
 using Task = System.Threading.Tasks.Task;
 
 namespace ElsaZa.ViewModels.Tracking

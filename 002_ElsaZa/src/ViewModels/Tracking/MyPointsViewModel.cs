@@ -343,16 +343,15 @@ namespace ElsaZa.ViewModels.Tracking
                     }
 
                     // When the movement carries the EvaluationCodeUnforgivables concept and has
-                    // promotions, the base value is scaled by a prize value. The lookup finds the
-                    // promotion by a kind-68 prize, but the multiplier is that promotion's first
-                    // prize, whatever its kind. For example, a value of 20 with a prize value of
-                    // 0.5 gives 10. If no promotion has a kind-68 prize, nothing is added.
+                    // promotions, the base value is scaled by the value of the promotion's kind-68
+                    // prize. For example, a value of 20 with a prize value of 0.5 gives 10. If no
+                    // promotion has a kind-68 prize, nothing is added.
                     if (moGoal.Movement.Any(x => x.Concepts.Any(a => a.Code == Configuration.Configuration.Instance.EvaluationCodeUnforgivables)) && moGoal.Promotions.Count > 0)
                     {
                         var promotionMovement = moGoal.Promotions.FirstOrDefault(x => x.PromotionPrizes.FirstOrDefault(a => a.Kind == 68) != null);
                         if (promotionMovement != null)
                         {
-                            countTotal += evaluation.Value * promotionMovement.PromotionPrizes.First().ValuePrize;
+                            countTotal += evaluation.Value * promotionMovement.PromotionPrizes.First(a => a.Kind == 68).ValuePrize;
                         }
                     }
                     else
@@ -495,11 +494,10 @@ namespace ElsaZa.ViewModels.Tracking
 
             // Builds twelve entries, newest first. Id 0 is the current month. Stepping back from
             // January gives December of the previous year; for example, from 2 of a year you get
-            // 1, then 12 of the year before.
+            // 1, then 12 of the year before. Each Init builds them anew.
+            Period.Options.Clear();
             for (int i = 0; i < 12; i++)
             {
-                // Options are only ever appended. Each Init call therefore adds another twelve
-                // entries, which would repeat the Ids.
                 Period.Options.Add(new PeriodPoints
                 {
                     Id = i,
@@ -532,9 +530,12 @@ namespace ElsaZa.ViewModels.Tracking
             IsBusy = true;
             MyPointsHolder.Shared.ClearData(false);
 
-            // The warning is shown, but the method still continues and reaches the error toast
-            // below.
-            if (Period.Value == null) ShowToastModal("Mis Puntos", "Seleccione un periodo", Views.Templates.Modal.ToastModal.Type.WARNING);
+            if (Period.Value == null)
+            {
+                ShowToastModal("Mis Puntos", "Seleccione un periodo", Views.Templates.Modal.ToastModal.Type.WARNING);
+                IsBusy = false;
+                return;
+            }
 
             var result = Period.Options.Where(it => it.GetSelectedId() == Period.Value?.GetSelectedId()).FirstOrDefault() as PeriodPoints;
             if (result != null)

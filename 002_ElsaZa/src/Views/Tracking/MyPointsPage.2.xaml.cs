@@ -1,15 +1,11 @@
 using FormsControls.Base;
 using ElsaZa.Controls;
-using ElsaZa.Helpers.Services;
-using ElsaZa.Helpers.Statics;
-using ElsaZa.Helpers.Services;
 using ElsaZa.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace ElsaZa.Views.Tracking
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MyPointsPage : ContentPage, IAnimationPage
     {
         /// <summary>

@@ -6,7 +6,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Threading.Tasks;
-using ElsaZa.Views.Calendar;
 using ElsaZa.Common;
 
 namespace ElsaZa.Views.Tracking
@@ -32,6 +31,7 @@ namespace ElsaZa.Views.Tracking
             ViewModel = new MyPointsViewModel();
 
             InitializeComponent();
+            BindableLayout.SetItemTemplate(goals, CreateLevelTemplate());
 
             BindingContext = ViewModel;
             ViewModel.BaseContainer = baseLayout.main;
