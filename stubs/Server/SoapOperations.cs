@@ -11,6 +11,7 @@ namespace ElsaZa.StandIn
         public const int SessionClosed = 998;
         public const int WrongCredentials = 77;   // "Username o pass incorrectos"
         public const int NotRegistered = 59;      // "Este usuario no está registrado"
+        public const int WrongCode = 315;         // "Código de verificación incorrecto"
 
         /// <summary>
         /// Customer look-ups: request element -> account field. An account is found when every
@@ -27,7 +28,11 @@ namespace ElsaZa.StandIn
                 ["terminal/GetCustomersByDNI"] = new[] { ("identityCard", "identityCard") },
                 ["customerArea/LoginSSO"] = new[] { ("card", "card") },
                 ["customerArea/ChangePasswordByRecovery"] = new[] { ("email", "email") },
+                ["customerArea/GenerateRecoveryCode"] = new[] { ("email", "email"), ("mobile", "mobile") },
+                ["customerArea/ReSendRecoveryCodeToEmail"] = new[] { ("email", "email"), ("mobile", "mobile") },
                 ["backOffice/ModifyUsernameAndPassword"] = new[] { ("customerId", "id") },
+                ["backOffice/GenVerifyCodeByCustomer"] = new[] { ("customerID", "id") },
+                ["backOffice/VerifyCodeByCustomer"] = new[] { ("customerID", "id") },
             };
 
         /// <summary>Customer fields that CA ModifyCustomer changes: request element -> account field.</summary>
@@ -96,7 +101,11 @@ namespace ElsaZa.StandIn
                         else foreach (var (field, accountField) in Modifiable) Set(account, accountField, Field(request, field));
                         break;
                     case "customerArea/ChangePasswordByRecovery":
-                        Set(account, "password", Field(request, "newPassword"));
+                        if (Field(request, "verificationCode") != account["verificationCode"]) failure = WrongCode;
+                        else Set(account, "password", Field(request, "newPassword"));
+                        break;
+                    case "backOffice/VerifyCodeByCustomer":
+                        if (Field(request, "verificationCode") != account["verificationCode"]) failure = WrongCode;
                         break;
                     case "backOffice/ModifyUsernameAndPassword":
                         Set(account, "username", Field(request, "username"));

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using ElsaZa.Models.Template;
 using ElsaZa.Views.Templates.Modal;
 using Xamarin.Forms;
 
@@ -74,6 +75,31 @@ namespace ElsaZa.ViewModels
         {
             var toast = Overlay(() => new ToastBlackModal(), 60, 0.8);
             toast?.ShowModal(message);
+        }
+
+        /// <summary>
+        /// Opens the modal laid over the whole page with body in it; action runs once it is closed.
+        /// </summary>
+        public void ShowMainModal(View body, MainModalProtocol action = null)
+        {
+            if (BaseContainer == null)
+            {
+                return;
+            }
+
+            var modal = BaseContainer.Children.OfType<MainModalView>().FirstOrDefault();
+            if (modal == null)
+            {
+                modal = new MainModalView();
+                BaseContainer.Children.Add(modal,
+                    Constraint.Constant(0),
+                    Constraint.Constant(0),
+                    Constraint.RelativeToParent(parent => parent.Width),
+                    Constraint.RelativeToParent(parent => parent.Height));
+            }
+            modal.Body = body;
+            modal.Interface = action;
+            modal.OpenModal();
         }
 
         /// <summary>

@@ -104,7 +104,7 @@ namespace ElsaZa.Tests.WSClient
         [Fact]
         public async Task Back_office_call_on_a_closed_session_retries_with_the_new_session()
         {
-            var rq = new BO.VerifyCodeByCustomerRQ { SessionID = ClosedSession, CustomerID = 418230, VerificationCode = "123456" };
+            var rq = new BO.VerifyCodeByCustomerRQ { SessionID = ClosedSession, CustomerID = 418230, VerificationCode = "40718235" };
             var rp = await rq.Send();
 
             Assert.Equal(0, rp.AnswerCode);

@@ -13,6 +13,16 @@ namespace ElsaZa.Views.Login
 
         public IPageAnimation PageAnimation { get; }
 
+        public NewPasswordPage()
+        {
+            ViewModel = new NewPasswordViewModel();
+            PageAnimation = new SlidePageAnimation { Duration = AnimationDuration.Medium, Subtype = AnimationSubtype.FromBottom };
+            InitializeComponent();
+            ViewModel.BaseContainer = baseLayout.main;
+            baseLayout.title.Text = "Crear Contraseña";
+            BindingContext = ViewModel;
+        }
+
         public void OnAnimationStarted(bool isPopAnimation)
         {
         }
