@@ -106,8 +106,8 @@ namespace ElsaZa.ViewModels.Login
         }
 
         /// <summary>
-        /// The customer the entry names, looked up while the page is busy; null (and not busy)
-        /// when there is none or a look-up is already running.
+        /// The customer the entry names, looked up while the page is busy (it stays busy when one
+        /// is found); null when there is none, or when the page is busy already.
         /// </summary>
         private async Task<CustomerTerminal> FindCustomer(Func<Task<CustomerTerminal>> search)
         {
