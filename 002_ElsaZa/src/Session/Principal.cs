@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Threading.Tasks;
 using bravovan.CustomerArea.Request;
 using ElsaZa.Models.Profile;
+using ElsaZa.Views;
 using ElsaZa.Views.Login;
 using FormsControls.Base;
 using WSClient;
@@ -147,6 +148,18 @@ namespace ElsaZa.Session
 
             CustomerProfile.Instance.SetInfoFromCustomer(login.Customer);
             CustomerProfile.Instance.ShowClientLabel = true;
+        }
+
+        /// <summary>
+        /// The super user stops acting as a client: their own profile and customer-area session,
+        /// kept on StackCustomerHolder when the client's began, come back, with their main page.
+        /// </summary>
+        public void CloseSessionSSO()
+        {
+            _clientCard = null;
+            CustomerProfile.Instance = StackCustomerHolder.Shared.CustomerStack.Pop();
+            TokenResource.Instance._customerArea = StackCustomerHolder.Shared.TokenStack.Pop();
+            Application.Current.MainPage = new DevelMainPage();
         }
 
         /// <summary>

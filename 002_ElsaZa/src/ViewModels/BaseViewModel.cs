@@ -39,7 +39,7 @@ namespace ElsaZa.ViewModels
         /// </summary>
         public Command GoToKartCommand { get; set; }
         public Command GoToNotificationCommand { get; set; }
-        public Command CloseClientSessionCommand { get; set; }
+        public Command CloseClientSessionCommand { get; set; } = new Command(() => ElsaZa.Session.Principal.Shared.CloseSessionSSO());
 
         protected bool SetProperty<T>(ref T backingStore, T value, [CallerMemberName] string propertyName = "")
         {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
-using APIClient.HTTPRequest;
 using bravovan.CustomerArea.Request;
 using bravovan.CustomerArea.Response;
 using ElsaZa.Common;
@@ -13,7 +12,6 @@ using ElsaZa.Models.Entry;
 using ElsaZa.Views.SearchClient;
 using Newtonsoft.Json.Linq;
 using WSClient;
-using WSClient.Extensions.CustomerArea;
 using WSClient.Model;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -114,7 +112,7 @@ namespace ElsaZa.ViewModels
                 return;
             }
             //Last searches
-            LastSearches.AddRange(ClientVisited.Shared.RecentClients().Reverse());
+            LastSearches.AddRange(Enumerable.Reverse(ClientVisited.Shared.RecentClients()));
 
             //Filters
             List<IPickerObjectSelected> options = new List<IPickerObjectSelected>();

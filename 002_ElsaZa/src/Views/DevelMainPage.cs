@@ -15,6 +15,7 @@ namespace ElsaZa.Views
         public DevelMainPage()
         {
             BindingContext = ViewModel = new MainViewModel();
+            NavigationHolder.Shared.SearchClientNavigation = NavigationHolder.AddTab(this, new SearchClient.SearchClientPage(), "Clientes", "ico_search").Navigation;
         }
 
         protected override async void OnAppearing()

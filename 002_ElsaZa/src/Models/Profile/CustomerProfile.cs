@@ -13,7 +13,7 @@ namespace ElsaZa.Models.Profile
     /// </summary>
     public class CustomerProfile : INotifyPropertyChanged, ICloneable
     {
-        public static CustomerProfile Instance { get; private set; } = new CustomerProfile();
+        public static CustomerProfile Instance { get; internal set; } = new CustomerProfile();
 
         public event PropertyChangedEventHandler PropertyChanged;
 

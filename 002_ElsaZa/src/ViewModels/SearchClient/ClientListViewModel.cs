@@ -5,12 +5,8 @@ using Xamarin.Forms;
 using ElsaZa.ViewModels;
 using ElsaZa.Views.SearchClient;
 using System.Linq;
-using ElsaZa.Models.Registration;
 using ElsaZa.Models.Entry;
-using ElsaZa.Models.Notification;
 using ElsaZa.Configuration;
-using ElsaZa.Interfaces;
-using ElsaZa.Common.Exceptions;
 using ElsaZa.Models.Client;
 
 namespace ElsaZa.ViewModels.SearchClient

@@ -6,18 +6,12 @@ using ElsaZa.ViewModels;
 using ElsaZa.Views.SearchClient;
 using System.Linq;
 using System.Collections.Generic;
-using ElsaZa.Models.Registration;
 using ElsaZa.Models.Entry;
-using ElsaZa.Models.Notification;
 using ElsaZa.Configuration;
-using ElsaZa.Interfaces;
-using ElsaZa.Common.Exceptions;
 using ElsaZa.Models.Client;
 using WSClient.Model;
 using ElsaZa.Models.Profile;
 using ElsaZa.Session;
-using ElsaZa.Constant;
-using ElsaZa.Views.SearchClient.Component;
 using WSClient.Terminal.Response;
 using ElsaZa.Extensions;
 using WSClient.Terminal;
@@ -58,7 +52,10 @@ namespace ElsaZa.ViewModels.SearchClient
             }
 
             if (list == null)
+            {
+                IsBusy = false;
                 return;
+            }
 
             foreach (var it in list)
             {
@@ -251,7 +248,7 @@ namespace ElsaZa.ViewModels.SearchClient
             StackCustomerHolder.Shared.CustomerStack.Push((CustomerProfile)CustomerProfile.Instance.Clone());
             StackCustomerHolder.Shared.TokenStack.Push(await TokenResource.Instance.CustomerArea());
             TokenResource.Instance.ClearCustomerAreaToken();
-            await Principal.Shared.InitSessionSSO(Card.Value);
+            await Principal.Shared.InitSessionSSO(Card.Value.Trim());
 
             Application.Current.MainPage = new Views.MainPage();
             IsBusy = false;

@@ -1,5 +1,4 @@
 using ElsaZa.Common;
-using ElsaZa.ViewModels.Base;
 using ElsaZa.ViewModels.SearchClient;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
