@@ -120,9 +120,6 @@ namespace ElsaZa.ViewModels
             {
                 options.Add(new CustomerClient() { Id = context.Id, Name = context.Name + " " + context.Surname });
 
-                // Assigns the same growing list each iteration; the final assignment holds every
-                // client.
-                SelectDeveloper.Options = options;
                 // Clients lacking a presale or depart route field get an empty string, which is
                 // skipped; routes matching an existing description are added only once.
                 var route = context.DynamicFields.Find(it2 => it2.Id == Configuration.Configuration.Instance.PresaleRoute)?.Value ?? "";
@@ -136,6 +133,8 @@ namespace ElsaZa.ViewModels
                     SelectRoute.Options.Add(new Route() { Name = route2 });
                 }
             }
+            // Assigned once, with every client: the name field reads the list when it is set.
+            SelectDeveloper.Options = options;
 
             SelectLevel.Options.Add(new Level() { Id = Configuration.Configuration.Instance.ActiveCategoryId, Name = "Activo" });
             SelectLevel.Options.Add(new Level() { Id = Configuration.Configuration.Instance.DynamicCategoryId, Name = "Dinámico" });
