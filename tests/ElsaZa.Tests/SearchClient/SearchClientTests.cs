@@ -182,7 +182,7 @@ namespace ElsaZa.Tests.SearchClient
         [Theory]
         [InlineData("7016000999999", "No existe un Líder con ese número de cuenta.")]
         [InlineData("7016000300120", "No existe un Líder con ese número de cuenta.")]
-        [InlineData("7016000418232", "Esta cuenta se encuentra bloqueada.")]
+        [InlineData("7016000418233", "Esta cuenta se encuentra bloqueada.")]
         public void ActAsClient_CardOfNoActiveLeader_StaysInTheSellersSession(string card, string message)
         {
             var page = OpenMasterSearch();
