@@ -5,6 +5,7 @@ using ElsaZa.Configuration;
 using ElsaZa.DynamicResources;
 using ElsaZa.Models.DirectPrize;
 using ElsaZa.Models.Entry;
+using ElsaZa.Models.Profile;
 using ElsaZa.Views.DirectPrizes;
 using WSClient;
 using WSClient.CustomerArea.Request;
@@ -116,15 +117,15 @@ namespace ElsaZa.ViewModels.DirectPrizes {
 
         /// <summary>
         /// Maps the form onto the service's shipping fields. The e-mail travels in VisitHour and
-        /// References fills both ContactName and Note.
+        /// References fills Note.
         /// </summary>
         private ShippingInformation ShippingInfo() {
             ShippingInformation shippingInformation = new ShippingInformation {
                 Address1 = $"{Address.Value} {Colony.Value}",
-                Address2 = $"{Delegation.Value}",
-                Address3 = $"{State.Value}",
+                Address2 = Delegation.Value.GetDescription(),
+                Address3 = State.Value.GetDescription(),
                 Zip = ZipCode.Value,
-                ContactName = References.Value,
+                ContactName = CustomerProfile.Instance.Name,
                 ContactTelephone = MobileNumber.Value,
                 VisitHour = Email.Value,
                 Note = References.Value

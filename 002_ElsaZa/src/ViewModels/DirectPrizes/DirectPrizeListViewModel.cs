@@ -20,7 +20,7 @@ namespace ElsaZa.ViewModels.DirectPrizes {
 
         public DirectPrizeListViewModel() {
             DirectPrizesList = new RangeObservableCollection<DirectPrize>();
-            DetailCommand = new Command<DirectPrize>(p => Detail(p));
+            DetailCommand = new Xamarin.Forms.Command<DirectPrize>(p => Detail(p));
 
             Init();
         }

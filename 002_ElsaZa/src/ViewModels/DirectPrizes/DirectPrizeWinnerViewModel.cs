@@ -4,7 +4,6 @@ using ElsaZa.Common;
 using ElsaZa.Models.DirectPrize;
 using Application = Xamarin.Forms.Application;
 using Command = Xamarin.Forms.Command;
-using Shell = Xamarin.Forms.Shell;
 
 namespace ElsaZa.ViewModels.DirectPrizes {
     /// <summary>
@@ -30,11 +29,8 @@ namespace ElsaZa.ViewModels.DirectPrizes {
             await Application.Current.MainPage.Navigation.PopModalAsync();
         }
 
-        /// <summary>
-        /// Close pops from the Shell navigation, while Done pops from MainPage navigation.
-        /// </summary>
         public async void Close() {
-            await Shell.Current.Navigation.PopModalAsync();
+            await Application.Current.MainPage.Navigation.PopModalAsync();
         }
 
         private void SearchPrizes() {
