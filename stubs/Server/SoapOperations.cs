@@ -11,6 +11,7 @@ namespace ElsaZa.StandIn
         public const int SessionClosed = 998;
         public const int WrongCredentials = 77;   // "Username o pass incorrectos"
         public const int NotRegistered = 59;      // "Este usuario no está registrado"
+        public const int NotEnoughPoints = 67;    // "El cliente no posee puntos suficientes..."
 
         /// <summary>
         /// Customer look-ups: request element -> account field. An account is found when every
@@ -94,6 +95,16 @@ namespace ElsaZa.StandIn
                     case "customerArea/ModifyCustomer":
                         if (account == null) failure = SessionClosed;
                         else foreach (var (field, accountField) in Modifiable) Set(account, accountField, Field(request, field));
+                        break;
+                    case "customerArea/ExchangePrizes":
+                        // The prize's points leave the balance of the account logged in (in memory).
+                        if (account != null && long.TryParse(Field(request, "pointUse"), out var price))
+                        {
+                            var cost = price * (long.TryParse(Field(request, "quantity"), out var units) ? units : 1);
+                            var balance = long.Parse(account["points"]);
+                            if (balance < cost) failure = NotEnoughPoints;
+                            else account["points"] = (balance - cost).ToString();
+                        }
                         break;
                     case "customerArea/ChangePasswordByRecovery":
                         Set(account, "password", Field(request, "newPassword"));

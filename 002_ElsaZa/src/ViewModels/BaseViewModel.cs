@@ -37,7 +37,7 @@ namespace ElsaZa.ViewModels
         /// Commands of the header every page shows (BaseLayout): the cart button, the bell and the
         /// bar that ends a client's session. The area that owns each page sets it.
         /// </summary>
-        public Command GoToKartCommand { get; set; }
+        public Command GoToKartCommand { get; set; } = new Command(PrizeCatalog.CartViewModel.GoToKart);
         public Command GoToNotificationCommand { get; set; }
         public Command CloseClientSessionCommand { get; set; }
 

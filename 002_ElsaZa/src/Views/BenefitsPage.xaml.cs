@@ -5,6 +5,8 @@ using ElsaZa.Controls;
 using ElsaZa.Models.DirectPrize;
 using ElsaZa.Models.Profile;
 using ElsaZa.Session;
+using ElsaZa.ViewModels;
+using ElsaZa.Views.Templates.Lists;
 using Xamarin.Forms;
 
 namespace ElsaZa.Views
@@ -16,6 +18,33 @@ namespace ElsaZa.Views
         private IndicatorView indicatorEPView;
         private IndicatorView indicatorOPView;
         private IndicatorView indicatorPView;
+
+        public BenefitsViewModel ViewModel { get; }
+
+        public BenefitsPage()
+        {
+            ViewModel = BenefitsViewModel.Shared;
+            PageAnimation = new SlidePageAnimation { Duration = AnimationDuration.Medium, Subtype = AnimationSubtype.FromBottom };
+            InitializeComponent();
+            ViewModel.BaseContainer = baseLayout.main;
+            BindingContext = ViewModel;
+        }
+
+        public IPageAnimation PageAnimation { get; }
+
+        public void OnAnimationStarted(bool isPopAnimation)
+        {
+        }
+
+        public void OnAnimationFinished(bool isPopAnimation)
+        {
+        }
+
+        protected override async void OnAppearing()
+        {
+            base.OnAppearing();
+            await ViewModel.Init();
+        }
 
         /// <summary>
         /// Bindings without a source resolve against the page's BindingContext, which must supply
@@ -399,6 +428,83 @@ namespace ElsaZa.Views
             Content = baseLayout;
         }
 
+        private static object LoadPopularPrizeTemplate()
+        {
+            return new PopularPrizeHomeTemplate();
+        }
+
+        /// <summary>
+        /// A row of two ready prizes (HomePrizeCouple); an empty second place stays hidden.
+        /// </summary>
+        private static object LoadReadyPrizeTemplate()
+        {
+            var prize1 = new HomePrizeTemplate();
+            prize1.SetBinding(BindingContextProperty, "Prize1");
+            var prize2 = new HomePrizeTemplate();
+            prize2.SetBinding(BindingContextProperty, "Prize2");
+            Grid.SetColumn(prize2, 1);
+            return new Grid
+            {
+                Padding = new Thickness(10, 0),
+                ColumnDefinitions =
+                {
+                    new ColumnDefinition { Width = GridLength.Star },
+                    new ColumnDefinition { Width = GridLength.Star }
+                },
+                Children = { prize1, prize2 }
+            };
+        }
+
+        /// <summary>
+        /// A featured category's banner image (HomeBanner).
+        /// </summary>
+        private static object LoadBannerTemplate()
+        {
+            var image = new CachedImage
+            {
+                Margin = new Thickness(20, 0),
+                HeightRequest = 120,
+                Aspect = Aspect.AspectFill,
+                DownsampleToViewSize = true
+            };
+            image.SetBinding(CachedImage.SourceProperty, "ImageURL");
+            return image;
+        }
+
+        private static object LoadExchangedPrizeTemplate()
+        {
+            return new ExchangePrizeTemplate();
+        }
+
+        private static object LoadObjectivePrizeTemplate()
+        {
+            return new ObjectivePrizeTemplate();
+        }
+
+        /// <summary>
+        /// A promotion's image with its name and summary (WSClient Promotion).
+        /// </summary>
+        private static object LoadPromotionTemplate()
+        {
+            var image = new CachedImage
+            {
+                HeightRequest = 120,
+                Aspect = Aspect.AspectFill,
+                DownsampleToViewSize = true
+            };
+            image.SetBinding(CachedImage.SourceProperty, "UrlImage");
+            var title = new Label { Style = FromResources<Style>("ParagraphBold3"), MaxLines = 1 };
+            title.SetBinding(Label.TextProperty, "Description");
+            var summary = new Label { Style = FromResources<Style>("Paragraph5"), MaxLines = 2 };
+            summary.SetBinding(Label.TextProperty, "SummaryText");
+            return new StackLayout
+            {
+                Padding = new Thickness(24, 0),
+                Spacing = 5,
+                Children = { image, title, summary }
+            };
+        }
+
         private static Grid CreateLinkGrid(Label label, string commandPath)
         {
             var linkButton = new Button { BackgroundColor = Color.Transparent };
@@ -437,8 +543,9 @@ namespace ElsaZa.Views
 
         private static T FromResources<T>(string key)
         {
-            // Throws if the key is missing or the resource is not of type T.
-            return (T)Application.Current.Resources[key];
+            // Throws if the key is missing or the resource is not of type T. TryGetValue, unlike the
+            // indexer, also looks into the dictionaries merged from a Source (Fonts, Colors, Styles).
+            return Application.Current.Resources.TryGetValue(key, out var value) ? (T)value : throw new System.Collections.Generic.KeyNotFoundException(key);
         }
     }
 }

@@ -16,6 +16,7 @@ namespace ElsaZa.Views
         public MainPage()
         {
             BindingContext = ViewModel = new MainViewModel();
+            NavigationHolder.Shared.BenefitsNavigation = (NavigationHolder.Shared.BenefitPage = NavigationHolder.AddTab(this, new BenefitsPage(), "Beneficios", "ico_premios")).Navigation;
         }
 
         protected override async void OnAppearing()

@@ -1,3 +1,6 @@
+using System.Collections.ObjectModel;
+using System.Linq;
+
 namespace ElsaZa.Models.PrizeCatalog
 {
     /// <summary>
@@ -18,6 +21,41 @@ namespace ElsaZa.Models.PrizeCatalog
                 itemsInKart = value;
                 OnPropertyChanged(nameof(ItemsInKart));
             }
+        }
+
+        public ObservableCollection<PrizeCart> Items { get; } = new ObservableCollection<PrizeCart>();
+
+        /// <summary>
+        /// A prize already in the cart gets the new units on its own line.
+        /// </summary>
+        public void Add(PrizeCart prize)
+        {
+            var line = Items.FirstOrDefault(it => it.Prize.Id == prize.Prize.Id);
+            if (line != null)
+            {
+                line.Quantity += prize.Quantity;
+            }
+            else
+            {
+                Items.Add(prize);
+            }
+            ItemsInKart = Items.Count;
+        }
+
+        public void Remove(PrizeExchangedPrize prize)
+        {
+            var line = Items.FirstOrDefault(it => it.Prize.Id == prize.Id);
+            if (line != null)
+            {
+                Items.Remove(line);
+            }
+            ItemsInKart = Items.Count;
+        }
+
+        public void CleanCart()
+        {
+            Items.Clear();
+            ItemsInKart = 0;
         }
     }
 }

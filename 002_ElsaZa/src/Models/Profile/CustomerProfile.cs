@@ -2,7 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Threading.Tasks;
 using bravovan.Model;
+using ElsaZa.Models.PrizeCatalog;
+using WSClient;
+using WSClient.CustomerArea.Request;
+using WSClient.CustomerArea.Response;
 using WSClient.Model;
 
 namespace ElsaZa.Models.Profile
@@ -114,6 +119,91 @@ namespace ElsaZa.Models.Profile
             OnPropertyChanged(string.Empty);
         }
 
+        private Task _benefitsPrizes = Task.CompletedTask;
+
+        /// <summary>
+        /// Loads the Benefits area's data of this customer into PrizesHolder (catalog prizes,
+        /// categories, catalogs, promotions, redeemed prizes awaiting a review) and the wish list,
+        /// then raises the holder's StatusChanged. With useCache, data already loaded is kept;
+        /// while a load runs, its task is returned.
+        /// </summary>
+        public Task GetBenefitsPrizes(bool useCache = true)
+        {
+            var holder = PrizesHolder.Instance;
+            if (holder.IsSearching || (useCache && holder.PrizesComplete.Count > 0))
+            {
+                return _benefitsPrizes;
+            }
+            holder.IsSearching = true;
+            return _benefitsPrizes = SearchBenefitsPrizes(holder);
+        }
+
+        private async Task SearchBenefitsPrizes(PrizesHolder holder)
+        {
+            try
+            {
+                var prizes = new List<PrizeExchangedPrize>();
+                GetPrizesByCustomerRP page;
+                do
+                {
+                    page = await new GetPrizesByCustomerRQ
+                    {
+                        Session = await TokenResource.Instance.CustomerArea(),
+                        Pagination = new Pagination { InitLimit = prizes.Count, RowCount = 300 }
+                    }.Send();
+                    if (!page.Success)
+                    {
+                        break;
+                    }
+                    prizes.AddRange(page.PrizeList.Select(PrizeExchangedPrize.From));
+                } while (page.PrizeList.Count > 0 && prizes.Count < (page.Pagination?.RecordsTotal ?? 0));
+
+                var categories = await new GetPrizesCategoriesRQ { Session = await TokenResource.Instance.CustomerArea() }.Send();
+                var catalogs = await new GetCatalogsByCustomerRQ { Session = await TokenResource.Instance.CustomerArea() }.Send();
+                var promotions = await new GetPromotionsOfTargetRQ { Session = await TokenResource.Instance.CustomerArea(), Status = 1 }.Send();
+                var forReview = await new GetExchangePrizesRQ
+                {
+                    Session = await TokenResource.Instance.CustomerArea(),
+                    PendingReviews = true
+                }.Send();
+                await WishListHolder.Instance.SearchWishList(prizes);
+
+                holder.Clear();
+                holder.PrizesComplete.AddRange(prizes);
+                holder.PopularPrizesList.AddRange(prizes.Where(it => it.Outstanding));
+                if (categories.Success)
+                {
+                    holder.CategoryList.AddRange(categories.CategoryList);
+                }
+                if (catalogs.Success)
+                {
+                    holder.CatalogList.AddRange(catalogs.Catalogs.Select(it => new PrizeCatalog.Catalog { Id = it.Id, Name = it.Description }));
+                }
+                if (promotions.Success)
+                {
+                    holder.PromotionsList.AddRange(promotions.Promotions);
+                }
+                if (forReview.Success)
+                {
+                    holder.PrizesForReviewList.AddRange(forReview.Prizes.SelectMany(it => it.PrizeList).Select(it => new PrizeExchange
+                    {
+                        Id = it.Prize.Id,
+                        Title = it.Prize.Name,
+                        Image = it.Prize.PathImageAbsolute,
+                        Date = it.ExchangeDate,
+                        CatalogId = it.Prize.IdCatalog,
+                        Code = it.Prize.PrizeCode,
+                        MovementId = it.MovementDeliver?.Id ?? 0
+                    }));
+                }
+            }
+            finally
+            {
+                holder.IsSearching = false;
+                holder.NotifyStatusChanged();
+            }
+        }
+
         /// <summary>
         /// Empties the profile when the session ends.
         /// </summary>
@@ -121,6 +211,7 @@ namespace ElsaZa.Models.Profile
         {
             SetInfoFromCustomer(new Customer());
             ShowClientLabel = false;
+            PrizesHolder.Instance.Clear();
         }
 
         /// <summary>

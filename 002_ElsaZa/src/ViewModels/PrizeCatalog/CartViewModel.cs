@@ -76,6 +76,18 @@ namespace ElsaZa.ViewModels.PrizeCatalog
             IsBusy = false;
         }
 
+        /// <summary>
+        /// The header's cart button (BaseViewModel.GoToKartCommand): the Benefits tab, with the
+        /// cart on top of its stack.
+        /// </summary>
+        public static async void GoToKart()
+        {
+            ((TabbedPage)Application.Current.MainPage).CurrentPage = NavigationHolder.Shared.BenefitPage;
+            // A brief yield lets the tab switch take effect before the cart is pushed.
+            await System.Threading.Tasks.Task.Delay(10);
+            await NavigationHolder.Shared.BenefitsNavigation.PushAsync(new CartPage());
+        }
+
         public void UpdateCart()
         {
             // The warning is shown only when the customer is in the configured warning zone and

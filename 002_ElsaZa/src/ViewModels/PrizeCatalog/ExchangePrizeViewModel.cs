@@ -83,13 +83,13 @@ namespace ElsaZa.ViewModels.PrizeCatalog
             }
            
             // References are shown and required only if some item is neither a digital certificate
-            // nor in the CocaColaId category.
+            // nor in the JalviRoId category.
             References = new BaseEntry
             {
                 Label = "Referencias",
                 Value = CustomerProfile.Instance.DynamicFields.Find(it=> it.Id == Configuration.Configuration.Instance.ReferenceId)?.Value,
-                Show = Cart.Current.Items.Any(it => it.Prize.CategoryId != Configuration.Configuration.Instance.CocaColaId && it.Prize.CategoryId != Configuration.Configuration.Instance.DigitalCertificateId),
-                Required = Cart.Current.Items.Any(it => it.Prize.CategoryId != Configuration.Configuration.Instance.CocaColaId && it.Prize.CategoryId != Configuration.Configuration.Instance.DigitalCertificateId)
+                Show = Cart.Current.Items.Any(it => it.Prize.CategoryId != Configuration.Configuration.Instance.JalviRoId && it.Prize.CategoryId != Configuration.Configuration.Instance.DigitalCertificateId),
+                Required = Cart.Current.Items.Any(it => it.Prize.CategoryId != Configuration.Configuration.Instance.JalviRoId && it.Prize.CategoryId != Configuration.Configuration.Instance.DigitalCertificateId)
             };
            
             EmailEntry = new EmailEntry
@@ -160,9 +160,7 @@ namespace ElsaZa.ViewModels.PrizeCatalog
             }
 
 
-            // This check runs even when UseOtherEmail is off, so stale text left in either entry
-            // still blocks sending.
-            if (EmailEntry.Value != ConfirmEmail.Value)
+            if (UseOtherEmail && EmailEntry.Value != ConfirmEmail.Value)
             {
                 ShowToastModal("Canje de premios", "La confirmación de email no coincide.", ToastModal.Type.ERROR);
                 return;

@@ -100,19 +100,10 @@ namespace ElsaZa.ViewModels.PrizeCatalog
                 // KeyNotFoundException.
                 PrizesViewModel.StaticFilter.Order = OrderName[Order.Value.GetSelectedId()];
             }
-            // A cleared entry leaves the old StaticFilter bound in place, because null is never
-            // written back here.
-            if (MinPrice.Value != null)
-            {
-                // int.Parse assumes Validate has already accepted the text as a number and will
-                // throw otherwise.
-                PrizesViewModel.StaticFilter.MinPoints = int.Parse(MinPrice.Value);
-
-            }
-            if (MaxPrice.Value != null)
-            {
-                PrizesViewModel.StaticFilter.MaxPoints = int.Parse(MaxPrice.Value);
-            }
+            // A cleared entry clears its bound. int.Parse assumes Validate has already accepted
+            // the text as a number and will throw otherwise.
+            PrizesViewModel.StaticFilter.MinPoints = string.IsNullOrWhiteSpace(MinPrice.Value) ? (int?)null : int.Parse(MinPrice.Value);
+            PrizesViewModel.StaticFilter.MaxPoints = string.IsNullOrWhiteSpace(MaxPrice.Value) ? (int?)null : int.Parse(MaxPrice.Value);
             PrizesViewModel.StaticFilter.Outstading = this.OutstadingPrize;
             PrizesViewModel.StaticFilter.TopTen = this.TopTen;
             // ApplyFilter is only a flag for whoever shows this filter; nothing in this class
@@ -130,7 +121,7 @@ namespace ElsaZa.ViewModels.PrizeCatalog
             {
                 return valid;
             }
-            if (MinPrice.Value != null && MaxPrice.Value != null)
+            if (!string.IsNullOrWhiteSpace(MinPrice.Value) && !string.IsNullOrWhiteSpace(MaxPrice.Value))
             {
                 // Equal bounds are rejected too, so Min must be strictly less than Max.
                 if (int.Parse(MinPrice.Value) >= int.Parse(MaxPrice.Value))

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Net.Http;
 using ElsaZa.Models.PrizeCatalog;
 using ElsaZa.Models.Profile;
-using ElsaZa.Views.BaseViews.Interfaces;
 using ElsaZa.Views.PrizeCatalog;
 using ElsaZa.Views.Templates.Modal;
 using WSClient;

@@ -7,9 +7,6 @@ using System.Windows.Input;
 using ElsaZa.Common;
 using ElsaZa.Extensions;
 using ElsaZa.Models.Profile;
-using ElsaZa.ViewModels.BaseViewModels;
-using ElsaZa.Views.BaseViews;
-using ElsaZa.Views.BaseViews.Interfaces;
 using ElsaZa.Views.PrizeCatalog;
 using WSClient;
 using WSClient.CustomerArea.Request;
@@ -363,9 +360,9 @@ namespace ElsaZa.ViewModels.PrizeCatalog
                     aux.Sort((a, b) => b.Points.CompareTo(a.Points));
             }
 
-            // Any non-null value, false included, keeps only outstanding prizes. Filtering after
-            // sorting keeps the sort order.
-            if (StaticFilter.Outstading != null)
+            // Only outstanding prizes when the box is ticked. Filtering after sorting keeps the
+            // sort order.
+            if (StaticFilter.Outstading == true)
             {
                 aux = aux.Where(it => it.Outstanding).ToList();
             }

@@ -4,7 +4,6 @@ using ElsaZa.Common;
 using ElsaZa.Models.Entry;
 using ElsaZa.Models.Profile;
 using ElsaZa.Models.PrizeCatalog;
-using ElsaZa.Resources.Strings;
 using ElsaZa.Views.PrizeCatalog;
 using ElsaZa.Views.Templates.Modal;
 using APIClient.Transfers.Request;
@@ -216,7 +215,7 @@ namespace ElsaZa.ViewModels.PrizeCatalog
 
 			CustomerProfile.Instance.GetBenefitsPrizes();
 			var modal = new SuccessExchangePage(
-				promotionalCodeUsed: true
+				success: true
 			);
 
 			await Application.Current.MainPage.Navigation.PushModalAsync(modal);

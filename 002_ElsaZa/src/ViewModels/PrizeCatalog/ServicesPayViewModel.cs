@@ -5,9 +5,9 @@ using ElsaZa.Common;
 using ElsaZa.Models.Entry;
 using ElsaZa.Models.Profile;
 using ElsaZa.Models.PrizeCatalog;
-using ElsaZa.Resources.Strings;
 using ElsaZa.Views.PrizeCatalog;
 using ElsaZa.Views.Templates.Modal;
+using WSClient.BackOffice.Request;
 using WSClient.BackOffice.Response;
 using WSClient;
 using WSClient.CustomerArea.Request;
@@ -189,7 +189,7 @@ namespace ElsaZa.ViewModels.PrizeCatalog
 
 			CustomerProfile.Instance.GetBenefitsPrizes();
 			var modal = new SuccessExchangePage(
-				promotionalCodeUsed: true
+				success: true
 			);
 
 			await Application.Current.MainPage.Navigation.PushModalAsync(modal);

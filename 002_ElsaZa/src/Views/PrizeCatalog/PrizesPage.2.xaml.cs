@@ -21,21 +21,14 @@ namespace ElsaZa.Views.PrizeCatalog
         private Image cancelButton;
         #endregion FIELDS
 
-        #region CONSTRUCTORS
-        public PrizesPage()
-        {
-            InitializeComponent();
-        }
-        #endregion CONSTRUCTORS
-
         #region METHODS
         #region METHODS-LAYOUT
         /// <summary>
         /// Builds the page in code: a refreshable prize grid whose header holds the popular-prizes
         /// strip, then a search header and a category button added after it so they draw above the
-        /// list.
+        /// list. The grid's items use prizeTemplate (ItemPrize of PrizesPage.xaml).
         /// </summary>
-        private void InitializeComponent()
+        private void BuildLayout(DataTemplate prizeTemplate)
         {
             NavigationPage.SetHasNavigationBar(this, false);
 
@@ -111,10 +104,10 @@ namespace ElsaZa.Views.PrizeCatalog
 
             listHeader.Children.Add(popularLayout);
             prizes.Header = listHeader;
-            prizes.ItemTemplate = new DataTemplate(LoadPrizeTemplate);
+            prizes.ItemTemplate = prizeTemplate;
 
             refreshView.Content = prizes;
-            relativeLayout.Children.Add(refreshView);
+            ((ICollection<View>)relativeLayout.Children).Add(refreshView);
 
             // Search and filter header
             header = new Grid
@@ -233,7 +226,7 @@ namespace ElsaZa.Views.PrizeCatalog
             categoryLabel.SetBinding(Label.TextProperty, "CategoryLabel");
             header.Children.Add(categoryLabel);
 
-            relativeLayout.Children.Add(header);
+            ((ICollection<View>)relativeLayout.Children).Add(header);
 
             // Floating categories button
             var categoryFrame = new Frame
@@ -273,7 +266,7 @@ namespace ElsaZa.Views.PrizeCatalog
             });
             categoryFrame.Content = categoryLayout;
 
-            relativeLayout.Children.Add(categoryFrame);
+            ((ICollection<View>)relativeLayout.Children).Add(categoryFrame);
 
             baseLayout = new BaseLayout();
             baseLayout.Body = relativeLayout;
@@ -283,23 +276,15 @@ namespace ElsaZa.Views.PrizeCatalog
         private static object GetResource(string key)
         {
             // Throws KeyNotFoundException if the key is absent from the application resources.
-            return Application.Current.Resources[key];
+            // TryGetValue, unlike the indexer, also looks into the dictionaries merged from a Source.
+            return Application.Current.Resources.TryGetValue(key, out var value) ? value : throw new KeyNotFoundException(key);
         }
         #endregion
 
         #region METHODS-GRID
-        /// <summary>
-        /// Clears the search text, then reports the emptied entry so the results refresh as they
-        /// would after typing.
-        /// </summary>
-        void TapGestureRecognizer_Tapped_3(System.Object sender, System.EventArgs e)
+        private static object LoadPopularPrizeTemplate()
         {
-            (BindingContext as PrizesViewModel)?.ResetSearchTextCommand.Execute(null);
-            (BindingContext as PrizesViewModel)?.SearchTextChangedCommand.Execute(searchEntry);
-        }
-        void searchEntry_TextChanged(System.Object sender, Xamarin.Forms.TextChangedEventArgs e)
-        {
-            (BindingContext as PrizesViewModel)?.SearchTextChangedCommand.Execute(searchEntry);
+            return new Templates.Lists.PopularPrizeTemplate();
         }
         #endregion
 
@@ -311,13 +296,5 @@ namespace ElsaZa.Views.PrizeCatalog
         }
         #endregion
         #endregion METHODS
-
-        /// <summary>
-        /// Only logs the vertical scroll delta.
-        /// </summary>
-        void prizes_Scrolled(System.Object sender, Xamarin.Forms.ItemsViewScrolledEventArgs e)
-        {
-            System.Diagnostics.Debug.WriteLine(e.VerticalDelta);
-        }
     }
 }

@@ -18,6 +18,7 @@ namespace ElsaZa.Views.PrizeCatalog
             ViewModel = new PrizesViewModel();
             PageAnimation = new SlidePageAnimation() { Duration = AnimationDuration.Medium, Subtype = AnimationSubtype.FromBottom };
             InitializeComponent();
+            BuildLayout((DataTemplate)((Grid)Content).Resources["ItemPrize"]);
 
             baseLayout.main.Children.Add(new Views.Templates.PointIndicator(),
                                          Constraint.RelativeToParent((parent) => {

@@ -1,0 +1,166 @@
+using ElsaZa.Common;
+using ElsaZa.Models.PrizeCatalog;
+using ElsaZa.Session;
+using ElsaZa.ViewModels;
+using ElsaZa.ViewModels.PrizeCatalog;
+using ElsaZa.Views;
+using ElsaZa.Views.PrizeCatalog;
+using Xamarin.Forms;
+
+namespace ElsaZa.Tests.Benefits
+{
+    /// <summary>
+    /// The Benefits tab of a líder (maria.lopez, 12,450 points) against the back-end stand-in: the
+    /// home, the catalog with its search and filter, a prize's detail with the wish list, and the
+    /// cart.
+    /// </summary>
+    public class BenefitsTests : IClassFixture<StandInFixture>
+    {
+        private readonly global::ElsaZa.App app;
+
+        public BenefitsTests(StandInFixture server)
+        {
+            app = Tab.Start(server.BaseUrl, "maria.lopez", "Lideres2026");
+        }
+
+        [Fact]
+        public async Task Home_ShowsTheCustomersBenefitsFromTheStandIn()
+        {
+            var main = Assert.IsType<MainPage>(AppHost.ShownPage(app));
+            Assert.IsType<BenefitsPage>(((NavigationPage)main.Children[0]).RootPage);
+            var home = BenefitsViewModel.Shared;
+
+            await AppHost.OnMainAsync(() => home.Init());
+
+            Assert.Equal(new long[] { 5101, 5103 }, home.PopularPrizeList.Select(it => it.Id));
+            // Prizes the 12,450 points reach, two a row; the last row's second place is empty.
+            var ready = home.ReadyPrizes.SelectMany(it => new[] { it.Prize1, it.Prize2 }).ToList();
+            Assert.Equal(new long[] { 5101, 5102, 5103, 5104 }, ready.Select(it => it.Id));
+            Assert.All(ready, it => Assert.True(it.IsVisible && it.Points <= 12450 && it.ImageURL != null));
+            Assert.Equal(new[] { "20" }, home.Banners.Select(it => it.CategoryId));
+            Assert.Equal(new long[] { 5103, 5108 }, home.ObjectivePrizesList.Select(it => it.Id));
+            Assert.Equal(new long[] { 7711, 7720 }, home.PromotionsList.Select(it => it.Id));
+            Assert.Equal(new long[] { 5101, 5102 }, home.ExchangePrizeList.Select(it => it.Prize.Id));
+            Assert.Equal("https://rewards.example/images/prizes/ELE-0101.jpg", home.ExchangePrizeList[0].Prize.PathImage);
+            Assert.Equal(0, home.PendingForReview);
+
+            AppHost.OnMain(() => home.ShowTravelsCommand.Execute(null));
+            Assert.StartsWith("https://tools.loyalty.example/travel/sso/107/", Xamarin.Essentials.Launcher.LastOpenedUri);
+        }
+
+        [Fact]
+        public void Catalog_ListsThePrizesOfTheStandIn_AndTheSearchNarrowsIt()
+        {
+            var catalog = Tab.OpenCatalog();
+
+            Assert.Equal(8, catalog.NumPrizes);
+            Assert.Equal(8, catalog.Prizes.Count);
+            Assert.Contains(catalog.Prizes, it => it.Name == "Licuadora de 10 velocidades" && it.Points == 2950 && it.CategoryId == 32);
+
+            // Typing calls ApplyFilter through the entry's TextChanged; every word must match.
+            AppHost.OnMain(() => catalog.SearchText = "JUEGO sartenes");
+            AppHost.OnMain(() => catalog.ApplyFilter());
+
+            Assert.Equal(1, catalog.NumPrizes);
+            Assert.Equal(5108, Assert.Single(catalog.Prizes).Id);
+        }
+
+        [Fact]
+        public void Filter_OrdersAndBoundsThePoints_AndAnUntickedBoxFiltersNothing()
+        {
+            var catalog = Tab.OpenCatalog();
+
+            var filter = Tab.OpenFilter(catalog);
+            AppHost.OnMain(() =>
+            {
+                filter.ViewModel.Order.Value = filter.ViewModel.OrderList.Single(it => it.Name == "Descendente (Puntos)");
+                filter.ViewModel.MinPrice.Value = "2500";
+                filter.ViewModel.MaxPrice.Value = "5000";
+                filter.ViewModel.OutstadingPrize = true;
+                filter.ViewModel.OutstadingPrize = false;
+            });
+            Tab.Tap(filter, "Aplicar");
+
+            Assert.IsType<MainPage>(AppHost.ShownPage(app));
+            Assert.Equal(new[] { 5000, 4800, 3500, 3000, 2950, 2500 }, catalog.Prizes.Select(it => it.Points));
+
+            filter = Tab.OpenFilter(catalog);
+            AppHost.OnMain(() => filter.ViewModel.OutstadingPrize = true);
+            Tab.Tap(filter, "Aplicar");
+
+            Assert.Equal(new long[] { 5101 }, catalog.Prizes.Select(it => it.Id));
+        }
+
+        [Fact]
+        public void Filter_AClearedPriceFieldDropsItsBound()
+        {
+            var catalog = Tab.OpenCatalog();
+            var filter = Tab.OpenFilter(catalog);
+            AppHost.OnMain(() => filter.ViewModel.MinPrice.Value = "4000");
+            Tab.Tap(filter, "Aplicar");
+            Assert.Equal(3, catalog.NumPrizes);
+
+            filter = Tab.OpenFilter(catalog);
+            Assert.Equal("4000", filter.ViewModel.MinPrice.Value);
+            AppHost.OnMain(() => filter.ViewModel.MinPrice.Value = "");
+            Tab.Tap(filter, "Aplicar");
+
+            Assert.IsType<MainPage>(AppHost.ShownPage(app));
+            Assert.Equal(8, catalog.NumPrizes);
+        }
+
+        [Fact]
+        public void Detail_ShowsTheReviews_AndTheWishListButtonAddsAndRemoves()
+        {
+            var detail = Tab.OpenDetail(Tab.OpenCatalog(), 5102);
+
+            Assert.Equal("Reseñas (2)", detail.ReviewLabel);
+            Assert.Equal(4, detail.Qualify);
+            Assert.Equal("+ AGREGAR AL CARRITO", detail.TextRedeemButton);
+
+            AppHost.OnMain(() => detail.AddToWishListCommand.Execute(null));
+            Assert.True(detail.Prize.IsWishList);
+            Assert.Contains(WishListHolder.Instance.PrizesList, it => it.Id == 5102);
+            Assert.Equal("Agregado a mis objetivos", Tab.BlackToast(detail));
+
+            AppHost.OnMain(() => detail.AddToWishListCommand.Execute(null));
+            Assert.False(detail.Prize.IsWishList);
+            Assert.DoesNotContain(WishListHolder.Instance.PrizesList, it => it.Id == 5102);
+        }
+
+        [Fact]
+        public void AddToCart_ShowsTheCart_WhereALineIsChangedAndRemoved()
+        {
+            var detail = Tab.OpenDetail(Tab.OpenCatalog(), 5101);
+
+            AppHost.OnMain(() => detail.AddToCartCommand.Execute(null));
+
+            var cartPage = Tab.Top<CartPage>();
+            var line = Assert.Single(Cart.Current.Items);
+            Assert.Equal((5101L, 1), (line.Prize.Id, line.Quantity));
+            Assert.Equal(1, Cart.Current.ItemsInKart);
+
+            AppHost.OnMain(() => cartPage.ViewModel.EditCommand.Execute(line));
+            var edit = Assert.IsType<AddToCartPage>(AppHost.ShownPage(app));
+            Tab.Tap(edit, "+");
+            Tab.Tap(edit, "+");
+            Tab.Tap(edit, "Actualizar Producto");
+            Assert.IsType<MainPage>(AppHost.ShownPage(app));
+            Assert.Same(cartPage, Tab.Top<CartPage>());
+            Assert.Equal(3, line.Quantity);
+
+            // The header's cart button opens the cart from anywhere in the tab.
+            AppHost.OnMainAsync(() => NavigationHolder.Shared.BenefitsNavigation.PopToRootAsync()).Wait();
+            AppHost.OnMain(() => BenefitsViewModel.Shared.GoToKartCommand.Execute(null));
+            cartPage = Tab.Top<CartPage>();
+
+            AppHost.OnMain(() => cartPage.ViewModel.EditCommand.Execute(line));
+            edit = Assert.IsType<AddToCartPage>(AppHost.ShownPage(app));
+            AppHost.OnMain(() => Tab.Find<Controls.CustomStepper>(edit).Counter = 1);
+            Tab.Tap(edit, "−");
+            Assert.IsType<MainPage>(AppHost.ShownPage(app));
+            Assert.Empty(Cart.Current.Items);
+            Assert.Equal(0, Cart.Current.ItemsInKart);
+        }
+    }
+}

@@ -1,0 +1,89 @@
+using ElsaZa.Common;
+using ElsaZa.Host;
+using ElsaZa.Models.PrizeCatalog;
+using ElsaZa.Session;
+using ElsaZa.ViewModels;
+using ElsaZa.ViewModels.PrizeCatalog;
+using ElsaZa.Views.PrizeCatalog;
+using Xamarin.Forms;
+
+namespace ElsaZa.Tests.Benefits
+{
+    /// <summary>
+    /// Goes through the Benefits tab as the user does: the app started with a saved log-in, the
+    /// buttons tapped, the page shown next read from the tab's stack or the modal stack.
+    /// </summary>
+    internal static class Tab
+    {
+        /// <summary>
+        /// The app started as the customer, with an empty cart and no catalog filter.
+        /// </summary>
+        public static global::ElsaZa.App Start(string baseUrl, string username, string password)
+        {
+            AppHost.Install();
+            AppHost.Launch(baseUrl);
+            AppHost.OnMainAsync(() => Principal.Shared.SetToken(username, password)).Wait();
+            Cart.Current.CleanCart();
+            PrizesViewModel.StaticFilter = new PrizesViewModel.Filter();
+            return AppHost.Launch(baseUrl);
+        }
+
+        public static T Top<T>() where T : Page => Assert.IsType<T>(NavigationHolder.Shared.BenefitsNavigation.NavigationStack.Last());
+
+        /// <summary>
+        /// "VER TODOS LOS PREMIOS" on the Benefits home.
+        /// </summary>
+        public static PrizesViewModel OpenCatalog()
+        {
+            AppHost.OnMainAsync(() => BenefitsViewModel.Shared.Init()).Wait();
+            AppHost.OnMain(() => BenefitsViewModel.Shared.PrizesCatalogCommand.Execute(null));
+            return Top<PrizesPage>().ViewModel;
+        }
+
+        /// <summary>
+        /// "Filtrar" on the catalog: the filter, shown modally.
+        /// </summary>
+        public static FilterPage OpenFilter(PrizesViewModel catalog)
+        {
+            AppHost.OnMain(() => catalog.ShowFilterCommand.Execute(null));
+            return Assert.IsType<FilterPage>(Application.Current.MainPage.Navigation.ModalStack.Last());
+        }
+
+        /// <summary>
+        /// A tap on the prize's card in the catalog.
+        /// </summary>
+        public static PrizeDetailViewModel OpenDetail(PrizesViewModel catalog, long prizeId)
+        {
+            AppHost.OnMain(() => catalog.ShowDetailCommand.Execute(catalog.Prizes.Single(it => it.Id == prizeId)));
+            return Top<PrizeDetailPage>().ViewModel;
+        }
+
+        public static T Find<T>(Element root, Func<T, bool> match = null) where T : Element
+        {
+            return Phone.Run(() => All(root).OfType<T>().First(it => match == null || match(it)));
+        }
+
+        private static IEnumerable<Element> All(Element element)
+        {
+            return new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(All));
+        }
+
+        /// <summary>
+        /// Taps the page's button with that text.
+        /// </summary>
+        public static void Tap(Page page, string text)
+        {
+            var button = Find<Button>(page, it => it.Text == text);
+            AppHost.OnMain(() => ((IButtonController)button).SendClicked());
+        }
+
+        /// <summary>
+        /// The text of the black toast shown over the view model's page.
+        /// </summary>
+        public static string BlackToast(BaseViewModel viewModel)
+        {
+            var toast = Find<Views.Templates.Modal.ToastBlackModal>(viewModel.BaseContainer);
+            return Phone.Run(() => toast.FindByName<Label>("labelText").Text);
+        }
+    }
+}
