@@ -16,6 +16,15 @@ namespace ElsaZa.StandIn
         /// </summary>
         private static readonly ConcurrentDictionary<string, string> Sessions = new ConcurrentDictionary<string, string>();
 
+        /// <summary>
+        /// Movements made by exchanges (id -> the exchange's request fields, with the account's
+        /// "customerId", the "pointsTaken" and, once cancelled, "canceled" = "true"). Static like
+        /// the sessions; ids are unique in the process.
+        /// </summary>
+        public static readonly ConcurrentDictionary<string, Dictionary<string, string>> Movements = new ConcurrentDictionary<string, Dictionary<string, string>>();
+
+        private static long lastMovement = 9001214;
+
         private readonly DataFolder data;
         private readonly Dictionary<string, string> namespaces;
         private readonly Dictionary<string, Dictionary<string, string>> operators;
@@ -44,6 +53,23 @@ namespace ElsaZa.StandIn
             var token = prefix + "-" + Guid.NewGuid().ToString("N");
             Sessions[token] = "";
             return token;
+        }
+
+        /// <summary>Records an exchange's movement; returns its id.</summary>
+        public string OpenMovement(Dictionary<string, string> account, long points, Dictionary<string, string> request)
+        {
+            var id = Interlocked.Increment(ref lastMovement).ToString();
+            Movements[id] = new Dictionary<string, string>(request) { ["customerId"] = account?["id"], ["pointsTaken"] = points.ToString() };
+            return id;
+        }
+
+        /// <summary>Cancels a movement once: the points it took go back to its account.</summary>
+        public void CancelMovement(string id)
+        {
+            if (id == null || !Movements.TryGetValue(id, out var movement) || movement.ContainsKey("canceled")) return;
+            movement["canceled"] = "true";
+            var account = Accounts.Find(a => a["id"] == movement["customerId"]);
+            if (account != null) account["points"] = (long.Parse(account["points"]) + long.Parse(movement["pointsTaken"])).ToString();
         }
 
         public void LogIn(string session, Dictionary<string, string> account)

@@ -103,13 +103,19 @@ namespace ElsaZa.StandIn
                         break;
                     case "customerArea/ExchangePrizes":
                         // The prize's points leave the balance of the account logged in (in memory).
+                        var cost = 0L;
                         if (account != null && long.TryParse(Field(request, "pointUse"), out var price))
                         {
-                            var cost = price * (long.TryParse(Field(request, "quantity"), out var units) ? units : 1);
+                            cost = price * (long.TryParse(Field(request, "quantity"), out var units) ? units : 1);
                             var balance = long.Parse(account["points"]);
                             if (balance < cost) failure = NotEnoughPoints;
                             else account["points"] = (balance - cost).ToString();
                         }
+                        // The exchange is a movement, which the back office can cancel.
+                        if (failure == null) values["movementId"] = soap.OpenMovement(account, cost, request);
+                        break;
+                    case "backOffice/CancelTransactionById":
+                        soap.CancelMovement(Field(request, "movementID"));
                         break;
                     case "customerArea/ChangePasswordByRecovery":
                         if (Field(request, "verificationCode") != account["verificationCode"]) failure = WrongCode;
@@ -152,6 +158,7 @@ namespace ElsaZa.StandIn
                 // A variant for one request value, e.g. GetGeoLevels.fatherId-9.xml, stands in for the plain file.
                 file = request.Select(f => $"{operation}.{f.Key}-{f.Value}.xml").FirstOrDefault(v => soap.Exists(service, v)) ?? file;
             }
+            values.TryAdd("movementId", "0");   // a refused exchange makes no movement
             var kind = Field(request, "kind");
             return soap.Render(service, file, values, failure,
                 operation == "GetMovements" && !string.IsNullOrEmpty(kind) ? answer => KeepKind(answer, kind) : null);

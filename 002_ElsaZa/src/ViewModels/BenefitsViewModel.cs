@@ -81,6 +81,7 @@ namespace ElsaZa.ViewModels
                 IsBusy = false;
             });
             ShowTravelsCommand = new Command(async () => await ShowTravels());
+            DirectPrizesCommand = new Command(async () => await NavigationHolder.Shared.BenefitsNavigation.PushAsync(new Views.DirectPrizes.DirectPrizeListPage()));
         }
 
         /// <summary>

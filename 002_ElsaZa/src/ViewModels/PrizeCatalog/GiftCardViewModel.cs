@@ -114,7 +114,7 @@ namespace ElsaZa.ViewModels.PrizeCatalog
 
 
                 IsBusy = false;
-                ShowToastModal("Ocurrió un error", giftCardResponse.Message, ToastModal.Type.ERROR);
+                ShowToastModal("Ocurrió un error", giftCardResponse.Response?.Message ?? giftCardResponse.Message, ToastModal.Type.ERROR);
                 return;
             }
 

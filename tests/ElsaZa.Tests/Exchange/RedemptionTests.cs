@@ -1,0 +1,160 @@
+using bravovan.CustomerArea.Request;
+using ElsaZa.Common;
+using ElsaZa.Models.Profile;
+using ElsaZa.StandIn;
+using ElsaZa.Tests.Benefits;
+using ElsaZa.ViewModels.PrizeCatalog;
+using ElsaZa.Views;
+using ElsaZa.Views.PrizeCatalog;
+using WSClient;
+
+namespace ElsaZa.Tests.Exchange
+{
+    /// <summary>
+    /// Prizes with their own redemption page (gift card, phone recharge, services payment),
+    /// opened from the prize's detail and run against the back-end stand-in, which takes the
+    /// points on the exchange and gives them back when the back office cancels its movement.
+    /// </summary>
+    public class RedemptionTests : IClassFixture<StandInFixture>
+    {
+        private readonly string baseUrl;
+
+        public RedemptionTests(StandInFixture server)
+        {
+            baseUrl = server.BaseUrl;
+        }
+
+        /// <summary>
+        /// The catalog, the prize's detail and its redeem button: the page the detail opens.
+        /// </summary>
+        private static T Redeem<T>(long prizeId) where T : Xamarin.Forms.Page
+        {
+            var detail = Tab.OpenDetail(Tab.OpenCatalog(), prizeId);
+            Assert.Equal("CANJEAR", detail.TextRedeemButton);
+            AppHost.OnMain(() => detail.AddToCartCommand.Execute(null));
+            return Tab.Top<T>();
+        }
+
+        private static async Task<long> Balance()
+        {
+            return (long)(await new GetCustomerRQ { Session = await TokenResource.Instance.CustomerArea() }.Send()).Customer.Balance_points;
+        }
+
+        /// <summary>
+        /// The last exchange the stand-in recorded for the prize.
+        /// </summary>
+        private static Dictionary<string, string> LastMovement(string prizeCode)
+        {
+            return SoapData.Movements.Where(it => it.Value["prizeCode"] == prizeCode).OrderBy(it => long.Parse(it.Key)).Last().Value;
+        }
+
+        /// <summary>
+        /// "ACEPTAR" on the success page: back to the Benefits home.
+        /// </summary>
+        private static void Accept(global::ElsaZa.App app)
+        {
+            Tab.Tap(Assert.IsType<SuccessExchangePage>(AppHost.ShownPage(app)), "ACEPTAR");
+            Assert.IsType<MainPage>(AppHost.ShownPage(app));
+            Assert.IsType<BenefitsPage>(Assert.Single(NavigationHolder.Shared.BenefitsNavigation.NavigationStack));
+        }
+
+        [Fact]
+        public async Task GiftCard_IsIssuedAndMailed_AndThePointsLeaveTheBalance()
+        {
+            var app = Tab.Start(baseUrl, "maria.lopez", "Lideres2026");
+            var before = await Balance();
+
+            var giftCard = Redeem<GiftCardPage>(5106).ViewModel;
+            AppHost.OnMain(() => giftCard.ExchangeCommand.Execute(null));
+
+            Assert.IsType<SuccessExchangePage>(AppHost.ShownPage(app));
+            Assert.Equal(before - 5000, await Balance());
+            Assert.Equal(before - 5000, CustomerProfile.Instance.Points);
+            Accept(app);
+        }
+
+        [Fact]
+        public async Task Recharge_ToAnotherNumber_AsksForTenDigits_ThenTopsItUp()
+        {
+            var app = Tab.Start(baseUrl, "maria.lopez", "Lideres2026");
+            var before = await Balance();
+
+            var recharge = Redeem<RechargePage>(5104).ViewModel;
+            Assert.True(recharge.MySelectedNumber);
+            AppHost.OnMain(() => recharge.OtherSelectedNumberCommand.Execute(null));
+            AppHost.OnMain(() => recharge.OtherNumber.Value = "55 1234");
+            AppHost.OnMain(() => recharge.ExchangeCommand.Execute(null));
+
+            Assert.True(recharge.OtherNumber.ShowRequired);
+            Assert.Equal(before, await Balance());
+
+            AppHost.OnMain(() => recharge.OtherNumber.Value = "(55) 1234-9876");
+            AppHost.OnMain(() => recharge.ExchangeCommand.Execute(null));
+
+            Assert.IsType<SuccessExchangePage>(AppHost.ShownPage(app));
+            Assert.Equal(before - 1000, await Balance());
+            Assert.Equal(before - 1000, CustomerProfile.Instance.Points);
+            Accept(app);
+        }
+
+        [Fact]
+        public async Task ServicesPay_PaysTheReferenceTyped()
+        {
+            var app = Tab.Start(baseUrl, "maria.lopez", "Lideres2026");
+            var before = await Balance();
+
+            var pay = Redeem<ServicesPayPage>(5107).ViewModel;
+            AppHost.OnMain(() =>
+            {
+                pay.ServiceNumber.Value = "012345678901";
+                pay.Amount.Value = "300";
+            });
+            AppHost.OnMain(() => pay.ExchangeCommand.Execute(null));
+
+            Assert.IsType<SuccessExchangePage>(AppHost.ShownPage(app));
+            Assert.Equal(before - 3000, await Balance());
+            Accept(app);
+        }
+
+        [Fact]
+        public async Task ServicesPay_TransferRefused_CancelsTheMovement_AndShowsTheFailure()
+        {
+            var app = Tab.Start(baseUrl, "maria.lopez", "Lideres2026");
+            var before = await Balance();
+
+            // The stand-in's transfer service refuses an amount of 99999 (no credit left).
+            var pay = Redeem<ServicesPayPage>(5107).ViewModel;
+            AppHost.OnMain(() =>
+            {
+                pay.ServiceNumber.Value = "012345678901";
+                pay.Amount.Value = "99999";
+            });
+            AppHost.OnMain(() => pay.ExchangeCommand.Execute(null));
+
+            var failed = Tab.Top<FailedExchangeModalPage>();
+            Assert.IsType<MainPage>(AppHost.ShownPage(app));
+            Assert.Equal("true", LastMovement("SER-0300")["canceled"]);
+            Assert.Equal(before, await Balance());
+            Assert.False(pay.IsBusy);
+
+            Tab.Tap(failed, "ACEPTAR");
+            Assert.IsType<BenefitsPage>(Assert.Single(NavigationHolder.Shared.BenefitsNavigation.NavigationStack));
+        }
+
+        [Fact]
+        public async Task GiftCard_Refused_CancelsTheMovement_AndShowsTheProvidersMessage()
+        {
+            // The stand-in's gift-card service refuses rosa.martinez's account.
+            var app = Tab.Start(baseUrl, "rosa.martinez", "Lideres2026");
+            var before = await Balance();
+
+            var giftCard = Redeem<GiftCardPage>(5106).ViewModel;
+            AppHost.OnMain(() => giftCard.ExchangeCommand.Execute(null));
+
+            Assert.IsType<GiftCardPage>(NavigationHolder.Shared.BenefitsNavigation.NavigationStack.Last());
+            Assert.Equal(("Ocurrió un error", "No se obtuvo ningún resultado con los datos proporcionados"), AppHost.Toast(giftCard.BaseContainer));
+            Assert.Equal("true", LastMovement("TRG-0500")["canceled"]);
+            Assert.Equal(before, await Balance());
+        }
+    }
+}
