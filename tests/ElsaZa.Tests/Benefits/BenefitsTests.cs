@@ -110,6 +110,21 @@ namespace ElsaZa.Tests.Benefits
         }
 
         [Fact]
+        public void Categories_NarrowTheCatalogToTheOneTapped()
+        {
+            var catalog = Tab.OpenCatalog();
+
+            AppHost.OnMain(() => catalog.ShowCategoryFilterCommand.Execute(null));
+            var categories = Assert.IsType<FilterCategoryPage>(AppHost.ShownPage(app));
+            var hogar = Tab.Find<Label>(categories, it => it.Text == "Hogar");
+            AppHost.OnMain(() => ((TapGestureRecognizer)hogar.GestureRecognizers[0]).SendTapped(hogar));
+
+            Assert.IsType<MainPage>(AppHost.ShownPage(app));
+            Assert.Equal("Hogar", catalog.CategoryLabel);
+            Assert.Equal(new long[] { 5102, 5108 }, catalog.Prizes.Select(it => it.Id));
+        }
+
+        [Fact]
         public void Detail_ShowsTheReviews_AndTheWishListButtonAddsAndRemoves()
         {
             var detail = Tab.OpenDetail(Tab.OpenCatalog(), 5102);

@@ -27,7 +27,7 @@ namespace ElsaZa.Views.PrizeCatalog
         public FilterCategoryPage()
         {
             InitializeComponent();
-            categories.ItemsSource = PrizesHolder.Instance.CategoryList;
+            BindableLayout.SetItemsSource(categories, PrizesHolder.Instance.CategoryList);
         }
 
         private async void Cancel_Clicked(object sender, EventArgs e)
