@@ -5,6 +5,8 @@ using ElsaZa.ViewModels;
 using ElsaZa.ViewModels.PrizeCatalog;
 using ElsaZa.Views;
 using ElsaZa.Views.PrizeCatalog;
+using ElsaZa.Views.Templates.Entry;
+using CheckBox = Plugin.InputKit.Shared.Controls.CheckBox;
 using Xamarin.Forms;
 
 namespace ElsaZa.Tests.Benefits
@@ -57,9 +59,9 @@ namespace ElsaZa.Tests.Benefits
             Assert.Equal(8, catalog.Prizes.Count);
             Assert.Contains(catalog.Prizes, it => it.Name == "Licuadora de 10 velocidades" && it.Points == 2950 && it.CategoryId == 32);
 
-            // Typing calls ApplyFilter through the entry's TextChanged; every word must match.
-            AppHost.OnMain(() => catalog.SearchText = "JUEGO sartenes");
-            AppHost.OnMain(() => catalog.ApplyFilter());
+            // Every word typed in the search entry must be in the name.
+            var search = Tab.Find<Controls.StandardEntry>(Tab.Top<PrizesPage>());
+            AppHost.OnMain(() => search.Text = "JUEGO sartenes");
 
             Assert.Equal(1, catalog.NumPrizes);
             Assert.Equal(5108, Assert.Single(catalog.Prizes).Id);
@@ -71,13 +73,15 @@ namespace ElsaZa.Tests.Benefits
             var catalog = Tab.OpenCatalog();
 
             var filter = Tab.OpenFilter(catalog);
+            var order = Tab.Find<PickerFormView>(filter, it => it.Field == filter.ViewModel.Order);
+            var outstanding = Tab.Find<CheckBox>(filter, it => it.Text == "Premios destacados");
             AppHost.OnMain(() =>
             {
-                filter.ViewModel.Order.Value = filter.ViewModel.OrderList.Single(it => it.Name == "Descendente (Puntos)");
-                filter.ViewModel.MinPrice.Value = "2500";
-                filter.ViewModel.MaxPrice.Value = "5000";
-                filter.ViewModel.OutstadingPrize = true;
-                filter.ViewModel.OutstadingPrize = false;
+                order.SelectedItem = filter.ViewModel.OrderList.Single(it => it.Name == "Descendente (Puntos)");
+                Tab.Price(filter, filter.ViewModel.MinPrice).Text = "2500";
+                Tab.Price(filter, filter.ViewModel.MaxPrice).Text = "5000";
+                outstanding.IsChecked = true;
+                outstanding.IsChecked = false;
             });
             Tab.Tap(filter, "Aplicar");
 
@@ -85,7 +89,8 @@ namespace ElsaZa.Tests.Benefits
             Assert.Equal(new[] { 5000, 4800, 3500, 3000, 2950, 2500 }, catalog.Prizes.Select(it => it.Points));
 
             filter = Tab.OpenFilter(catalog);
-            AppHost.OnMain(() => filter.ViewModel.OutstadingPrize = true);
+            outstanding = Tab.Find<CheckBox>(filter, it => it.Text == "Premios destacados");
+            AppHost.OnMain(() => outstanding.IsChecked = true);
             Tab.Tap(filter, "Aplicar");
 
             Assert.Equal(new long[] { 5101 }, catalog.Prizes.Select(it => it.Id));
@@ -96,13 +101,13 @@ namespace ElsaZa.Tests.Benefits
         {
             var catalog = Tab.OpenCatalog();
             var filter = Tab.OpenFilter(catalog);
-            AppHost.OnMain(() => filter.ViewModel.MinPrice.Value = "4000");
+            AppHost.OnMain(() => Tab.Price(filter, filter.ViewModel.MinPrice).Text = "4000");
             Tab.Tap(filter, "Aplicar");
             Assert.Equal(3, catalog.NumPrizes);
 
             filter = Tab.OpenFilter(catalog);
             Assert.Equal("4000", filter.ViewModel.MinPrice.Value);
-            AppHost.OnMain(() => filter.ViewModel.MinPrice.Value = "");
+            AppHost.OnMain(() => Tab.Price(filter, filter.ViewModel.MinPrice).Text = "");
             Tab.Tap(filter, "Aplicar");
 
             Assert.IsType<MainPage>(AppHost.ShownPage(app));
@@ -144,7 +149,7 @@ namespace ElsaZa.Tests.Benefits
         }
 
         [Fact]
-        public void AddToCart_ShowsTheCart_WhereALineIsChangedAndRemoved()
+        public async Task AddToCart_ShowsTheCart_WhereALineIsChangedAndRemoved()
         {
             var detail = Tab.OpenDetail(Tab.OpenCatalog(), 5101);
 
@@ -165,7 +170,7 @@ namespace ElsaZa.Tests.Benefits
             Assert.Equal(3, line.Quantity);
 
             // The header's cart button opens the cart from anywhere in the tab.
-            AppHost.OnMainAsync(() => NavigationHolder.Shared.BenefitsNavigation.PopToRootAsync()).Wait();
+            await AppHost.OnMainAsync(() => NavigationHolder.Shared.BenefitsNavigation.PopToRootAsync());
             AppHost.OnMain(() => BenefitsViewModel.Shared.GoToKartCommand.Execute(null));
             cartPage = Tab.Top<CartPage>();
 

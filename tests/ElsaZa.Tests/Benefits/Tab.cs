@@ -5,6 +5,7 @@ using ElsaZa.Session;
 using ElsaZa.ViewModels;
 using ElsaZa.ViewModels.PrizeCatalog;
 using ElsaZa.Views.PrizeCatalog;
+using ElsaZa.Views.Templates.Entry;
 using Xamarin.Forms;
 
 namespace ElsaZa.Tests.Benefits
@@ -66,6 +67,14 @@ namespace ElsaZa.Tests.Benefits
         private static IEnumerable<Element> All(Element element)
         {
             return new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(All));
+        }
+
+        /// <summary>
+        /// The filter's field of a price bound (what the user types in).
+        /// </summary>
+        public static EntryFormView Price(FilterPage filter, Models.Entry.NumberEntry bound)
+        {
+            return All(filter).OfType<EntryFormView>().First(it => it.Field == bound);
         }
 
         /// <summary>
