@@ -55,6 +55,17 @@ namespace ElsaZa.StandIn
             return token;
         }
 
+        public void LogIn(string session, Dictionary<string, string> account)
+        {
+            Sessions[session ?? ""] = account["id"];
+        }
+
+        /// <summary>The account logged in on a customer-area session, or null.</summary>
+        public Dictionary<string, string> AccountOf(string session)
+        {
+            return session != null && Sessions.TryGetValue(session, out var id) ? Accounts.Find(a => a["id"] == id) : null;
+        }
+
         /// <summary>Records an exchange's movement; returns its id.</summary>
         public string OpenMovement(Dictionary<string, string> account, long points, Dictionary<string, string> request)
         {
@@ -70,17 +81,6 @@ namespace ElsaZa.StandIn
             movement["canceled"] = "true";
             var account = Accounts.Find(a => a["id"] == movement["customerId"]);
             if (account != null) account["points"] = (long.Parse(account["points"]) + long.Parse(movement["pointsTaken"])).ToString();
-        }
-
-        public void LogIn(string session, Dictionary<string, string> account)
-        {
-            Sessions[session ?? ""] = account["id"];
-        }
-
-        /// <summary>The account logged in on a customer-area session, or null.</summary>
-        public Dictionary<string, string> AccountOf(string session)
-        {
-            return session != null && Sessions.TryGetValue(session, out var id) ? Accounts.Find(a => a["id"] == id) : null;
         }
 
         public bool Exists(string service, string file) => data.Exists("soap", service, file);
