@@ -1,7 +1,8 @@
 // Stand-in for the members of the Xamarin.Essentials package that the app calls (the phone's
 // network, launcher, main thread and camera). The served package throws on every one of them off a
 // phone, so the app references this one instead: the network is always there, opened links are
-// only recorded, main-thread work goes through Xamarin.Forms, and the camera takes a small picture.
+// only recorded, main-thread work goes through Xamarin.Forms, the camera takes a small picture or
+// video and the file picker picks a small document.
 using System;
 using System.IO;
 using System.Threading.Tasks;
@@ -64,6 +65,29 @@ namespace Xamarin.Essentials
             var path = Path.Combine(Path.GetTempPath(), $"IMG_{DateTime.Now:yyyyMMdd_HHmmss_fff}.png");
             File.WriteAllBytes(path, Convert.FromBase64String(Picture));
             return Task.FromResult(new FileResult(path, "image/png"));
+        }
+
+        /// <summary>
+        /// Records a video into a new file in the temp folder: an MP4 file with only its type box.
+        /// </summary>
+        public static Task<FileResult> CaptureVideoAsync(MediaPickerOptions options = null)
+        {
+            var path = Path.Combine(Path.GetTempPath(), $"VID_{DateTime.Now:yyyyMMdd_HHmmss_fff}.mp4");
+            File.WriteAllBytes(path, new byte[] { 0, 0, 0, 16, (byte)'f', (byte)'t', (byte)'y', (byte)'p', (byte)'i', (byte)'s', (byte)'o', (byte)'m', 0, 0, 2, 0 });
+            return Task.FromResult(new FileResult(path, "video/mp4"));
+        }
+    }
+
+    public static class FilePicker
+    {
+        /// <summary>
+        /// The user picks a document: a minimal PDF written to a new file in the temp folder.
+        /// </summary>
+        public static Task<FileResult> PickAsync()
+        {
+            var path = Path.Combine(Path.GetTempPath(), $"DOC_{DateTime.Now:yyyyMMdd_HHmmss_fff}.pdf");
+            File.WriteAllText(path, "%PDF-1.4\n1 0 obj<</Type/Catalog/Pages 2 0 R>>endobj\n2 0 obj<</Type/Pages/Kids[]/Count 0>>endobj\ntrailer<</Root 1 0 R>>\n%%EOF\n");
+            return Task.FromResult(new FileResult(path, "application/pdf"));
         }
     }
 

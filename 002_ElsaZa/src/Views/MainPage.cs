@@ -16,6 +16,7 @@ namespace ElsaZa.Views
         public MainPage()
         {
             BindingContext = ViewModel = new MainViewModel();
+            NavigationHolder.Shared.MisionsNavigation = NavigationHolder.AddTab(this, new Missions.MissionsPage(), "Misiones", "ico_misiones").Navigation;
         }
 
         protected override async void OnAppearing()

@@ -213,7 +213,7 @@ namespace ElsaZa.ViewModels.Missions
                 MissionCompletePage page = new MissionCompletePage();
                 // The registration date is set locally to now before the completion page shows the
                 // mission.
-                mission.Participated.RegistrationDate = DateTime.Now;
+                (mission.Participated ??= new ParticipatedMission()).RegistrationDate = DateTime.Now;
                 page.ViewModel.Mission = mission;
                 await NavigationHolder.Shared.MisionsNavigation.PushAsync(page);
             } else
