@@ -1,0 +1,23 @@
+using ElsaZa.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ElsaZa.Views.MyAccount
+{
+    /// <summary>
+    /// Root page of the My Account tab: the menu of the account's pages and actions.
+    /// </summary>
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class MyAccountPage : ContentPage
+    {
+        public MyAccountViewModel ViewModel { get; }
+
+        public MyAccountPage()
+        {
+            this.ViewModel = new MyAccountViewModel();
+            InitializeComponent();
+            this.BindingContext = this.ViewModel;
+            this.ViewModel.BaseContainer = this.baseLayout.main;
+        }
+    }
+}
