@@ -46,6 +46,9 @@ namespace ElsaZa.StandIn
             return token;
         }
 
+        /// <summary>True for a session or token that a bootstrap (Synchro, LoginWS...) handed out.</summary>
+        public bool IsOpen(string token) => token != null && Sessions.ContainsKey(token);
+
         public void LogIn(string session, Dictionary<string, string> account)
         {
             Sessions[session ?? ""] = account["id"];

@@ -111,6 +111,9 @@ namespace ElsaZa.StandIn
                     case "alliances/LoginWS":
                         values["token"] = soap.OpenSession("AL");
                         break;
+                    case "alliances/Contacto":
+                        if (!soap.IsOpen(Field(request, "token"))) failure = SessionClosed;
+                        break;
                     case "travel/LoginOp":
                         values["sessionID"] = soap.OpenSession("TR");
                         break;

@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using System.Threading.Tasks;
 using bravovan.CustomerArea.Request;
+using ElsaZa.Models.Notifications;
 using ElsaZa.Models.Profile;
 using ElsaZa.Views.Login;
 using FormsControls.Base;
@@ -128,6 +129,8 @@ namespace ElsaZa.Session
                 {
                     IsSuper = customer.Customer.Category == Configuration.Configuration.Instance.DeveloperCategoryId.ToString();
                 }
+                // The bell's messages come with the profile.
+                await NotificationsList.Current.Search();
             }
         }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using ElsaZa.Views;
 using ElsaZa.Views.Templates.Modal;
 using Xamarin.Forms;
 
@@ -40,6 +41,15 @@ namespace ElsaZa.ViewModels
         public Command GoToKartCommand { get; set; }
         public Command GoToNotificationCommand { get; set; }
         public Command CloseClientSessionCommand { get; set; }
+
+        public BaseViewModel()
+        {
+            // The bell opens the notifications over whatever tab is shown.
+            GoToNotificationCommand = new Command(async () =>
+            {
+                await Application.Current.MainPage.Navigation.PushModalAsync(new NotificationsPage(), true);
+            });
+        }
 
         protected bool SetProperty<T>(ref T backingStore, T value, [CallerMemberName] string propertyName = "")
         {

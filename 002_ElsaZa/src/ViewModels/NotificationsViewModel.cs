@@ -1,13 +1,11 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
-using APIClient.HTTPRequest;
 using bravovan.CustomerArea.Request;
 using bravovan.CustomerArea.Response;
 using ElsaZa.Models.Notifications;
 using ElsaZa.Views;
 using WSClient;
-using WSClient.Extensions.CustomerArea;
 using WSClient.Model;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -1,4 +1,9 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using bravovan.CustomerArea.Request;
+using WSClient;
 using WSClient.Model;
 
 namespace ElsaZa.Models.Notifications
@@ -22,6 +27,25 @@ namespace ElsaZa.Models.Notifications
             {
                 numberNotifications = value;
                 OnPropertyChanged(nameof(NumberNotifications));
+            }
+        }
+
+        /// <summary>
+        /// Reads the messages sent to the customer in the last three months and counts the unread
+        /// ones (status 5 is read). A failed read leaves the list as it was.
+        /// </summary>
+        public async Task Search()
+        {
+            var response = await new GetMessageSendPushRQ
+            {
+                Session = await TokenResource.Instance.CustomerArea(),
+                DateFrom = DateTime.Today.AddMonths(-3),
+                DateTo = DateTime.Today.AddDays(1)
+            }.Send();
+            if (response.Success)
+            {
+                Notifications = response.MessageSendList;
+                NumberNotifications = Notifications.Count(it => it.Status != 5);
             }
         }
     }

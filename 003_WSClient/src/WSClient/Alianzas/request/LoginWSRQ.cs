@@ -1,5 +1,6 @@
 using System.Linq;
 using System.IO;
+using System.Security;
 using System.Xml;
 using System.Xml.Linq;
 using bravovan;
@@ -16,8 +17,8 @@ namespace WSClient.Alianzas.request
     {
 
         /// <summary>
-        /// Every value comes from Settings and none is escaped, so the settings must not contain
-        /// XML markup characters.
+        /// Every value comes from Settings; the operator and password are escaped (they may hold
+        /// XML markup characters), the ids are numbers.
         /// </summary>
         protected override string Body()
         {
@@ -38,8 +39,8 @@ namespace WSClient.Alianzas.request
                                        Settings.AlianzasidCanal,
                                        Settings.AlianzasidPrograma, 
                                        Settings.IdDispositivo,
-                                       Settings.AlianzasoperadorWS,
-                                       Settings.Alianzascontrasenia);
+                                       SecurityElement.Escape(Settings.AlianzasoperadorWS),
+                                       SecurityElement.Escape(Settings.Alianzascontrasenia));
 
             return body;
         }
