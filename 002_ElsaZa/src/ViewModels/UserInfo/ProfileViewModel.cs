@@ -1,8 +1,5 @@
-using ElsaZa.Constants;
 using ElsaZa.DynamicResources;
-using ElsaZa.Exceptions;
 using ElsaZa.Models;
-using ElsaZa.Models.Catalog;
 using ElsaZa.Models.PrizeCatalog;
 using ElsaZa.Models.Profile;
 using ElsaZa.Views.Templates.Modal;

@@ -1,6 +1,4 @@
-using ElsaZa.Constants;
 using ElsaZa.Extensions;
-using ElsaZa.Models.Catalog;
 using ElsaZa.Models.Movements;
 using ElsaZa.Views.MyAccount;
 using System.Collections.Generic;

@@ -53,7 +53,7 @@ namespace ElsaZa.Views.MyAccount
                 Label = "Movimiento"
             };
 
-            foreach (var movement in WSClient.MovementDictionary.Map)
+            foreach (var movement in bravovan.WSClient.MovementDictionary.Map)
             {
                 Movements.Options.Add(new MovementType()
                 {
