@@ -30,6 +30,9 @@ namespace ElsaZa.StandIn
                 ["backOffice/ModifyUsernameAndPassword"] = new[] { ("customerId", "id") },
             };
 
+        /// <summary>Request/account key of a dynamic field: DynamicField + its id.</summary>
+        private const string DynamicField = "customerDynamicFields.";
+
         /// <summary>Customer fields that CA ModifyCustomer changes: request element -> account field.</summary>
         private static readonly (string Field, string AccountField)[] Modifiable =
         {
@@ -93,7 +96,7 @@ namespace ElsaZa.StandIn
                         break;
                     case "customerArea/ModifyCustomer":
                         if (account == null) failure = SessionClosed;
-                        else foreach (var (field, accountField) in Modifiable) Set(account, accountField, Field(request, field));
+                        else foreach (var (field, accountField) in Modifiable.Concat(request.Keys.Where(k => k.StartsWith(DynamicField)).Select(k => (k, k)))) Set(account, accountField, Field(request, field));
                         break;
                     case "customerArea/ChangePasswordByRecovery":
                         Set(account, "password", Field(request, "newPassword"));
@@ -134,7 +137,27 @@ namespace ElsaZa.StandIn
             }
             var kind = Field(request, "kind");
             return soap.Render(service, file, values, failure,
-                operation == "GetMovements" && !string.IsNullOrEmpty(kind) ? answer => KeepKind(answer, kind) : null);
+                operation == "GetMovements" && !string.IsNullOrEmpty(kind) ? answer => KeepKind(answer, kind)
+                : service + "/" + operation == "customerArea/GetCustomer" && failure == null ? answer => KeepDynamicFields(answer, account)
+                : (Action<System.Xml.Linq.XElement>)null);
+        }
+
+        /// <summary>GetCustomer: the dynamic fields ModifyCustomer gave the account, in place of the file's or added.</summary>
+        private static void KeepDynamicFields(System.Xml.Linq.XElement answer, Dictionary<string, string> account)
+        {
+            var customer = answer.Elements().First(e => e.Name.LocalName == "customer");
+            var ns = customer.Name.Namespace;
+            foreach (var field in account.Where(f => f.Key.StartsWith(DynamicField)))
+            {
+                var id = field.Key.Substring(DynamicField.Length);
+                var element = customer.Elements(ns + "customerDynamicFields").FirstOrDefault(e => (string)e.Element(ns + "id") == id);
+                if (element == null)
+                {
+                    customer.Elements(ns + "customerDynamicFields").Last().AddAfterSelf(element =
+                        new System.Xml.Linq.XElement(ns + "customerDynamicFields", new System.Xml.Linq.XElement(ns + "id", id), new System.Xml.Linq.XElement(ns + "value")));
+                }
+                element.Element(ns + "value").Value = field.Value;
+            }
         }
 
         /// <summary>GetMovements with a kind: only the movements of that kind, and their count.</summary>

@@ -59,13 +59,19 @@ namespace ElsaZa.StandIn
             await ctx.Response.WriteAsync(answer);
         }
 
-        /// <summary>The request's leaf values by local name (the first one where a name repeats).</summary>
+        /// <summary>The request's leaf values by local name (the first one where a name repeats), and its dynamic fields.</summary>
         private static Dictionary<string, string> Fields(XElement request)
         {
             var fields = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             foreach (var leaf in request.Descendants().Where(e => !e.HasElements))
             {
                 fields.TryAdd(leaf.Name.LocalName, leaf.Value.Trim());
+            }
+            // Repeated dynamic fields, each under its id: customerDynamicFields.<id> -> value.
+            foreach (var field in request.Descendants().Where(e => e.Name.LocalName == "customerDynamicFields"))
+            {
+                var parts = field.Elements().ToDictionary(e => e.Name.LocalName, e => e.Value.Trim());
+                fields["customerDynamicFields." + parts["id"]] = parts["value"];
             }
             return fields;
         }
