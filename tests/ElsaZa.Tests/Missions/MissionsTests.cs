@@ -12,6 +12,7 @@ using ElsaZa.ViewModels;
 using ElsaZa.ViewModels.Missions;
 using ElsaZa.Views;
 using ElsaZa.Views.Missions;
+using ElsaZa.Views.Templates.Lists;
 using Xamarin.Forms;
 
 namespace ElsaZa.Tests.Missions
@@ -204,9 +205,15 @@ namespace ElsaZa.Tests.Missions
         }
 
         [Fact]
-        public void AudioMission_RecordsReviewsAndSends()
+        public void AudioMission_FromItsNewMissionCard_RecordsReviewsAndSends()
         {
-            var detail = OpenDetail(OpenMissionsTab(), "42");
+            var hub = OpenMissionsTab();
+            AppHost.OnMain(() =>
+            {
+                var card = new NewMissionTemplate { BindingContext = hub.NewMissionList.Single(it => it.Id == "42") };
+                ((Frame)card.Content).GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(card);
+            });
+            var detail = Assert.IsType<MissionDetailPage>(Top).ViewModel;
 
             Run(detail.ParticipateCommand);
             Assert.True(detail.IsRecording);
