@@ -1,3 +1,4 @@
+using System;
 using APIClient.Models;
 using ElsaZa.Common;
 using Xamarin.Forms;
@@ -22,8 +23,15 @@ namespace ElsaZa.ViewModels.Missions
 
         public MissionEvaluatedDetailViewModel()
         {
+            // The contact page is My Account's (its back button returns there): that tab is shown
+            // and the page pushed on its stack. ContactPage is named by its type name until it
+            // compiles (issue 7b); then this becomes new ContactPage().
             GoToContactUSCommand = new Command(async () =>
-                await NavigationHolder.Shared.MisionsNavigation.PushAsync((Page)System.Activator.CreateInstance(System.Type.GetType("ElsaZa.Views.MyAccount.ContactPage")), true));
+            {
+                var myAccount = NavigationHolder.Shared.MyAccountNavigation;
+                ((TabbedPage)Application.Current.MainPage).CurrentPage = (Page)myAccount.NavigationStack[0].Parent;
+                await myAccount.PushAsync((Page)Activator.CreateInstance(Type.GetType("ElsaZa.Views.MyAccount.ContactPage")), true);
+            });
         }
     }
 }
