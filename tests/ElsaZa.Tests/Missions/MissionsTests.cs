@@ -53,8 +53,8 @@ namespace ElsaZa.Tests.Missions
         private static Page Top => Missions.NavigationStack.Last();
 
         /// <summary>
-        /// Logs maria.lopez in, starts the app and shows the Missions tab, whose page loads the
-        /// missions as it appears.
+        /// Logs maria.lopez in, starts the app and chooses the Missions tab (the phone then makes its
+        /// page appear), whose page loads the missions as it appears.
         /// </summary>
         private MissionsViewModel OpenMissionsTab()
         {
@@ -63,12 +63,14 @@ namespace ElsaZa.Tests.Missions
             app = AppHost.Launch(baseUrl);
             var main = Assert.IsType<MainPage>(AppHost.ShownPage(app));
             var tab = main.Children.OfType<NavigationPage>().Single(it => it.RootPage is MissionsPage);
+            var hub = ((MissionsPage)tab.RootPage).ViewModel;
+            // A load started by the start (while the tab is the first one) ends first.
+            Until(() => !hub.IsBusy);
             AppHost.OnMain(() =>
             {
                 main.CurrentPage = tab;
                 ((IPageController)tab.RootPage).SendAppearing();
             });
-            var hub = ((MissionsPage)tab.RootPage).ViewModel;
             Until(() => !hub.IsBusy);
             return hub;
         }
@@ -115,6 +117,14 @@ namespace ElsaZa.Tests.Missions
             Assert.Equal(RestIds(3, 4).Count + trivia.Count, hub.CompletedMissions);
             Assert.Equal(RestIds(3).Count + trivia.Count(it => it > 0), hub.ApprovedMissions);
             Assert.Equal(RestIds(2).Count, hub.ReviewMissions);
+
+            // Pulled to refresh (the refresh view runs ReloadCommand): the same missions again,
+            // and the indicator stops.
+            AppHost.OnMain(() => hub.IsRefreshing = true);
+            Until(() => !hub.IsBusy);
+            Assert.False(hub.IsRefreshing);
+            Assert.Equal(active.Take(4), hub.ActiveMissionList.Select(it => it.Id));
+            Assert.Equal(RestIds(3, 4).Count + trivia.Count, hub.CompletedMissions);
 
             Run(hub.ActiveMissionsCommand);
             var activeList = (MissionsListViewModel)Assert.IsType<MissionsActivePage>(Top).BindingContext;
