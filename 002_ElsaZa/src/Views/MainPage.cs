@@ -16,6 +16,7 @@ namespace ElsaZa.Views
         public MainPage()
         {
             BindingContext = ViewModel = new MainViewModel();
+            NavigationHolder.Shared.GoalsNavigation = NavigationHolder.AddTab(this, new Goals.GoalsPage(), "Metas", "ico_metas").Navigation;
         }
 
         protected override async void OnAppearing()

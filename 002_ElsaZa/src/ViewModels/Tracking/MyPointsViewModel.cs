@@ -270,7 +270,7 @@ namespace ElsaZa.ViewModels.Tracking
             InitBreakdownDate();
         }
 
-        async void SearchEvaluation()
+        protected async void SearchEvaluation()
         {
             BusyEvaluation = true;
             var responseShop = await MyPointsHolder.Shared.ShopExchangeMovement();
@@ -376,7 +376,7 @@ namespace ElsaZa.ViewModels.Tracking
         }
 
 
-        async void LevelAndMonthlyGoal()
+        protected async void LevelAndMonthlyGoal()
         {
 
             BusyLevelAndGoal = true;

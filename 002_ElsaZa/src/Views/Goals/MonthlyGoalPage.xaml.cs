@@ -40,7 +40,7 @@ namespace ElsaZa.Views.Goals
             baseLayout.BackNavigation = NavigationHolder.Shared.GoalsNavigation;
             baseLayout.ShowBackButton = true;
             baseLayout.BackButtonTitle = "Mis Metas";
-            baseLayout.Title = "Evaluación Mensual";
+            baseLayout.Title = "Meta Mensual";
         }
 
         #endregion

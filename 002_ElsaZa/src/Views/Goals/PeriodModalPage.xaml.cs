@@ -39,6 +39,7 @@ namespace ElsaZa.Views.Goals
         private async void LinkButton_Clicked(object sender, EventArgs e)
         {
             if (ViewModel.IsBusy) { return; }
+            if (!ViewModel.Years.Validate() | !ViewModel.Months.Validate()) { return; }
             ViewModel.IsBusy = true;
             // Builds the period key as the year followed by the month padded to two digits, e.g.
             // year 2023 and month 5 give "202305"; it must match the ForeignId format of the

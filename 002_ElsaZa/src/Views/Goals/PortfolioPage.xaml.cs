@@ -24,7 +24,7 @@ namespace ElsaZa.Views.Goals
 			baseLayout.BackNavigation = Common.NavigationHolder.Shared.GoalsNavigation;
 			baseLayout.ShowBackButton = true;
 			baseLayout.BackButtonTitle = "Mis Metas";
-			baseLayout.Title = "Evaluación Mensual";
+			baseLayout.Title = "Portafolio";
 		}
 
 		private void transactions_Scrolled(object sender, global::Xamarin.Forms.ItemsViewScrolledEventArgs e)

@@ -1,7 +1,6 @@
 using FormsControls.Base;
 using ElsaZa.Common;
 using ElsaZa.Models.Goals;
-using ElsaZa.Models.Tenant;
 using ElsaZa.ViewModels.Goals;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -31,7 +30,7 @@ namespace ElsaZa.Views.Goals
             baseLayout.BackNavigation = NavigationHolder.Shared.GoalsNavigation;
             baseLayout.ShowBackButton = true;
             baseLayout.BackButtonTitle = "Mis Metas";
-            baseLayout.Title = "Evaluación Mensual";
+            baseLayout.Title = "Transacciones";
 
         }
 

@@ -1,12 +1,5 @@
-using ElsaZa.Views.Reports;
-using ElsaZa.Enums;
-using ElsaZa.Models.Caching;
 using ElsaZa.Models.Entry;
 using ElsaZa.Models.Goals;
-using ElsaZa.Models.SendData;
-using ElsaZa.Models.Sets;
-using ElsaZa.Models.User;
-using ElsaZa.Toolkit;
 using ElsaZa.ViewModels.Goals;
 using Xamarin.Essentials;
 using Xamarin.Forms;
