@@ -17,6 +17,7 @@ namespace ElsaZa.Views
         {
             BindingContext = ViewModel = new MainViewModel();
             NavigationHolder.Shared.GoalsNavigation = NavigationHolder.AddTab(this, new Goals.GoalsPage(), "Metas", "ico_metas").Navigation;
+            NavigationHolder.Shared.TrackingNavigation = NavigationHolder.AddTab(this, new TrackingPage(), "Seguimiento", "ico_seguimiento").Navigation;
         }
 
         protected override async void OnAppearing()
