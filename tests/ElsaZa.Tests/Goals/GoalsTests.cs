@@ -2,6 +2,7 @@ using ElsaZa.Common;
 using ElsaZa.Controls;
 using ElsaZa.Host;
 using ElsaZa.Models;
+using ElsaZa.Models.Profile;
 using ElsaZa.Session;
 using ElsaZa.Views;
 using ElsaZa.Views.Goals;
@@ -29,7 +30,9 @@ namespace ElsaZa.Tests.Goals
             var main = Assert.IsType<MainPage>(AppHost.ShownPage(app));
             var tab = main.Children.OfType<NavigationPage>().Single(it => it.Title == "Metas");
             root = Assert.IsType<GoalsPage>(tab.RootPage);
-            // What the tab's appearing does.
+            // The period shown is kept across the tests' apps: start each at the current one, as
+            // the tab's appearing does in a new process.
+            MyPointsHolder.Shared.ClearData(true);
             AppHost.OnMainAsync(() => root.ViewModel.Init()).Wait();
         }
 
@@ -65,6 +68,42 @@ namespace ElsaZa.Tests.Goals
             }
             AppHost.Settle();
             Assert.True(done());
+        }
+
+        [Fact]
+        public void MonthlyGoal_ShowsTheGoalsByLineAndTheBillingTargetOfThePeriodShown()
+        {
+            // October, as the period picker applies it: the profile holds November's target.
+            AppHost.OnMainAsync(() => root.ViewModel.ApplyPeriod("2026", "10", "310")).Wait();
+
+            var page = Open<MonthlyGoalPage>(root.ViewModel.MonthlyGoalCommand);
+            Assert.Equal("Meta Mensual", Heading(page));
+            var vm = page.ViewModel;
+            WaitFor(() => !vm.BusyLevelAndGoal && vm.Goals.Count == 3 && CustomerProfile.Instance.BillingDataMonthly.TotalMoneyInPeriod == 46890);
+
+            Assert.Equal(new[] { "Refrescos", "Hidratación", "Nutrición" }, vm.Goals.Select(it => it.Name));
+            var drinks = vm.Goals[0];
+            Assert.Equal((12d, 216d, 8.64, 0.5f), (drinks.Amount, drinks.Points, drinks.Percentaje, drinks.Equivalent));
+            Assert.Equal(252, vm.PointsByPurchase);
+            var billing = CustomerProfile.Instance.BillingDataMonthly;
+            Assert.Equal((45000d, 104.2, 1d), (billing.BillingTarget, billing.AdvancePercentPeriod, billing.Percent));
+            // The header bound to the profile shows it.
+            Assert.Contains(string.Format("${0:#,##0.00}", 46890d), Phone.Run(() => All(page).OfType<Label>().Select(it => it.Text).ToList()));
+        }
+
+        [Fact]
+        public void MonthlyEvaluation_ShowsTheEvaluationsOfThePeriodAndTheirScore()
+        {
+            var page = Open<MonthlyEvaluationPage>(root.ViewModel.MonthlyEvaluationCommand);
+            Assert.Equal("Evaluación Mensual", Heading(page));
+            var vm = page.ViewModel;
+            WaitFor(() => !vm.BusyEvaluation && vm.Evaluations.Count == 4);
+
+            Assert.Equal("Noviembre", vm.CurrentMonth);
+            // Unforgivables 3 x 0.5 (its promotion's kind-68 prize), cooler filling 3, cooler
+            // respect 2, food platforms 0.5 (code 127 only).
+            Assert.Equal(new[] { 1.5, 3, 2, 0.5 }, vm.Evaluations.Select(it => it.Value));
+            Assert.Equal(7, vm.Score, 3);
         }
 
         [Fact]

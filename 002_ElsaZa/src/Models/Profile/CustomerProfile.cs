@@ -32,7 +32,16 @@ namespace ElsaZa.Models.Profile
         public long GeoLevel3 { get; set; }
         public long ZoneId { get; set; }
         public List<PersonalInfoDynamicField> DynamicFields { get; set; } = new List<PersonalInfoDynamicField>();
-        public MonthlyBillingData BillingDataMonthly { get; set; }
+        private MonthlyBillingData _billingDataMonthly;
+        public MonthlyBillingData BillingDataMonthly
+        {
+            get => _billingDataMonthly;
+            set
+            {
+                _billingDataMonthly = value;
+                OnPropertyChanged(nameof(BillingDataMonthly));
+            }
+        }
 
         private int _points;
         public int Points
