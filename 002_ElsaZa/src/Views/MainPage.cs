@@ -18,6 +18,7 @@ namespace ElsaZa.Views
             BindingContext = ViewModel = new MainViewModel();
             NavigationHolder.Shared.MisionsNavigation = NavigationHolder.AddTab(this, new Missions.MissionsPage(), "Misiones", "ico_misiones").Navigation;
             NavigationHolder.Shared.TrackingNavigation = NavigationHolder.AddTab(this, new TrackingPage(), "Seguimiento", "ico_seguimiento").Navigation;
+            NavigationHolder.Shared.GoalsNavigation = NavigationHolder.AddTab(this, new Goals.GoalsPage(), "Metas", "ico_metas").Navigation;
         }
 
         protected override async void OnAppearing()
