@@ -1,7 +1,9 @@
 using System.ComponentModel;
 using System.Threading.Tasks;
 using bravovan.CustomerArea.Request;
+using ElsaZa.Models.Notifications;
 using ElsaZa.Models.Profile;
+using ElsaZa.Views;
 using ElsaZa.Views.Login;
 using FormsControls.Base;
 using WSClient;
@@ -128,6 +130,8 @@ namespace ElsaZa.Session
                 {
                     IsSuper = customer.Customer.Category == Configuration.Configuration.Instance.DeveloperCategoryId.ToString();
                 }
+                // The bell's messages come with the profile.
+                await NotificationsList.Current.Search();
             }
         }
 
@@ -147,6 +151,18 @@ namespace ElsaZa.Session
 
             CustomerProfile.Instance.SetInfoFromCustomer(login.Customer);
             CustomerProfile.Instance.ShowClientLabel = true;
+        }
+
+        /// <summary>
+        /// The super user stops acting as a client: their own profile and customer-area session,
+        /// kept on StackCustomerHolder when the client's began, come back, with their main page.
+        /// </summary>
+        public void CloseSessionSSO()
+        {
+            _clientCard = null;
+            CustomerProfile.Instance = StackCustomerHolder.Shared.CustomerStack.Pop();
+            TokenResource.Instance._customerArea = StackCustomerHolder.Shared.TokenStack.Pop();
+            Application.Current.MainPage = new DevelMainPage();
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace ElsaZa.Models.Profile
     /// </summary>
     public class CustomerProfile : INotifyPropertyChanged, ICloneable
     {
-        public static CustomerProfile Instance { get; private set; } = new CustomerProfile();
+        public static CustomerProfile Instance { get; internal set; } = new CustomerProfile();
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -37,7 +37,16 @@ namespace ElsaZa.Models.Profile
         public long GeoLevel3 { get; set; }
         public long ZoneId { get; set; }
         public List<PersonalInfoDynamicField> DynamicFields { get; set; } = new List<PersonalInfoDynamicField>();
-        public MonthlyBillingData BillingDataMonthly { get; set; }
+        private MonthlyBillingData _billingDataMonthly;
+        public MonthlyBillingData BillingDataMonthly
+        {
+            get => _billingDataMonthly;
+            set
+            {
+                _billingDataMonthly = value;
+                OnPropertyChanged(nameof(BillingDataMonthly));
+            }
+        }
 
         private int _points;
         public int Points
