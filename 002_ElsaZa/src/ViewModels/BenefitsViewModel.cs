@@ -40,7 +40,7 @@ namespace ElsaZa.ViewModels
         /// </summary>
         private const int ExchangedPrizesShown = 20;
 
-        private bool loading;
+        private Task loading = Task.CompletedTask;
         private int pendingForReview;
 
         public string TravelImage => Configuration.Configuration.Instance.TravelURL;
@@ -85,23 +85,20 @@ namespace ElsaZa.ViewModels
 
         /// <summary>
         /// Loads what the home shows (the catalog's data once, the direct prizes and the last
-        /// redeemed prizes each time) and fills the lists. Runs when the page appears.
+        /// redeemed prizes each time) and fills the lists. Runs when the page appears; while a
+        /// load runs, its task is returned.
         /// </summary>
-        public async Task Init()
+        public Task Init()
         {
-            if (loading) return;
-            loading = true;
-            try
-            {
-                await CustomerProfile.Instance.GetBenefitsPrizes();
-                FillFromHolders();
-                await DirectPrizeHolder.Shared.SearchPrizes();
-                await SearchExchangedPrizes();
-            }
-            finally
-            {
-                loading = false;
-            }
+            return loading.IsCompleted ? loading = Load() : loading;
+        }
+
+        private async Task Load()
+        {
+            await CustomerProfile.Instance.GetBenefitsPrizes();
+            FillFromHolders();
+            await DirectPrizeHolder.Shared.SearchPrizes();
+            await SearchExchangedPrizes();
         }
 
         private void FillFromHolders()

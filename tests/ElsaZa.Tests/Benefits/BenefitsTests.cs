@@ -47,6 +47,7 @@ namespace ElsaZa.Tests.Benefits
             Assert.Equal(0, home.PendingForReview);
 
             AppHost.OnMain(() => home.ShowTravelsCommand.Execute(null));
+            Tab.Until(() => Xamarin.Essentials.Launcher.LastOpenedUri?.Contains("/travel/sso/") == true);
             Assert.StartsWith("https://tools.loyalty.example/travel/sso/107/", Xamarin.Essentials.Launcher.LastOpenedUri);
         }
 
@@ -139,11 +140,13 @@ namespace ElsaZa.Tests.Benefits
             Assert.Equal("+ AGREGAR AL CARRITO", detail.TextRedeemButton);
 
             AppHost.OnMain(() => detail.AddToWishListCommand.Execute(null));
+            Tab.Until(() => detail.Prize.IsWishList);
             Assert.True(detail.Prize.IsWishList);
             Assert.Contains(WishListHolder.Instance.PrizesList, it => it.Id == 5102);
             Assert.Equal("Agregado a mis objetivos", Tab.BlackToast(detail));
 
             AppHost.OnMain(() => detail.AddToWishListCommand.Execute(null));
+            Tab.Until(() => !detail.Prize.IsWishList);
             Assert.False(detail.Prize.IsWishList);
             Assert.DoesNotContain(WishListHolder.Instance.PrizesList, it => it.Id == 5102);
         }

@@ -75,6 +75,7 @@ namespace ElsaZa.Tests.Benefits
             });
 
             AppHost.OnMain(() => exchange.RedeemPrizeCommand.Execute(null));
+            Tab.Until(() => AppHost.ShownPage(app) is SuccessExchangePage);
 
             var success = Assert.IsType<SuccessExchangePage>(AppHost.ShownPage(app));
             Assert.True(success.FindByName<Label>("success").IsVisible);
@@ -98,6 +99,7 @@ namespace ElsaZa.Tests.Benefits
             Assert.Equal(new[] { (5103L, 1), (5101L, 2) }, Cart.Current.Items.Select(it => (it.Prize.Id, it.Quantity)));
 
             AppHost.OnMain(() => exchange.RedeemPrizeCommand.Execute(null));
+            Tab.Until(() => AppHost.ShownPage(app) is SuccessExchangePage);
 
             var success = Assert.IsType<SuccessExchangePage>(AppHost.ShownPage(app));
             Assert.True(success.FindByName<Label>("success_with_issue").IsVisible);

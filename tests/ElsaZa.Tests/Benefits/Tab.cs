@@ -56,7 +56,22 @@ namespace ElsaZa.Tests.Benefits
         public static PrizeDetailViewModel OpenDetail(PrizesViewModel catalog, long prizeId)
         {
             AppHost.OnMain(() => catalog.ShowDetailCommand.Execute(catalog.Prizes.Single(it => it.Id == prizeId)));
+            Until(() => NavigationHolder.Shared.BenefitsNavigation.NavigationStack.Last() is PrizeDetailPage page && page.ViewModel.ReviewLabel != "Reseñas ()");
             return Top<PrizeDetailPage>().ViewModel;
+        }
+
+        /// <summary>
+        /// After a tap whose work goes on with calls to the server: waits (10 s at most) until the
+        /// app shows what the test expects, then until it settles.
+        /// </summary>
+        public static void Until(Func<bool> shown)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!Phone.Run(shown) && clock.Elapsed < TimeSpan.FromSeconds(10))
+            {
+                Thread.Sleep(50);
+            }
+            AppHost.Settle();
         }
 
         public static T Find<T>(Element root, Func<T, bool> match = null) where T : Element
