@@ -128,22 +128,28 @@ namespace ElsaZa.Models.Profile
             OnPropertyChanged(string.Empty);
         }
 
-        private Task _benefitsPrizes = Task.CompletedTask;
+        /// <summary>
+        /// The load into the shared PrizesHolder, and the customer whose data it holds (a super
+        /// user acting as a client swaps the profile).
+        /// </summary>
+        private static Task _benefitsPrizes = Task.CompletedTask;
+        private static long _benefitsPrizesOf;
 
         /// <summary>
         /// Loads the Benefits area's data of this customer into PrizesHolder (catalog prizes,
         /// categories, catalogs, promotions, redeemed prizes awaiting a review) and the wish list,
-        /// then raises the holder's StatusChanged. With useCache, data already loaded is kept;
-        /// while a load runs, its task is returned.
+        /// then raises the holder's StatusChanged. With useCache, data already loaded for this
+        /// customer is kept; while a load runs, its task is returned.
         /// </summary>
         public Task GetBenefitsPrizes(bool useCache = true)
         {
             var holder = PrizesHolder.Instance;
-            if (holder.IsSearching || (useCache && holder.PrizesComplete.Count > 0))
+            if (holder.IsSearching || (useCache && holder.PrizesComplete.Count > 0 && _benefitsPrizesOf == Id))
             {
                 return _benefitsPrizes;
             }
             holder.IsSearching = true;
+            _benefitsPrizesOf = Id;
             return _benefitsPrizes = SearchBenefitsPrizes(holder);
         }
 
