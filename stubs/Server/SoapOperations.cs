@@ -143,7 +143,25 @@ namespace ElsaZa.StandIn
             }
             var kind = Field(request, "kind");
             return soap.Render(service, file, values, failure,
-                operation == "GetMovements" && !string.IsNullOrEmpty(kind) ? answer => KeepKind(answer, kind) : null);
+                operation == "GetMovements" && !string.IsNullOrEmpty(kind) ? answer => KeepKind(answer, kind)
+                : Paged.Contains(operation) ? answer => KeepPage(answer, Field(request, "InitLimit"), Field(request, "rowCount"))
+                : (Action<System.Xml.Linq.XElement>)null);
+        }
+
+        /// <summary>Operations whose "prizes" are answered one page at a time (the request's pagination).</summary>
+        private static readonly string[] Paged = { "GetExchangedPrizes", "GetNotExchangedPrizes" };
+
+        /// <summary>A paged answer: only the rowCount entries from InitLimit on; recordsTotal keeps the whole count.</summary>
+        private static void KeepPage(System.Xml.Linq.XElement answer, string initLimit, string rowCount)
+        {
+            if (!int.TryParse(initLimit, out var from) || !int.TryParse(rowCount, out var count)) return;
+            var entries = answer.Elements().Where(e => e.Name.LocalName == "prizes").ToList();
+            foreach (var entry in entries.Where((e, i) => i < from || i >= from + count))
+            {
+                entry.Remove();
+            }
+            var start = answer.Descendants().FirstOrDefault(e => e.Name.LocalName == "InitLimit");
+            if (start != null) start.Value = initLimit;
         }
 
         /// <summary>GetMovements with a kind: only the movements of that kind, and their count.</summary>

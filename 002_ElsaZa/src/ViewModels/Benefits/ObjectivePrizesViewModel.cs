@@ -25,7 +25,7 @@ namespace ElsaZa.ViewModels.Benefits {
         public ObjectivePrizesViewModel() {
             ObjectivePrizesList = new ObservableCollection<PrizeExchangedPrize>();
 
-            RemoveCommand = new Command<PrizeExchangedPrize>(async p => await Remove(p));
+            RemoveCommand = new Xamarin.Forms.Command<PrizeExchangedPrize>(async p => await Remove(p));
             AddCommand = new Command(async () => await NavigationHolder.Shared.BenefitsNavigation.PushAsync(new PrizesPage()));
         }
 
@@ -49,13 +49,14 @@ namespace ElsaZa.ViewModels.Benefits {
         }
 
         /// <summary>
-        /// Removes a prize from the wish list, then clears the wish flag on the matching catalog
-        /// prize.
+        /// Removes a prize from the wish list, shows the list as the holder now has it, then
+        /// clears the wish flag on the matching catalog prize.
         /// </summary>
         private async Task Remove(PrizeExchangedPrize prize) {
             IsBusy = true;
 
             await WishListHolder.Instance.RemovePrizeToWishList(prize);
+            GetObjetivePrizes();
 
             // First throws if the complete catalog has no prize with this id.
             PrizesHolder.Instance.PrizesComplete.Where(it => it.Id == prize.Id).First().IsWishList = false;

@@ -71,7 +71,7 @@ namespace ElsaZa.ViewModels.Benefits {
             InProcessPrizesList = new ObservableCollection<PrizeExchangePrize>();
             CompletedPrizesList = new ObservableCollection<PrizeExchangePrize>();
 
-            DetailCommand = new Command<PrizeExchangePrize>(async p => await Detail(p));
+            DetailCommand = new Xamarin.Forms.Command<PrizeExchangePrize>(async p => await Detail(p));
             ItemTresholdReachedInProcessCommand = new Command(ItemsTresholdInProcessReached);
             ItemTresholdReachedCompleteCommand = new Command(ItemsTresholdCompleteReached);
             
