@@ -62,8 +62,8 @@ namespace ElsaZa.ViewModels
         public ICommand ShowTravelsCommand { get; }
 
         /// <summary>
-        /// The pages these open belong to the direct prizes (DirectPrizesCommand) and to the
-        /// redeemed prizes, reviews, wish list and promotions; each is set where its page is.
+        /// The page DirectPrizesCommand opens belongs to the direct prizes and is set where its
+        /// page is; the others open the redeemed prizes, reviews, wish list and promotions.
         /// </summary>
         public ICommand DirectPrizesCommand { get; set; }
         public ICommand PrizesForReviewCommand { get; set; }
@@ -81,6 +81,10 @@ namespace ElsaZa.ViewModels
                 IsBusy = false;
             });
             ShowTravelsCommand = new Command(async () => await ShowTravels());
+            PrizesExchangedCommand = new Command(async () => await NavigationHolder.Shared.BenefitsNavigation.PushAsync(new Views.Benefits.PrizesExchangedPage()));
+            PrizesForReviewCommand = new Command(async () => await NavigationHolder.Shared.BenefitsNavigation.PushAsync(new Views.Benefits.PrizesForReviewPage()));
+            ObjetivePrizesCommand = new Command(async () => await NavigationHolder.Shared.BenefitsNavigation.PushAsync(new Views.Benefits.ObjectivePrizesPage()));
+            PromotionsCommand = new Command(async () => await NavigationHolder.Shared.BenefitsNavigation.PushAsync(new Views.Benefits.PromotionsPage()));
         }
 
         /// <summary>

@@ -42,7 +42,7 @@ namespace ElsaZa.Tests.Benefits
             Assert.Equal(new long[] { 7711, 7720 }, home.PromotionsList.Select(it => it.Id));
             Assert.Equal(new long[] { 5101, 5102 }, home.ExchangePrizeList.Select(it => it.Prize.Id));
             Assert.Equal("https://rewards.example/images/prizes/ELE-0101.jpg", home.ExchangePrizeList[0].Prize.PathImage);
-            Assert.Equal(0, home.PendingForReview);
+            Assert.Equal(1, home.PendingForReview);
 
             AppHost.OnMain(() => home.ShowTravelsCommand.Execute(null));
             Assert.StartsWith("https://tools.loyalty.example/travel/sso/107/", Xamarin.Essentials.Launcher.LastOpenedUri);

@@ -20,14 +20,13 @@ namespace ElsaZa.ViewModels.Benefits {
         }
         public Command ReviewCommand { get; }
         public PrizesExchangedDetailViewModel(PrizeExchangePrize prize) {
-            // Super users cannot rate. The null check on Review applies only to this branch.
+            // Super users cannot rate.
             if (Principal.Shared.IsSuper) {
                 if (prize?.Review != null) prize.Review.UseReview = false;
             }
 
-            // Prizes with no delivery movement cannot be rated yet. This line dereferences Review
-            // without a null check.
-            if (prize != null && prize.MovementDeliver == null) prize.Review.UseReview = false;
+            // Prizes with no delivery movement cannot be rated yet (nor those with no review).
+            if (prize?.Review != null && prize.MovementDeliver == null) prize.Review.UseReview = false;
             Prize = prize;
             ReviewCommand = new Command(Review);
         }
