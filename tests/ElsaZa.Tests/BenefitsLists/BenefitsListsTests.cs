@@ -35,7 +35,9 @@ namespace ElsaZa.Tests.BenefitsLists
         public async Task Exchanged_ListsBothTabs_StopsPagingAtTheEnd_AndADeliveredPrizeIsRated()
         {
             AppHost.OnMain(() => home.PrizesExchangedCommand.Execute(null));
-            var exchanged = Tab.Top<PrizesExchangedPage>().ViewModel;
+            var page = Tab.Top<PrizesExchangedPage>();
+            var exchanged = page.ViewModel;
+            Assert.Same(exchanged.InProcessPrizesList, Tab.Find<CollectionView>(page, it => it.IsVisible).ItemsSource);
 
             var inProcess = Assert.Single(exchanged.InProcessPrizesList);
             Assert.Equal((5101L, "CJ-66120", 3500.0), (inProcess.Prize.Id, inProcess.Code, inProcess.Points));
@@ -54,7 +56,8 @@ namespace ElsaZa.Tests.BenefitsLists
             Assert.Same(inProcess, Tab.Top<PrizeExchangedDetailPage>().ViewModel.Prize);
             await AppHost.OnMainAsync(() => Common.NavigationHolder.Shared.BenefitsNavigation.PopAsync());
 
-            AppHost.OnMain(() => exchanged.SelectedViewModelIndex = 1);
+            Tab.Tap(page, "COMPLETADOS");
+            Assert.Same(exchanged.CompletedPrizesList, Tab.Find<CollectionView>(page, it => it.IsVisible).ItemsSource);
             AppHost.OnMain(() => exchanged.DetailCommand.Execute(exchanged.CompletedPrizesList[1]));
             var detail = Tab.Top<PrizeExchangedDetailPage>().ViewModel;
             Assert.True(detail.Prize.Review.UseReview);

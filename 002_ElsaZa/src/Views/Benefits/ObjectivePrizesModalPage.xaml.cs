@@ -34,15 +34,19 @@ namespace ElsaZa.Views.Benefits
             }
         }
 
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            ObjectivePrizesViewModel.Shared.ObjectivePrizesList.CollectionChanged -= Fill;
+        }
+
         private async void Close_Clicked(object sender, EventArgs e)
         {
-            ObjectivePrizesViewModel.Shared.ObjectivePrizesList.CollectionChanged -= Fill;
             await NavigationHolder.Shared.BenefitsNavigation.PopModalAsync();
         }
 
         private async void Add_Clicked(object sender, EventArgs e)
         {
-            ObjectivePrizesViewModel.Shared.ObjectivePrizesList.CollectionChanged -= Fill;
             await NavigationHolder.Shared.BenefitsNavigation.PopModalAsync();
             ObjectivePrizesViewModel.Shared.AddCommand.Execute(null);
         }
