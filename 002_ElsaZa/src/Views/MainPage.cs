@@ -17,7 +17,9 @@ namespace ElsaZa.Views
         {
             BindingContext = ViewModel = new MainViewModel();
             NavigationHolder.Shared.BenefitsNavigation = (NavigationHolder.Shared.BenefitPage = NavigationHolder.AddTab(this, new BenefitsPage(), "Beneficios", "ico_premios")).Navigation;
+            NavigationHolder.Shared.MisionsNavigation = NavigationHolder.AddTab(this, new Missions.MissionsPage(), "Misiones", "ico_misiones").Navigation;
             NavigationHolder.Shared.TrackingNavigation = NavigationHolder.AddTab(this, new TrackingPage(), "Seguimiento", "ico_seguimiento").Navigation;
+            NavigationHolder.Shared.GoalsNavigation = NavigationHolder.AddTab(this, new Goals.GoalsPage(), "Metas", "ico_metas").Navigation;
         }
 
         protected override async void OnAppearing()
