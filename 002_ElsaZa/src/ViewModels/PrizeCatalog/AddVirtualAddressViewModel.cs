@@ -1,9 +1,6 @@
 using ElsaZa.Common;
 using ElsaZa.Models.Entry;
 using ElsaZa.Session;
-using ElsaZa.Views.Templates.Error;
-using WSClient.Request;
-using WSClient.Response;
 using WSClient.Model;
 
 namespace ElsaZa.ViewModels.PrizeCatalog
