@@ -145,8 +145,8 @@ namespace ElsaZa.ViewModels
             IsBusy = false;
 
             // Status ids are fixed: 1 for active and 0 for inactive.
-            SelectClientStatus.Options.Add(new StatusClient() { Id = 1, Name = "Activo" });
-            SelectClientStatus.Options.Add(new StatusClient() { Id = 0, Name = "Inactivo" });
+            SelectClientStatus.Options.Add(new ClientStatus() { Id = 1, Name = "Activo" });
+            SelectClientStatus.Options.Add(new ClientStatus() { Id = 0, Name = "Inactivo" });
         }
 
         public class Filter

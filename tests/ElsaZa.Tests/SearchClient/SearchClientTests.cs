@@ -90,7 +90,7 @@ namespace ElsaZa.Tests.SearchClient
             Assert.Equal("7016000418230", detail.Card);
             Assert.Equal("Líder Activo", detail.Level);
             Assert.Equal("ico_nivel_activo", detail.LevelImage);
-            Assert.Equal(ClientStatus.Active, detail.Status);
+            Assert.Equal(1, detail.Status.Id);
             Assert.Equal(new[] { "Centro", "Ciudad de México Sur", "Coyoacán", "CEDI Churubusco", "P-114 R-214" },
                 new[] { detail.Region, detail.Territory, detail.SubTerritory, detail.CEDI, detail.Route });
             Assert.Equal("05/03/2019", detail.JoinDate);

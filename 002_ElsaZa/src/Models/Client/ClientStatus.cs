@@ -1,11 +1,23 @@
+using ElsaZa.Models.Entry;
+
 namespace ElsaZa.Models.Client
 {
     /// <summary>
-    /// Status of a client as the back end gives it (the values the client search filters by).
+    /// Client status as a picker option; the short Id widens to long.
     /// </summary>
-    public enum ClientStatus : short
+    public class ClientStatus : IPickerObjectSelected
     {
-        Inactive = 0,
-        Active = 1
+        public short Id { get;  set; }
+        public string Name { get; set; }
+
+        public string GetDescription()
+        {
+            return this.Name;
+        }
+
+        public long GetSelectedId()
+        {
+            return this.Id;
+        }
     }
 }

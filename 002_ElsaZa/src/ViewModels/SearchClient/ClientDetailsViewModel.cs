@@ -61,7 +61,7 @@ namespace ElsaZa.ViewModels.SearchClient
                 Address = client.Address + " " + client.AddressNumber,
                 Mobile = client.MobileContactData,
                 Email = client.MailContactData,
-                Status = (ClientStatus)client.Status
+                Status = new ClientStatus { Id = client.Status, Name = client.Status == 1 ? "Activo" : "Inactivo" }
             };
             ClientVisited.Shared.AddClient(Client);
             IsBusy = false;
