@@ -150,7 +150,8 @@ namespace ElsaZa.Session
         }
 
         /// <summary>
-        /// Forgets the session: the saved credentials, the customer-area session and the profile.
+        /// Forgets the session: the saved credentials, the customer-area session, the profile and the
+        /// movements the account's list keeps.
         /// </summary>
         public void ClearSession()
         {
@@ -161,6 +162,7 @@ namespace ElsaZa.Session
             IsSuper = false;
             TokenResource.Instance.ClearCustomerAreaToken();
             CustomerProfile.Instance.Clear();
+            ViewModels.UserInfo.TransactionsViewModel.ReInitStatus();
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using ElsaZa.Models;
 using ElsaZa.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -18,6 +19,17 @@ namespace ElsaZa.Views.MyAccount
             InitializeComponent();
             this.BindingContext = this.ViewModel;
             this.ViewModel.BaseContainer = this.baseLayout.main;
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            // A page of the tab that closed back to this one leaves its message here (e.g.
+            // "Perfil Actualizado").
+            if (!MessageStack.Shared.IsEmpty())
+            {
+                ViewModel.ShowBlackModal(MessageStack.Shared.Pop());
+            }
         }
     }
 }
