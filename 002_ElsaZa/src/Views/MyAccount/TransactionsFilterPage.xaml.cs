@@ -35,10 +35,21 @@ namespace ElsaZa.Views.MyAccount
         public TransactionFilterProtocol Interface;
         public PickerEntry Movements { get; set; }
 
+        private long movementId;
+        /// <summary>
+        /// The kind the list is filtered by, chosen in the picker when set (callers set it after
+        /// the constructor).
+        /// </summary>
         public long MovementId
         {
-            get;
-            set;
+            get => movementId;
+            set
+            {
+                movementId = value;
+                // First throws InvalidOperationException if no option has this MovementId.
+                if (movementId != 0)
+                    Movements.Value = Movements.Options.Where(it => it.GetSelectedId() == movementId).First();
+            }
         }
 
         public TransactionsFilterPage()
@@ -61,10 +72,6 @@ namespace ElsaZa.Views.MyAccount
                     Description = movement.Value
                 });
             }
-
-            // First throws InvalidOperationException if no option has this MovementId.
-            if (MovementId != 0)
-                Movements.Value = Movements.Options.Where(it => it.GetSelectedId() == MovementId).First();
 
             // Set last: Movements raises no change notification, so bindings must first read it
             // once it is filled.
