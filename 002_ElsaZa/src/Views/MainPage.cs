@@ -16,6 +16,7 @@ namespace ElsaZa.Views
         public MainPage()
         {
             BindingContext = ViewModel = new MainViewModel();
+            NavigationHolder.Shared.BenefitsNavigation = (NavigationHolder.Shared.BenefitPage = NavigationHolder.AddTab(this, new BenefitsPage(), "Beneficios", "ico_premios")).Navigation;
             NavigationHolder.Shared.MisionsNavigation = NavigationHolder.AddTab(this, new Missions.MissionsPage(), "Misiones", "ico_misiones").Navigation;
             NavigationHolder.Shared.TrackingNavigation = NavigationHolder.AddTab(this, new TrackingPage(), "Seguimiento", "ico_seguimiento").Navigation;
             NavigationHolder.Shared.GoalsNavigation = NavigationHolder.AddTab(this, new Goals.GoalsPage(), "Metas", "ico_metas").Navigation;
