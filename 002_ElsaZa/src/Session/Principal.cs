@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using bravovan.CustomerArea.Request;
 using ElsaZa.Models.Notifications;
 using ElsaZa.Models.Profile;
+using ElsaZa.Views;
 using ElsaZa.Views.Login;
 using FormsControls.Base;
 using WSClient;
@@ -153,7 +154,20 @@ namespace ElsaZa.Session
         }
 
         /// <summary>
-        /// Forgets the session: the saved credentials, the customer-area session and the profile.
+        /// The super user stops acting as a client: their own profile and customer-area session,
+        /// kept on StackCustomerHolder when the client's began, come back, with their main page.
+        /// </summary>
+        public void CloseSessionSSO()
+        {
+            _clientCard = null;
+            CustomerProfile.Instance = StackCustomerHolder.Shared.CustomerStack.Pop();
+            TokenResource.Instance._customerArea = StackCustomerHolder.Shared.TokenStack.Pop();
+            Application.Current.MainPage = new DevelMainPage();
+        }
+
+        /// <summary>
+        /// Forgets the session: the saved credentials, the customer-area session, the profile and the
+        /// movements the account's list keeps.
         /// </summary>
         public void ClearSession()
         {
@@ -164,6 +178,7 @@ namespace ElsaZa.Session
             IsSuper = false;
             TokenResource.Instance.ClearCustomerAreaToken();
             CustomerProfile.Instance.Clear();
+            ViewModels.UserInfo.TransactionsViewModel.ReInitStatus();
         }
 
         /// <summary>

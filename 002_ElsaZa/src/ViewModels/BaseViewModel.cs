@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using ElsaZa.Models.Template;
 using ElsaZa.Views;
 using ElsaZa.Views.Templates.Modal;
 using Xamarin.Forms;
@@ -39,17 +40,8 @@ namespace ElsaZa.ViewModels
         /// bar that ends a client's session. The area that owns each page sets it.
         /// </summary>
         public Command GoToKartCommand { get; set; }
-        public Command GoToNotificationCommand { get; set; }
-        public Command CloseClientSessionCommand { get; set; }
-
-        public BaseViewModel()
-        {
-            // The bell opens the notifications over whatever tab is shown.
-            GoToNotificationCommand = new Command(async () =>
-            {
-                await Application.Current.MainPage.Navigation.PushModalAsync(new NotificationsPage(), true);
-            });
-        }
+        public Command GoToNotificationCommand { get; set; } = new Command(async () => await Application.Current.MainPage.Navigation.PushModalAsync(new NotificationsPage(), true));
+        public Command CloseClientSessionCommand { get; set; } = new Command(() => ElsaZa.Session.Principal.Shared.CloseSessionSSO());
 
         protected bool SetProperty<T>(ref T backingStore, T value, [CallerMemberName] string propertyName = "")
         {
@@ -84,6 +76,31 @@ namespace ElsaZa.ViewModels
         {
             var toast = Overlay(() => new ToastBlackModal(), 60, 0.8);
             toast?.ShowModal(message);
+        }
+
+        /// <summary>
+        /// Opens the modal laid over the whole page with body in it; action runs once it is closed.
+        /// </summary>
+        public void ShowMainModal(View body, MainModalProtocol action = null)
+        {
+            if (BaseContainer == null)
+            {
+                return;
+            }
+
+            var modal = BaseContainer.Children.OfType<MainModalView>().FirstOrDefault();
+            if (modal == null)
+            {
+                modal = new MainModalView();
+                BaseContainer.Children.Add(modal,
+                    Constraint.Constant(0),
+                    Constraint.Constant(0),
+                    Constraint.RelativeToParent(parent => parent.Width),
+                    Constraint.RelativeToParent(parent => parent.Height));
+            }
+            modal.Body = body;
+            modal.Interface = action;
+            modal.OpenModal();
         }
 
         /// <summary>
