@@ -1,5 +1,4 @@
 using ElsaZa.Common;
-using ElsaZa.Resources;
 using ElsaZa.ViewModels.MyAccount;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
