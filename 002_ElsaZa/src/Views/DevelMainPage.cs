@@ -16,6 +16,7 @@ namespace ElsaZa.Views
         {
             BindingContext = ViewModel = new MainViewModel();
             NavigationHolder.Shared.SearchClientNavigation = NavigationHolder.AddTab(this, new SearchClient.SearchClientPage(), "Clientes", "ico_search").Navigation;
+            NavigationHolder.Shared.MyAccountNavigation = NavigationHolder.AddTab(this, new MyAccount.MyAccountPage(), "Mi Cuenta", "ico_cuenta").Navigation;
         }
 
         protected override async void OnAppearing()

@@ -20,6 +20,7 @@ namespace ElsaZa.Views
             NavigationHolder.Shared.MisionsNavigation = NavigationHolder.AddTab(this, new Missions.MissionsPage(), "Misiones", "ico_misiones").Navigation;
             NavigationHolder.Shared.TrackingNavigation = NavigationHolder.AddTab(this, new TrackingPage(), "Seguimiento", "ico_seguimiento").Navigation;
             NavigationHolder.Shared.GoalsNavigation = NavigationHolder.AddTab(this, new Goals.GoalsPage(), "Metas", "ico_metas").Navigation;
+            NavigationHolder.Shared.MyAccountNavigation = NavigationHolder.AddTab(this, new MyAccount.MyAccountPage(), "Mi Cuenta", "ico_cuenta").Navigation;
         }
 
         protected override async void OnAppearing()

@@ -1,0 +1,62 @@
+using ElsaZa.Models.Profile;
+using ElsaZa.Session;
+using ElsaZa.ViewModels.UserInfo;
+using ElsaZa.Views.Benefits;
+using ElsaZa.Views.Login;
+using ElsaZa.Views.UserInfo.Benefits;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace ElsaZa.Tests.MyAccount
+{
+    /// <summary>
+    /// The benefits of the customer's level, and logging out from the account.
+    /// </summary>
+    public class LevelAndLogoutTests : IClassFixture<StandInFixture>
+    {
+        private readonly string baseUrl;
+
+        public LevelAndLogoutTests(StandInFixture server)
+        {
+            baseUrl = server.BaseUrl;
+        }
+
+        [Fact]
+        public void LevelBenefits_ShowTheLevelOfTheCustomersCategory()
+        {
+            var (_, account) = AccountTab.Open(baseUrl, "rosa.martinez", "Lideres2026");
+
+            AppHost.OnMain(() => account.ViewModel.BenefitsCommand.Execute(null));
+
+            var page = Assert.IsType<LevelBenefitPage>(AccountTab.Top);
+            Assert.Equal("Dinámico", CustomerProfile.Instance.Level);
+            Assert.IsType<DynamicLevel>(page.FindByName<ContentView>("levelContent").Content);
+        }
+
+        [Fact]
+        public void CloseSession_Confirmed_ForgetsTheSessionAndShowsLoginPage()
+        {
+            var (app, account) = AccountTab.Open(baseUrl, "maria.lopez", "Lideres2026");
+            AppHost.OnMain(() => account.ViewModel.TransactionsCommand.Execute(null));
+            AccountTab.Until(() => TransactionsViewModel.MovementList.Count > 0);
+            // The phone shows a page's alerts once it has drawn the page; the user taps "Confirmar".
+            AppHost.OnMain(() => app.MainPage.IsPlatformEnabled = true);
+            var subscriber = new object();
+            MessagingCenter.Subscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName, (_, alert) => alert.SetResult(alert.Accept == "Confirmar"));
+            try
+            {
+                AppHost.OnMain(() => account.ViewModel.CloseCommand.Execute(null));
+                AccountTab.Until(() => AppHost.ShownPage(app) is LoginPage);
+            }
+            finally
+            {
+                MessagingCenter.Unsubscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName);
+            }
+
+            Assert.False(Principal.Shared.Session);
+            Assert.Equal(0, CustomerProfile.Instance.Id);
+            // The movements of this customer are not shown to the next one who logs in.
+            Assert.Empty(TransactionsViewModel.MovementList);
+        }
+    }
+}
