@@ -106,13 +106,19 @@ namespace ElsaZa.StandIn
                         break;
                     case "customerArea/ExchangePrizes":
                         // The prize's points leave the balance of the account logged in (in memory).
+                        var cost = 0L;
                         if (account != null && long.TryParse(Field(request, "pointUse"), out var price))
                         {
-                            var cost = price * (long.TryParse(Field(request, "quantity"), out var units) ? units : 1);
+                            cost = price * (long.TryParse(Field(request, "quantity"), out var units) ? units : 1);
                             var balance = long.Parse(account["points"]);
                             if (balance < cost) failure = NotEnoughPoints;
                             else account["points"] = (balance - cost).ToString();
                         }
+                        // The exchange is a movement, which the back office can cancel.
+                        if (failure == null) values["movementId"] = soap.OpenMovement(account, cost, request);
+                        break;
+                    case "backOffice/CancelTransactionById":
+                        soap.CancelMovement(Field(request, "movementID"));
                         break;
                     case "customerArea/ChangePasswordByRecovery":
                         if (Field(request, "verificationCode") != account["verificationCode"]) failure = WrongCode;
@@ -158,10 +164,12 @@ namespace ElsaZa.StandIn
                 // A variant for one request value, e.g. GetGeoLevels.fatherId-9.xml, stands in for the plain file.
                 file = request.Select(f => $"{operation}.{f.Key}-{f.Value}.xml").FirstOrDefault(v => soap.Exists(service, v)) ?? file;
             }
+            values.TryAdd("movementId", "0");   // a refused exchange makes no movement
             var kind = Field(request, "kind");
             return soap.Render(service, file, values, failure,
                 operation == "GetMovements" && !string.IsNullOrEmpty(kind) ? answer => KeepKind(answer, kind)
                 : service + "/" + operation == "customerArea/GetCustomer" && failure == null ? answer => KeepDynamicFields(answer, account)
+                : Paged.Contains(operation) ? answer => KeepPage(answer, Field(request, "InitLimit"), Field(request, "rowCount"))
                 : (Action<System.Xml.Linq.XElement>)null);
         }
 
@@ -181,6 +189,22 @@ namespace ElsaZa.StandIn
                 }
                 element.Element(ns + "value").Value = field.Value;
             }
+        }
+
+        /// <summary>Operations whose "prizes" are answered one page at a time (the request's pagination).</summary>
+        private static readonly string[] Paged = { "GetExchangedPrizes", "GetNotExchangedPrizes" };
+
+        /// <summary>A paged answer: only the rowCount entries from InitLimit on; recordsTotal keeps the whole count.</summary>
+        private static void KeepPage(System.Xml.Linq.XElement answer, string initLimit, string rowCount)
+        {
+            if (!int.TryParse(initLimit, out var from) || !int.TryParse(rowCount, out var count)) return;
+            var entries = answer.Elements().Where(e => e.Name.LocalName == "prizes").ToList();
+            foreach (var entry in entries.Where((e, i) => i < from || i >= from + count))
+            {
+                entry.Remove();
+            }
+            var start = answer.Descendants().FirstOrDefault(e => e.Name.LocalName == "InitLimit");
+            if (start != null) start.Value = initLimit;
         }
 
         /// <summary>GetMovements with a kind: only the movements of that kind, and their count.</summary>

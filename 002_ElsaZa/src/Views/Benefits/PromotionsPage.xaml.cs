@@ -6,22 +6,20 @@ using Xamarin.Forms.Xaml;
 namespace ElsaZa.Views.Benefits
 {
     /// <summary>
-    /// Every promotion of the customer, on the Benefits tab (the home shows the first ones).
+    /// Every promotion the customer takes part in (the customer area's GetPromotionsOfTarget, as
+    /// the Benefits home loaded it), in full.
     /// </summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PromotionsPage : ContentPage
     {
-        public BenefitsViewModel ViewModel { get; }
-
         public PromotionsPage()
         {
-            this.ViewModel = BenefitsViewModel.Shared;
             InitializeComponent();
-            this.BindingContext = this.ViewModel;
-            this.baseLayout.BackNavigation = NavigationHolder.Shared.BenefitsNavigation;
-            this.baseLayout.ShowBackButton = true;
-            this.baseLayout.BackButtonTitle = "Beneficios";
-            this.baseLayout.Title = "Promociones";
+            baseLayout.BackNavigation = NavigationHolder.Shared.BenefitsNavigation;
+            baseLayout.ShowBackButton = true;
+            baseLayout.BackButtonTitle = "Beneficios";
+            baseLayout.Title = "Promociones";
+            BindingContext = BenefitsViewModel.Shared;
         }
     }
 }
