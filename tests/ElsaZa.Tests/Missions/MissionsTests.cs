@@ -198,7 +198,7 @@ namespace ElsaZa.Tests.Missions
             Assert.Same(mission, Assert.IsType<MissionEvaluatedDetailPage>(Top).ViewModel.Mission);
         }
 
-        [Fact(Skip = "ContactPage (issue 7b) and the My Account tab (issue 7) are not in the build yet")]
+        [Fact]
         public void EvaluatedDetail_ContactLink_ShowsMyAccountsContactPage()
         {
             var hub = OpenMissionsTab();

@@ -1,6 +1,6 @@
-using System;
 using APIClient.Models;
 using ElsaZa.Common;
+using ElsaZa.Views.MyAccount;
 using Xamarin.Forms;
 
 namespace ElsaZa.ViewModels.Missions
@@ -24,13 +24,12 @@ namespace ElsaZa.ViewModels.Missions
         public MissionEvaluatedDetailViewModel()
         {
             // The contact page is My Account's (its back button returns there): that tab is shown
-            // and the page pushed on its stack. ContactPage is named by its type name until it
-            // compiles (issue 7b); then this becomes new ContactPage().
+            // and the page pushed on its stack.
             GoToContactUSCommand = new Command(async () =>
             {
                 var myAccount = NavigationHolder.Shared.MyAccountNavigation;
                 ((TabbedPage)Application.Current.MainPage).CurrentPage = (Page)myAccount.NavigationStack[0].Parent;
-                await myAccount.PushAsync((Page)Activator.CreateInstance(Type.GetType("ElsaZa.Views.MyAccount.ContactPage")), true);
+                await myAccount.PushAsync(new ContactPage(), true);
             });
         }
     }
