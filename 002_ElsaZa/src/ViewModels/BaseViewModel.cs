@@ -39,9 +39,18 @@ namespace ElsaZa.ViewModels
         /// Commands of the header every page shows (BaseLayout): the cart button, the bell and the
         /// bar that ends a client's session. The area that owns each page sets it.
         /// </summary>
-        public Command GoToKartCommand { get; set; }
-        public Command GoToNotificationCommand { get; set; } = new Command(async () => await Application.Current.MainPage.Navigation.PushModalAsync(new NotificationsPage(), true));
+        public Command GoToKartCommand { get; set; } = new Command(PrizeCatalog.CartViewModel.GoToKart);
+        public Command GoToNotificationCommand { get; set; }
         public Command CloseClientSessionCommand { get; set; } = new Command(() => ElsaZa.Session.Principal.Shared.CloseSessionSSO());
+
+        public BaseViewModel()
+        {
+            // The bell opens the notifications over whatever tab is shown.
+            GoToNotificationCommand = new Command(async () =>
+            {
+                await Application.Current.MainPage.Navigation.PushModalAsync(new NotificationsPage(), true);
+            });
+        }
 
         protected bool SetProperty<T>(ref T backingStore, T value, [CallerMemberName] string propertyName = "")
         {
