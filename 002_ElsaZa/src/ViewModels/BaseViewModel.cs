@@ -40,17 +40,8 @@ namespace ElsaZa.ViewModels
         /// bar that ends a client's session. The area that owns each page sets it.
         /// </summary>
         public Command GoToKartCommand { get; set; } = new Command(PrizeCatalog.CartViewModel.GoToKart);
-        public Command GoToNotificationCommand { get; set; }
+        public Command GoToNotificationCommand { get; set; } = new Command(async () => await Application.Current.MainPage.Navigation.PushModalAsync(new NotificationsPage(), true));
         public Command CloseClientSessionCommand { get; set; } = new Command(() => ElsaZa.Session.Principal.Shared.CloseSessionSSO());
-
-        public BaseViewModel()
-        {
-            // The bell opens the notifications over whatever tab is shown.
-            GoToNotificationCommand = new Command(async () =>
-            {
-                await Application.Current.MainPage.Navigation.PushModalAsync(new NotificationsPage(), true);
-            });
-        }
 
         protected bool SetProperty<T>(ref T backingStore, T value, [CallerMemberName] string propertyName = "")
         {
