@@ -119,6 +119,15 @@ namespace ElsaZa.Session
                 return;
             }
 
+            await LoadProfile();
+        }
+
+        /// <summary>
+        /// Loads the profile of the customer the customer-area session is logged in as, and the
+        /// bell's messages with it.
+        /// </summary>
+        public async Task LoadProfile()
+        {
             var customer = await new GetCustomerRQ
             {
                 Session = await TokenResource.Instance.CustomerArea()

@@ -63,7 +63,7 @@ namespace ElsaZa.ViewModels.Login
                 return;
             }
 
-            await Principal.Shared.InitSession();
+            await Principal.Shared.LoadProfile();
             ThemeController.Shared.SetMain();
             IsBusy = false;
             Application.Current.MainPage = Principal.Shared.IsSuper ? (Page)new DevelMainPage() : new MainPage();
