@@ -1,8 +1,9 @@
 // Stand-in for the phone's operating system (Android), which hosts the app on a device and which
 // these machines lack. It gives Xamarin.Forms what the OS gives it there: a main thread with its
 // message loop, timers and the animation clock, the screen, the app's storage (the saved
-// Application.Properties) and the system resources; and, as the OS does, it makes each page the
-// app puts up appear. Program and the tests start the app through it.
+// Application.Properties) and the system resources; and, as the OS does, it makes the pages the
+// app puts in sight appear (and those it takes out of sight disappear), and shows the app's alerts
+// and action sheets until the user answers them. Program and the tests start the app through it.
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
@@ -15,6 +16,10 @@ namespace ElsaZa.Host
     public static class Phone
     {
         private static MainLoop loop;
+        private static Application app;
+        private static List<Page> inSight = new List<Page>();
+        private static readonly ConditionalWeakTable<Page, object> watched = new ConditionalWeakTable<Page, object>();
+        private static readonly List<Dialog> dialogs = new List<Dialog>();
 
         /// <summary>
         /// The folder that holds the app's data on the phone.
@@ -50,6 +55,10 @@ namespace ElsaZa.Host
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, PhoneResources>();
             DependencyService.Register<IDeserializer, PhoneProperties>();
+            MessagingCenter.Subscribe<Page, AlertArguments>(dialogs, Page.AlertSignalName, (page, alert) =>
+                Show(new Dialog(alert.Title, alert.Message, new[] { alert.Accept, alert.Cancel }, button => alert.SetResult(button == alert.Accept))));
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(dialogs, Page.ActionSheetSignalName, (page, sheet) =>
+                Show(new Dialog(sheet.Title, null, new[] { sheet.Destruction }.Concat(sheet.Buttons).Append(sheet.Cancel), sheet.SetResult)));
         }
 
         /// <summary>
@@ -63,30 +72,52 @@ namespace ElsaZa.Host
 
         /// <summary>
         /// Launches the app: creates it and sends it its start on the main thread, watching the
-        /// pages it shows.
+        /// pages it shows. A new process: the pages and dialogs of an earlier app are gone.
         /// </summary>
         public static T Launch<T>(Func<T> create) where T : Application
         {
             return Run(() =>
             {
-                var app = create();
-                Show(app, app.MainPage);
-                app.PropertyChanging += (s, e) =>
-                {
-                    if (e.PropertyName == nameof(Application.MainPage) && app.MainPage != null)
-                    {
-                        Post(((IPageController)app.MainPage).SendDisappearing);
-                    }
-                };
-                app.PropertyChanged += (s, e) =>
+                var created = create();
+                app = created;
+                inSight = new List<Page>();
+                dialogs.Clear();
+                created.PropertyChanged += (s, e) =>
                 {
                     if (e.PropertyName == nameof(Application.MainPage))
                     {
-                        Show(app, app.MainPage);
+                        Post(Draw);
                     }
                 };
-                app.SendStart();
-                return app;
+                created.ModalPushed += (s, e) => Post(Draw);
+                created.ModalPopped += (s, e) => Post(Draw);
+                created.SendStart();
+                // The first frame is drawn once the start has run.
+                Post(Draw);
+                return created;
+            });
+        }
+
+        /// <summary>
+        /// The dialog on the screen (an alert or an action sheet the app opened), or null.
+        /// </summary>
+        public static Dialog OpenDialog => Run(() => dialogs.LastOrDefault());
+
+        /// <summary>
+        /// The user taps a button of the dialog on the screen; the app gets the answer.
+        /// </summary>
+        public static void Answer(string button)
+        {
+            Run(() =>
+            {
+                var dialog = dialogs.LastOrDefault() ?? throw new InvalidOperationException("No dialog is open.");
+                if (!dialog.Buttons.Contains(button))
+                {
+                    throw new ArgumentException($"The dialog \"{dialog.Title}\" has no button \"{button}\".");
+                }
+                dialogs.Remove(dialog);
+                Console.WriteLine($"Answered \"{button}\"");
+                dialog.Answer(button);
             });
         }
 
@@ -179,18 +210,79 @@ namespace ElsaZa.Host
         }
 
         /// <summary>
-        /// The page appears once the main thread gets to draw it, unless the app has put another
-        /// in its place by then.
+        /// What the phone's renderers do once the main thread gets to draw: the pages now in sight
+        /// are drawn (so their alerts can show); those that went out of sight get their
+        /// Disappearing, those that came into sight their Appearing. A page pushed or popped on a
+        /// navigation stack in sight, a modal page, a tab selected or a new main page all bring
+        /// the phone here.
         /// </summary>
-        private static void Show(Application app, Page page)
+        private static void Draw()
         {
-            Post(() =>
+            var now = new List<Page>();
+            for (var page = app.MainPage?.Navigation.ModalStack.LastOrDefault() ?? app.MainPage; page != null; page = (page as IPageContainer<Page>)?.CurrentPage)
             {
-                if (page != null && app.MainPage == page)
-                {
-                    ((IPageController)page).SendAppearing();
-                }
-            });
+                now.Add(page);
+                Watch(page);
+                page.IsPlatformEnabled = true;
+            }
+            var gone = inSight.Except(now).ToList();
+            var come = now.Except(inSight).ToList();
+            inSight = now;
+            gone.ForEach(page => ((IPageController)page).SendDisappearing());
+            come.ForEach(page => ((IPageController)page).SendAppearing());
+        }
+
+        /// <summary>
+        /// Follows the navigation of a stack or of tabs that came into sight.
+        /// </summary>
+        private static void Watch(Page page)
+        {
+            if (watched.TryGetValue(page, out _))
+            {
+                return;
+            }
+            watched.Add(page, null);
+            if (page is NavigationPage navigation)
+            {
+                navigation.Pushed += (s, e) => Post(Draw);
+                navigation.Popped += (s, e) => Post(Draw);
+                navigation.PoppedToRoot += (s, e) => Post(Draw);
+            }
+            else if (page is MultiPage<Page> tabs)
+            {
+                tabs.CurrentPageChanged += (s, e) => Post(Draw);
+            }
+        }
+
+        /// <summary>
+        /// Shows an alert or action sheet of the app and holds it until the user answers.
+        /// </summary>
+        private static void Show(Dialog dialog)
+        {
+            dialogs.Add(dialog);
+            Console.WriteLine($"Dialog \"{dialog.Title}\": {dialog.Message} [{string.Join("] [", dialog.Buttons)}]");
+        }
+
+        /// <summary>
+        /// An alert or action sheet on the screen: its text and its buttons.
+        /// </summary>
+        public sealed class Dialog
+        {
+            internal Dialog(string title, string message, IEnumerable<string> buttons, Action<string> answer)
+            {
+                Title = title;
+                Message = message;
+                Buttons = buttons.Where(button => button != null).ToList();
+                Answer = answer;
+            }
+
+            public string Title { get; }
+
+            public string Message { get; }
+
+            public IReadOnlyList<string> Buttons { get; }
+
+            internal Action<string> Answer { get; }
         }
 
         /// <summary>

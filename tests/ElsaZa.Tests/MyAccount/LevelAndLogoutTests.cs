@@ -1,3 +1,4 @@
+using ElsaZa.Host;
 using ElsaZa.Models.Profile;
 using ElsaZa.Session;
 using ElsaZa.ViewModels.UserInfo;
@@ -5,7 +6,6 @@ using ElsaZa.Views.Benefits;
 using ElsaZa.Views.Login;
 using ElsaZa.Views.UserInfo.Benefits;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 
 namespace ElsaZa.Tests.MyAccount
 {
@@ -39,19 +39,10 @@ namespace ElsaZa.Tests.MyAccount
             var (app, account) = AccountTab.Open(baseUrl, "maria.lopez", "Lideres2026");
             AppHost.OnMain(() => account.ViewModel.TransactionsCommand.Execute(null));
             AccountTab.Until(() => TransactionsViewModel.MovementList.Count > 0);
-            // The phone shows a page's alerts once it has drawn the page; the user taps "Confirmar".
-            AppHost.OnMain(() => app.MainPage.IsPlatformEnabled = true);
-            var subscriber = new object();
-            MessagingCenter.Subscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName, (_, alert) => alert.SetResult(alert.Accept == "Confirmar"));
-            try
-            {
-                AppHost.OnMain(() => account.ViewModel.CloseCommand.Execute(null));
-                AccountTab.Until(() => AppHost.ShownPage(app) is LoginPage);
-            }
-            finally
-            {
-                MessagingCenter.Unsubscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName);
-            }
+            AppHost.OnMain(() => account.ViewModel.CloseCommand.Execute(null));
+            Assert.Equal("Cerrar Sesión", Phone.OpenDialog.Title);
+            Phone.Answer("Confirmar");
+            AccountTab.Until(() => AppHost.ShownPage(app) is LoginPage);
 
             Assert.False(Principal.Shared.Session);
             Assert.Equal(0, CustomerProfile.Instance.Id);
