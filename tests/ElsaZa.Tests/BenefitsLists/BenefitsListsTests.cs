@@ -120,7 +120,6 @@ namespace ElsaZa.Tests.BenefitsLists
             Assert.Equal(new long[] { 5103, 5108 }, home.ObjectivePrizesList.Select(it => it.Id));
             AppHost.OnMain(() => home.ObjetivePrizesCommand.Execute(null));
             var page = Tab.Top<ObjectivePrizesPage>();
-            AppHost.OnMain(() => page.SendAppearing());
             Assert.Equal(new long[] { 5103, 5108 }, page.ViewModel.ObjectivePrizesList.Select(it => it.Id));
 
             Tab.Tap(page, "EDITAR MIS PREMIOS OBJETIVO");
@@ -141,14 +140,12 @@ namespace ElsaZa.Tests.BenefitsLists
             Tab.Tap(modal, "AGREGAR MÁS PREMIOS");
             Assert.Empty(Application.Current.MainPage.Navigation.ModalStack);
             var catalog = Tab.Top<PrizesPage>().ViewModel;
-            AppHost.OnMain(() => page.SendDisappearing());
             var detail = Tab.OpenDetail(catalog, 5102);
             AppHost.OnMain(() => detail.AddToWishListCommand.Execute(null));
 
             await AppHost.OnMainAsync(() => Common.NavigationHolder.Shared.BenefitsNavigation.PopAsync());
             await AppHost.OnMainAsync(() => Common.NavigationHolder.Shared.BenefitsNavigation.PopAsync());
             Assert.Same(page, Tab.Top<ObjectivePrizesPage>());
-            AppHost.OnMain(() => page.SendAppearing());
             Assert.Equal(new long[] { 5108, 5102 }, page.ViewModel.ObjectivePrizesList.Select(it => it.Id));
         }
 

@@ -25,14 +25,17 @@ namespace ElsaZa.Tests.Exchange
         }
 
         /// <summary>
-        /// The catalog, the prize's detail and its redeem button: the page the detail opens.
+        /// The catalog, the prize's detail and its redeem button: the page the detail opens, which
+        /// shows the prize.
         /// </summary>
         private static T Redeem<T>(long prizeId) where T : Xamarin.Forms.Page
         {
             var detail = Tab.OpenDetail(Tab.OpenCatalog(), prizeId);
             Assert.Equal("CANJEAR", detail.TextRedeemButton);
             AppHost.OnMain(() => detail.AddToCartCommand.Execute(null));
-            return Tab.Top<T>();
+            var page = Tab.Top<T>();
+            Tab.Find<Xamarin.Forms.Label>(page, it => it.Text == detail.Prize.Name);
+            return page;
         }
 
         private static async Task<long> Balance()
@@ -64,8 +67,8 @@ namespace ElsaZa.Tests.Exchange
             var app = Tab.Start(baseUrl, "maria.lopez", "Lideres2026");
             var before = await Balance();
 
-            var giftCard = Redeem<GiftCardPage>(5106).ViewModel;
-            AppHost.OnMain(() => giftCard.ExchangeCommand.Execute(null));
+            var page = Redeem<GiftCardPage>(5106);
+            Tab.Tap(page, "CANJEAR");
 
             Assert.IsType<SuccessExchangePage>(AppHost.ShownPage(app));
             Assert.Equal(before - 5000, await Balance());
@@ -79,17 +82,18 @@ namespace ElsaZa.Tests.Exchange
             var app = Tab.Start(baseUrl, "maria.lopez", "Lideres2026");
             var before = await Balance();
 
-            var recharge = Redeem<RechargePage>(5104).ViewModel;
+            var page = Redeem<RechargePage>(5104);
+            var recharge = page.ViewModel;
             Assert.True(recharge.MySelectedNumber);
             AppHost.OnMain(() => recharge.OtherSelectedNumberCommand.Execute(null));
             AppHost.OnMain(() => recharge.OtherNumber.Value = "55 1234");
-            AppHost.OnMain(() => recharge.ExchangeCommand.Execute(null));
+            Tab.Tap(page, "CANJEAR");
 
             Assert.True(recharge.OtherNumber.ShowRequired);
             Assert.Equal(before, await Balance());
 
             AppHost.OnMain(() => recharge.OtherNumber.Value = "(55) 1234-9876");
-            AppHost.OnMain(() => recharge.ExchangeCommand.Execute(null));
+            Tab.Tap(page, "CANJEAR");
 
             Assert.IsType<SuccessExchangePage>(AppHost.ShownPage(app));
             Assert.Equal(before - 1000, await Balance());
@@ -103,13 +107,14 @@ namespace ElsaZa.Tests.Exchange
             var app = Tab.Start(baseUrl, "maria.lopez", "Lideres2026");
             var before = await Balance();
 
-            var pay = Redeem<ServicesPayPage>(5107).ViewModel;
+            var page = Redeem<ServicesPayPage>(5107);
+            var pay = page.ViewModel;
             AppHost.OnMain(() =>
             {
                 pay.ServiceNumber.Value = "012345678901";
                 pay.Amount.Value = "300";
             });
-            AppHost.OnMain(() => pay.ExchangeCommand.Execute(null));
+            Tab.Tap(page, "CANJEAR");
 
             Assert.IsType<SuccessExchangePage>(AppHost.ShownPage(app));
             Assert.Equal(before - 3000, await Balance());
@@ -123,13 +128,14 @@ namespace ElsaZa.Tests.Exchange
             var before = await Balance();
 
             // The stand-in's transfer service refuses an amount of 99999 (no credit left).
-            var pay = Redeem<ServicesPayPage>(5107).ViewModel;
+            var page = Redeem<ServicesPayPage>(5107);
+            var pay = page.ViewModel;
             AppHost.OnMain(() =>
             {
                 pay.ServiceNumber.Value = "012345678901";
                 pay.Amount.Value = "99999";
             });
-            AppHost.OnMain(() => pay.ExchangeCommand.Execute(null));
+            Tab.Tap(page, "CANJEAR");
 
             var failed = Tab.Top<FailedExchangeModalPage>();
             Assert.IsType<MainPage>(AppHost.ShownPage(app));
@@ -148,11 +154,11 @@ namespace ElsaZa.Tests.Exchange
             var app = Tab.Start(baseUrl, "rosa.martinez", "Lideres2026");
             var before = await Balance();
 
-            var giftCard = Redeem<GiftCardPage>(5106).ViewModel;
-            AppHost.OnMain(() => giftCard.ExchangeCommand.Execute(null));
+            var page = Redeem<GiftCardPage>(5106);
+            Tab.Tap(page, "CANJEAR");
 
-            Assert.IsType<GiftCardPage>(NavigationHolder.Shared.BenefitsNavigation.NavigationStack.Last());
-            Assert.Equal(("Ocurrió un error", "No se obtuvo ningún resultado con los datos proporcionados"), AppHost.Toast(giftCard.BaseContainer));
+            Assert.Same(page, NavigationHolder.Shared.BenefitsNavigation.NavigationStack.Last());
+            Assert.Equal(("Ocurrió un error", "No se obtuvo ningún resultado con los datos proporcionados"), AppHost.Toast(page.ViewModel.BaseContainer));
             Assert.Equal("true", LastMovement("TRG-0500")["canceled"]);
             Assert.Equal(before, await Balance());
         }

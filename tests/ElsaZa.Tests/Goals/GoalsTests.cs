@@ -31,9 +31,10 @@ namespace ElsaZa.Tests.Goals
             var tab = main.Children.OfType<NavigationPage>().Single(it => it.Title == "Metas");
             root = Assert.IsType<GoalsPage>(tab.RootPage);
             // The period shown is kept across the tests' apps: start each at the current one, as
-            // the tab's appearing does in a new process.
+            // a new process does; then "Metas" is tapped.
             MyPointsHolder.Shared.ClearData(true);
-            AppHost.OnMainAsync(() => root.ViewModel.Init()).Wait();
+            AppHost.OnMain(() => main.CurrentPage = tab);
+            WaitFor(() => root.ViewModel.Period != null);
         }
 
         /// <summary>

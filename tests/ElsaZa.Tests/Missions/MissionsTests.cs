@@ -66,11 +66,7 @@ namespace ElsaZa.Tests.Missions
             var hub = ((MissionsPage)tab.RootPage).ViewModel;
             // A load started by the start (while the tab is the first one) ends first.
             Until(() => !hub.IsBusy);
-            AppHost.OnMain(() =>
-            {
-                main.CurrentPage = tab;
-                ((IPageController)tab.RootPage).SendAppearing();
-            });
+            AppHost.OnMain(() => main.CurrentPage = tab);
             Until(() => !hub.IsBusy);
             return hub;
         }

@@ -54,19 +54,6 @@ namespace ElsaZa.Tests.MyAccount
         }
 
         /// <summary>
-        /// The page appears again, as the phone makes it when the pages above it close (it went
-        /// out of sight when the first of them opened).
-        /// </summary>
-        public static void Appear(Page page)
-        {
-            AppHost.OnMain(() =>
-            {
-                ((IPageController)page).SendDisappearing();
-                ((IPageController)page).SendAppearing();
-            });
-        }
-
-        /// <summary>
         /// Taps the button of the page that shows this text.
         /// </summary>
         public static void Tap(Element page, string text)

@@ -60,7 +60,6 @@ namespace ElsaZa.Tests.MyAccount
         {
             Send("Canje pendiente", "Mi licuadora no ha llegado.");
             AccountTab.Until(() => !(AppHost.ShownPage(app) is ContactMessagePage));
-            AccountTab.Appear(account);
 
             Assert.Equal("Mensaje Enviado", AccountTab.BlackMessage(account.ViewModel));
         }

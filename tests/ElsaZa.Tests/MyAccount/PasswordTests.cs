@@ -64,7 +64,6 @@ namespace ElsaZa.Tests.MyAccount
                 verify.RegisterCommand.Execute(null);
             });
             AccountTab.Until(() => AccountTab.Top == account);
-            AccountTab.Appear(account);
             Assert.Equal("Contraseña Actualizada", AccountTab.BlackMessage(account.ViewModel));
 
             var login = await new LoginRQ { Session = await TokenResource.Instance.CustomerArea(), Username = "rosa.martinez", Password = "Rosa#2027" }.Send();

@@ -42,7 +42,6 @@ namespace ElsaZa.Tests.MyAccount
 
             // The profile is read back from the server after the change.
             Assert.Equal("5511122233", CustomerProfile.Instance.MobileNumber);
-            AccountTab.Appear(account);
             Assert.Equal("Perfil Actualizado", AccountTab.BlackMessage(account.ViewModel));
         }
     }
