@@ -36,6 +36,17 @@ namespace ElsaZa.StandIn
                 ["backOffice/VerifyCodeByCustomer"] = new[] { ("customerID", "id") },
             };
 
+        /// <summary>
+        /// Customer-area operations that need no customer logged in on the session: the token
+        /// bootstrap, the log-ins, the password recovery and the registration. Every other one
+        /// answers 998 (session closed) on a session no log-in opened.
+        /// </summary>
+        private static readonly string[] NoCustomer =
+        {
+            "Synchro", "Login", "LoginSSO", "GenerateRecoveryCode", "ReSendRecoveryCodeToEmail", "ChangePasswordByRecovery",
+            "RegistrationVCWithVerificationCode", "VerifyEmail",
+        };
+
         /// <summary>Request/account key of a dynamic field: DynamicField + its id.</summary>
         private const string DynamicField = "customerDynamicFields.";
 
@@ -70,6 +81,10 @@ namespace ElsaZa.StandIn
             {
                 failure = WrongCredentials;
             }
+            else if (service == "customerArea" && account == null && !NoCustomer.Contains(operation))
+            {
+                failure = SessionClosed;
+            }
             else if (Lookups.TryGetValue(service + "/" + operation, out var criteria))
             {
                 account = Find(soap, request, criteria);
@@ -93,21 +108,16 @@ namespace ElsaZa.StandIn
                         if (seller == null) failure = WrongCredentials;
                         else soap.LogIn(session, account);
                         break;
-                    case "customerArea/GetCustomer":
-                        if (account == null) failure = SessionClosed;
-                        break;
                     case "customerArea/ChangePassword":
-                        if (account == null) failure = SessionClosed;
-                        else Set(account, "password", Field(request, "password"));
+                        Set(account, "password", Field(request, "password"));
                         break;
                     case "customerArea/ModifyCustomer":
-                        if (account == null) failure = SessionClosed;
-                        else foreach (var (field, accountField) in Modifiable.Concat(request.Keys.Where(k => k.StartsWith(DynamicField)).Select(k => (k, k)))) Set(account, accountField, Field(request, field));
+                        foreach (var (field, accountField) in Modifiable.Concat(request.Keys.Where(k => k.StartsWith(DynamicField)).Select(k => (k, k)))) Set(account, accountField, Field(request, field));
                         break;
                     case "customerArea/ExchangePrizes":
                         // The prize's points leave the balance of the account logged in (in memory).
                         var cost = 0L;
-                        if (account != null && long.TryParse(Field(request, "pointUse"), out var price))
+                        if (long.TryParse(Field(request, "pointUse"), out var price))
                         {
                             cost = price * (long.TryParse(Field(request, "quantity"), out var units) ? units : 1);
                             var balance = long.Parse(account["points"]);

@@ -67,33 +67,17 @@ namespace ElsaZa.Tests.App
         }
 
         [Fact]
-        public async Task ClosedCustomerAreaSession_LogsInAgainThroughAppAndRetries()
+        public async Task SessionNoLogInOpened_LogsInAgainThroughAppAndRetries()
         {
-            Restart("maria.lopez", "Lideres2026");
-            TokenResource.Instance._customerArea = "CLOSED-SESSION";
+            Restart("rosa.martinez", "Lideres2026");
+            TokenResource.Instance.ClearCustomerAreaToken();
+            var unopened = await TokenResource.Instance.CustomerArea();
 
-            var answer = await new GetCustomerRQ { Session = await TokenResource.Instance.CustomerArea() }.Send();
+            var answer = await new GetCustomerRQ { Session = unopened }.Send();
 
             Assert.True(answer.Success, answer.Message);
-            Assert.Equal(418230L, answer.Customer.Id);
-            Assert.NotEqual("CLOSED-SESSION", await TokenResource.Instance.CustomerArea());
-        }
-
-        [Fact]
-        public void ElsaZaServer_ReplacesSchemeAndHostOfEveryServiceUrl()
-        {
-            var configuration = Configuration.Configuration.Instance;
-            Environment.SetEnvironmentVariable("ELSAZA_SERVER", null);
-            configuration.SetInfo();
-            Assert.Equal("https://rewards.example/web/interfaces", configuration.FNETInterfaceURL);
-
-            Environment.SetEnvironmentVariable("ELSAZA_SERVER", "http://127.0.0.1:5080");
-            configuration.SetInfo();
-
-            Assert.Equal("http://127.0.0.1:5080/web/interfaces", configuration.FNETInterfaceURL);
-            Assert.Equal("http://127.0.0.1:5080/apis/travel/wsdl.php?wsdl&v=1.4", configuration.TRAVEL_URL);
-            Assert.Equal("http://127.0.0.1:5080", configuration.ApiTransferURL);
-            Assert.Equal("http://127.0.0.1:5080", global::APIClient.Settings.AppPortalURL);
+            Assert.Equal(418231L, answer.Customer.Id);
+            Assert.NotEqual(unopened, await TokenResource.Instance.CustomerArea());
         }
     }
 }

@@ -11,7 +11,8 @@ namespace ElsaZa.Tests.Benefits
 {
     /// <summary>
     /// The exchange of the cart against the back-end stand-in, which takes each unit's points
-    /// from the account's balance: a cart the points cover, and one they do not.
+    /// from the account's balance: a cart the points cover, a digital certificate, and a cart the
+    /// points do not cover.
     /// </summary>
     public class ExchangeTests : IClassFixture<StandInFixture>
     {
@@ -86,6 +87,27 @@ namespace ElsaZa.Tests.Benefits
             Tab.Tap(success, "ACEPTAR");
             Assert.IsType<MainPage>(AppHost.ShownPage(app));
             Assert.IsType<BenefitsPage>(Assert.Single(NavigationHolder.Shared.BenefitsNavigation.NavigationStack));
+        }
+
+        [Fact]
+        public async Task Exchange_OfADigitalCertificate_AsksOnlyForTheEmail()
+        {
+            var app = Tab.Start(baseUrl, "maria.lopez", "Lideres2026");
+            var before = await Balance();
+
+            // The certificate of $250 (2,500 points), of the app's digital-certificate category.
+            var exchange = CheckOut((5105, 1)).ViewModel;
+            Assert.True(exchange.ShowEmail);
+            Assert.Equal("maria.lopez@correo.example", exchange.Email);
+            Assert.False(exchange.ShowAddress);
+            Assert.False(exchange.References.Show);
+
+            AppHost.OnMain(() => exchange.RedeemPrizeCommand.Execute(null));
+            Tab.Until(() => AppHost.ShownPage(app) is SuccessExchangePage);
+
+            var success = Assert.IsType<SuccessExchangePage>(AppHost.ShownPage(app));
+            Assert.True(success.FindByName<Label>("success").IsVisible);
+            Assert.Equal(before - 2500, await Balance());
         }
 
         [Fact]

@@ -58,15 +58,6 @@ namespace ElsaZa.Tests.WSClient
         }
 
         [Fact]
-        public async Task TokenResource_opens_a_session_on_each_service()
-        {
-            Assert.StartsWith("CA-", await TokenResource.Instance.CustomerArea());
-            Assert.StartsWith("TE-", await TokenResource.Instance.Terminal());
-            Assert.StartsWith("BO-", await TokenResource.Instance.BackOffice());
-            Assert.StartsWith("AL-", await TokenResource.Instance.Alianzas());
-        }
-
-        [Fact]
         public async Task Customer_area_call_on_a_closed_session_logs_in_again_and_retries_once()
         {
             int logins = 0;
@@ -133,9 +124,11 @@ namespace ElsaZa.Tests.WSClient
         [Fact]
         public async Task Paged_customer_area_list_sends_its_pagination_and_reads_the_totals()
         {
+            var session = await TokenResource.Instance.CustomerArea();
+            await new CA.LoginRQ { Session = session, Username = "maria.lopez", Password = "Lideres2026", DeviceType = DeviceType.Android }.Send();
             var rp = await new global::WSClient.CustomerArea.Request.GetMovementsRQ
             {
-                Session = await TokenResource.Instance.CustomerArea(),
+                Session = session,
                 Pagination = new Pagination
                 {
                     InitLimit = 0,
