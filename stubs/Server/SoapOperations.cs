@@ -34,6 +34,7 @@ namespace ElsaZa.StandIn
                 ["backOffice/ModifyUsernameAndPassword"] = new[] { ("customerId", "id") },
                 ["backOffice/GenVerifyCodeByCustomer"] = new[] { ("customerID", "id") },
                 ["backOffice/VerifyCodeByCustomer"] = new[] { ("customerID", "id") },
+                ["travel/AuthCustomer"] = new[] { ("accountNumber", "card") },
             };
 
         /// <summary>

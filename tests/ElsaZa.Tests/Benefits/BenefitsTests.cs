@@ -19,10 +19,12 @@ namespace ElsaZa.Tests.Benefits
     public class BenefitsTests : IClassFixture<StandInFixture>
     {
         private readonly global::ElsaZa.App app;
+        private readonly string baseUrl;
 
         public BenefitsTests(StandInFixture server)
         {
-            app = Tab.Start(server.BaseUrl, "maria.lopez", "Lideres2026");
+            baseUrl = server.BaseUrl;
+            app = Tab.Start(baseUrl, "maria.lopez", "Lideres2026");
         }
 
         [Fact]
@@ -45,10 +47,17 @@ namespace ElsaZa.Tests.Benefits
             Assert.Equal(new long[] { 5101, 5102 }, home.ExchangePrizeList.Select(it => it.Prize.Id));
             Assert.Equal("https://rewards.example/images/prizes/ELE-0101.jpg", home.ExchangePrizeList[0].Prize.PathImage);
             Assert.Equal(1, home.PendingForReview);
+        }
 
-            AppHost.OnMain(() => home.ShowTravelsCommand.Execute(null));
-            Tab.Until(() => Xamarin.Essentials.Launcher.LastOpenedUri?.Contains("/travel/sso/") == true);
-            Assert.StartsWith("https://tools.loyalty.example/travel/sso/107/", Xamarin.Essentials.Launcher.LastOpenedUri);
+        [Fact]
+        public void Travels_OpenTheTravelSiteOfTheCustomerLoggedIn()
+        {
+            // rosa.martinez (id 418231), not the stand-in's first account.
+            Tab.Start(baseUrl, "rosa.martinez", "Lideres2026");
+
+            AppHost.OnMain(() => BenefitsViewModel.Shared.ShowTravelsCommand.Execute(null));
+            Tab.Until(() => Xamarin.Essentials.Launcher.LastOpenedUri?.Contains("/travel/sso/107/418231") == true);
+            Assert.Equal("https://tools.loyalty.example/travel/sso/107/418231", Xamarin.Essentials.Launcher.LastOpenedUri);
         }
 
         [Fact]
