@@ -2,10 +2,12 @@ using System;
 using FFImageLoading.Forms;
 using FormsControls.Base;
 using ElsaZa.Controls;
+using ElsaZa.Models.Benefit;
 using ElsaZa.Models.DirectPrize;
 using ElsaZa.Models.Profile;
 using ElsaZa.Session;
 using ElsaZa.ViewModels;
+using ElsaZa.ViewModels.PrizeCatalog;
 using ElsaZa.Views.Templates.Lists;
 using Xamarin.Forms;
 
@@ -456,7 +458,8 @@ namespace ElsaZa.Views
         }
 
         /// <summary>
-        /// A featured category's banner image (HomeBanner).
+        /// A featured category's banner image (HomeBanner); a tap opens the catalog on that
+        /// category, set as FilterCategoryPage sets it.
         /// </summary>
         private static object LoadBannerTemplate()
         {
@@ -468,6 +471,13 @@ namespace ElsaZa.Views
                 DownsampleToViewSize = true
             };
             image.SetBinding(CachedImage.SourceProperty, "ImageURL");
+            var tap = new TapGestureRecognizer();
+            tap.Tapped += (s, e) =>
+            {
+                PrizesViewModel.StaticFilter.CategoryId = long.Parse(((HomeBanner)image.BindingContext).CategoryId);
+                BenefitsViewModel.Shared.PrizesCatalogCommand.Execute(null);
+            };
+            image.GestureRecognizers.Add(tap);
             return image;
         }
 

@@ -131,6 +131,19 @@ namespace ElsaZa.Tests.Benefits
         }
 
         [Fact]
+        public async Task Banner_OpensTheCatalogOnItsCategory()
+        {
+            await AppHost.OnMainAsync(() => BenefitsViewModel.Shared.Init());
+            var banner = Tab.Find<FFImageLoading.Forms.CachedImage>(Tab.Top<BenefitsPage>(), it => it.BindingContext is Models.Benefit.HomeBanner);
+
+            AppHost.OnMain(() => ((TapGestureRecognizer)banner.GestureRecognizers[0]).SendTapped(banner));
+
+            var catalog = Tab.Top<PrizesPage>().ViewModel;
+            Assert.Equal("Equipamiento para tu negocio", catalog.CategoryLabel);
+            Assert.Equal(new long[] { 5103 }, catalog.Prizes.Select(it => it.Id));
+        }
+
+        [Fact]
         public void Detail_ShowsTheReviews_AndTheWishListButtonAddsAndRemoves()
         {
             var detail = Tab.OpenDetail(Tab.OpenCatalog(), 5102);

@@ -188,6 +188,19 @@ namespace ElsaZa.Tests.Goals
         }
 
         [Fact]
+        public async Task Portfolio_AFailedCall_ShowsTheErrorToast()
+        {
+            // The stand-in refuses October's unforgivables.
+            await AppHost.OnMainAsync(() => root.ViewModel.ApplyPeriod("2026", "10", "310"));
+
+            var vm = Open<PortfolioPage>(root.ViewModel.PortfolioCommand).ViewModel;
+
+            WaitFor(() => AppHost.Toast(vm.BaseContainer) != null);
+            Assert.Equal(("Portafolio", "No fue posible consultar los imperdonables del periodo"), AppHost.Toast(vm.BaseContainer));
+            Assert.Empty(vm.Portfolios);
+        }
+
+        [Fact]
         public void Transactions_ListsThePurchasesByCategory()
         {
             var page = Open<TransactionsPage>(root.ViewModel.TransactionsCommand);

@@ -35,9 +35,11 @@ namespace ElsaZa.Tests.Login
             var password = Assert.IsType<RegisterPasswordPage>(AppHost.ShownPage(app)).ViewModel;
             AppHost.OnMain(() => password.Password.Value = password.ConfirmPassword.Value = "Registro#2026");
             LoginScreen.Tap(password, password.SaveCommand);
-            Assert.IsType<RegisterSuccessPage>(AppHost.ShownPage(app));
+            var done = Assert.IsType<RegisterSuccessPage>(AppHost.ShownPage(app));
+            Benefits.Tab.Find<Xamarin.Forms.Label>(done, it => it.Text == "¡Registro exitoso!");
 
-            AppHost.OnMain(() => app.MainPage.Navigation.PopToRootAsync());
+            Benefits.Tab.Tap(done, "INICIAR SESIÓN");
+            Assert.IsType<LoginPage>(AppHost.ShownPage(app));
             login.Password.Value = "Registro#2026";
             LoginScreen.Tap(login, login.LoginCommand);
             Assert.IsType<MainPage>(AppHost.ShownPage(app));

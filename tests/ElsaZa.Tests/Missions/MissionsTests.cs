@@ -239,12 +239,13 @@ namespace ElsaZa.Tests.Missions
             Run(detail.ParticipateCommand);
             Assert.True(detail.IsRecording);
             Assert.Equal("DETENER GRABACIÓN", detail.ParticipateText);
-            Thread.Sleep(500);
+            Thread.Sleep(1200);
             Run(detail.ParticipateCommand);
 
             var review = Assert.IsType<MissionAudioReviewPage>(Top).ViewModel;
             Assert.True(File.Exists(review.AudioRecorder.GetAudioFilePath()));
             Assert.InRange(review.TotalTimeRecorded, 0.5, 5);
+            Assert.Equal("00:01", review.TimeLabelText);
             Run(review.SendCommand);
 
             AssertCompleted("42");

@@ -134,6 +134,7 @@ namespace ElsaZa.ViewModels.Missions
             page.ViewModel.Mission = Mission;
             page.ViewModel.AudioRecorder = recorder;
             page.ViewModel.TotalTimeRecorded = (DateTime.Now - recordingStart).TotalSeconds;
+            page.ViewModel.TimeLabelText = TimeSpan.FromSeconds(page.ViewModel.TotalTimeRecorded).ToString(@"mm\:ss");
             await NavigationHolder.Shared.MisionsNavigation.PushAsync(page);
         }
 

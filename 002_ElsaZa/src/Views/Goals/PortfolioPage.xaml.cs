@@ -17,6 +17,7 @@ namespace ElsaZa.Views.Goals
 			ViewModel = new global::ElsaZa.ViewModels.Goals.PortfolioViewModel();
 
 			InitializeComponent();
+			ViewModel.BaseContainer = baseLayout.main;
 
 			// ViewModel is assigned before the binding context so bindings resolve against it.
 			BindingContext = ViewModel;

@@ -23,6 +23,7 @@ namespace ElsaZa.Views.Goals
             };
 
             InitializeComponent();
+            ViewModel.BaseContainer = baseLayout.main;
 
             // Set after InitializeComponent so the XAML bindings resolve against this view model.
             BindingContext = ViewModel;

@@ -1,3 +1,4 @@
+using System;
 using ElsaZa.Configuration;
 using Xamarin.Forms;
 namespace ElsaZa.Views.Login
@@ -5,11 +6,16 @@ namespace ElsaZa.Views.Login
     public partial class RegisterSuccessPage : ContentPage
     {
         /// <summary>
-        /// Loads the XAML, which declares no content, so the page shows empty.
+        /// Registration's end: the success text and a button back to the login page.
         /// </summary>
         public RegisterSuccessPage()
         {
             InitializeComponent();
+        }
+
+        private void Login_Clicked(object sender, EventArgs e)
+        {
+            Application.Current.MainPage.Navigation.PopToRootAsync();
         }
     }
 }
