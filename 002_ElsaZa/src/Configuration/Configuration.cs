@@ -428,6 +428,9 @@ namespace ElsaZa.Configuration
                 CommunicationWEB = 216;
                 DepartRoute = 4;
                 PresaleRoute = 3;
+                NotificationApp = 2467;
+                NotificationEmail = 2468;
+                NotificationPhone = 2469;
                 ReferenceId = 19;
                 TRAVEL_URL = "https://tools.loyalty.example/apis/travel/wsdl.php?wsdl&v=1.4";
                 TRAVEL_USERNAME = "<TRAVEL_USERNAME>";

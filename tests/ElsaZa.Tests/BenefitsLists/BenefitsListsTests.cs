@@ -51,9 +51,10 @@ namespace ElsaZa.Tests.BenefitsLists
             Assert.Single(exchanged.InProcessPrizesList);
             Assert.Equal(2, exchanged.CompletedPrizesList.Count);
 
-            // A prize still on its way has no review to show.
+            // A prize still on its way (no review data either) cannot be rated: no "CALIFICAR".
             AppHost.OnMain(() => exchanged.DetailCommand.Execute(inProcess));
             Assert.Same(inProcess, Tab.Top<PrizeExchangedDetailPage>().ViewModel.Prize);
+            Assert.False(Tab.Find<Button>(Tab.Top<PrizeExchangedDetailPage>(), it => it.Text == "CALIFICAR").IsVisible);
             await AppHost.OnMainAsync(() => Common.NavigationHolder.Shared.BenefitsNavigation.PopAsync());
 
             Tab.Tap(page, "COMPLETADOS");
@@ -95,23 +96,6 @@ namespace ElsaZa.Tests.BenefitsLists
             Assert.Empty(Application.Current.MainPage.Navigation.ModalStack);
             Assert.Empty(forReview.Prizes);
             Assert.Equal(("Evaluación correcta", "Gracias por sus comentarios"), AppHost.Toast(forReview.BaseContainer));
-        }
-
-        [Fact]
-        public void ForReview_AReviewWithNoStarsIsNotSent()
-        {
-            AppHost.OnMain(() => home.PrizesForReviewCommand.Execute(null));
-            var forReview = Tab.Top<PrizesForReviewPage>().ViewModel;
-
-            AppHost.OnMain(() => forReview.ReviewCommand.Execute(forReview.Prizes[0]));
-            var review = ShownReview();
-            AppHost.OnMain(() => review.ViewModel.Review.Value = "Sin estrellas");
-            AppHost.OnMain(() => review.ViewModel.SendCommand.Execute(null));
-
-            Assert.Same(review, ShownReview());
-            Assert.Equal(("Evaluación", "Selecciona de 1 a 5 estrellas."), AppHost.Toast(review.ViewModel.BaseContainer));
-            Assert.Single(forReview.Prizes);
-            Assert.Null(AppHost.Toast(forReview.BaseContainer));
         }
 
         [Fact]

@@ -113,7 +113,7 @@ namespace ElsaZa.Tests.Exchange
             var movement = LastMovement("LIDER-HIELERA-2026");
             Assert.Equal(("Av. Insurgentes Sur 1602 Crédito Constructor", "Benito Juárez", "Ciudad de México", "03940"),
                 (movement["address1"], movement["address2"], movement["address3"], movement["zip"]));
-            Assert.Equal(("María Guadalupe", "Portón negro, junto a la farmacia"), (movement["contactName"], movement["note"]));
+            Assert.Equal(("Portón negro, junto a la farmacia", "Portón negro, junto a la farmacia"), (movement["contactName"], movement["note"]));
         }
 
         [Fact]

@@ -1,12 +1,16 @@
 using bravovan.CustomerArea.Request;
 using ElsaZa.Common;
+using ElsaZa.Host;
 using ElsaZa.Models.Profile;
 using ElsaZa.StandIn;
 using ElsaZa.Tests.Benefits;
 using ElsaZa.ViewModels.PrizeCatalog;
 using ElsaZa.Views;
 using ElsaZa.Views.PrizeCatalog;
+using ElsaZa.Views.Templates.Entry;
 using WSClient;
+using Xamarin.Forms;
+using Tab = ElsaZa.Tests.Benefits.Tab;
 
 namespace ElsaZa.Tests.Exchange
 {
@@ -98,12 +102,23 @@ namespace ElsaZa.Tests.Exchange
         }
 
         [Fact]
-        public async Task ServicesPay_PaysTheReferenceTyped()
+        public async Task ServicesPay_AsksForAValidAmount_ThenPaysTheReferenceTyped()
         {
             var app = Tab.Start(baseUrl, "maria.lopez", "Lideres2026");
             var before = await Balance();
 
-            var pay = Redeem<ServicesPayPage>(5107).ViewModel;
+            var page = Redeem<ServicesPayPage>(5107);
+            var pay = page.ViewModel;
+            var amount = Tab.Find<EntryFormView>(page, it => it.Field == pay.Amount);
+            AppHost.OnMain(() => pay.ExchangeCommand.Execute(null));
+            Assert.Equal("Este campo es obligatorio", Phone.Run(() => amount.FindByName<Label>("alertLabel").Text));
+
+            // After the empty field, a word as the amount reads the number entry's own message.
+            AppHost.OnMain(() => pay.Amount.Value = "trescientos");
+            AppHost.OnMain(() => pay.ExchangeCommand.Execute(null));
+            Assert.Equal("Valor no válido", Phone.Run(() => amount.FindByName<Label>("alertLabel").Text));
+            Assert.Equal(before, await Balance());
+
             AppHost.OnMain(() =>
             {
                 pay.ServiceNumber.Value = "012345678901";

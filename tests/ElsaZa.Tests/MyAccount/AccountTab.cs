@@ -23,6 +23,14 @@ namespace ElsaZa.Tests.MyAccount
             AppHost.Install();
             AppHost.Launch(baseUrl);
             AppHost.OnMainAsync(() => Principal.Shared.SetToken(username, password)).Wait();
+            return Launch(baseUrl);
+        }
+
+        /// <summary>
+        /// Starts the app again (its saved log-in kept) and taps "Mi Cuenta".
+        /// </summary>
+        public static (global::ElsaZa.App App, MyAccountPage Account) Launch(string baseUrl)
+        {
             var app = AppHost.Launch(baseUrl);
             AppHost.OnMain(() =>
             {

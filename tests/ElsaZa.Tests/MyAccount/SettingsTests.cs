@@ -17,13 +17,9 @@ namespace ElsaZa.Tests.MyAccount
         }
 
         [Fact]
-        public void SavePreferences_KeepsThemForTheNextVisit()
+        public void SavePreferences_KeepsThemForTheNextVisit_AndAfterARestart()
         {
             var (_, account) = AccountTab.Open(baseUrl, "maria.lopez", "Lideres2026");
-            // The dynamic-field ids of the app's test environment; its production settings leave
-            // all three at 0 (see the note of issue 7).
-            var config = Configuration.Configuration.Instance;
-            (config.NotificationApp, config.NotificationEmail, config.NotificationPhone) = (2467, 2468, 2469);
 
             AppHost.OnMain(() => account.ViewModel.ShowSettingsCommand.Execute(null));
             var settings = Assert.IsType<SettingsPage>(AccountTab.Top).ViewModel;
@@ -42,6 +38,12 @@ namespace ElsaZa.Tests.MyAccount
             AppHost.OnMain(() => account.ViewModel.ShowSettingsCommand.Execute(null));
             var again = Assert.IsType<SettingsPage>(AccountTab.Top).ViewModel;
             Assert.Equal((false, true, false), (again.ByApp, again.ByEmail, again.ByPhone));
+
+            // The app started again: the switches as the server kept them.
+            (_, account) = AccountTab.Launch(baseUrl);
+            AppHost.OnMain(() => account.ViewModel.ShowSettingsCommand.Execute(null));
+            var restarted = Assert.IsType<SettingsPage>(AccountTab.Top).ViewModel;
+            Assert.Equal((false, true, false), (restarted.ByApp, restarted.ByEmail, restarted.ByPhone));
         }
     }
 }

@@ -25,8 +25,9 @@ namespace ElsaZa.ViewModels.Benefits {
                 if (prize?.Review != null) prize.Review.UseReview = false;
             }
 
-            // Prizes with no delivery movement cannot be rated yet (nor those with no review).
-            if (prize?.Review != null && prize.MovementDeliver == null) prize.Review.UseReview = false;
+            // Prizes with no delivery movement cannot be rated yet (one with no review data gets
+            // an empty review that says so).
+            if (prize != null && prize.MovementDeliver == null) (prize.Review ??= new Review()).UseReview = false;
             Prize = prize;
             ReviewCommand = new Command(Review);
         }

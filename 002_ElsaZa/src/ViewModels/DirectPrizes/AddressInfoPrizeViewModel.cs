@@ -5,7 +5,6 @@ using ElsaZa.Configuration;
 using ElsaZa.DynamicResources;
 using ElsaZa.Models.DirectPrize;
 using ElsaZa.Models.Entry;
-using ElsaZa.Models.Profile;
 using ElsaZa.Views.DirectPrizes;
 using WSClient;
 using WSClient.CustomerArea.Request;
@@ -117,7 +116,7 @@ namespace ElsaZa.ViewModels.DirectPrizes {
 
         /// <summary>
         /// Maps the form onto the service's shipping fields. The e-mail travels in VisitHour and
-        /// References fills Note.
+        /// References fills both ContactName and Note.
         /// </summary>
         private ShippingInformation ShippingInfo() {
             ShippingInformation shippingInformation = new ShippingInformation {
@@ -125,7 +124,7 @@ namespace ElsaZa.ViewModels.DirectPrizes {
                 Address2 = Delegation.Value.GetDescription(),
                 Address3 = State.Value.GetDescription(),
                 Zip = ZipCode.Value,
-                ContactName = CustomerProfile.Instance.Name,
+                ContactName = References.Value,
                 ContactTelephone = MobileNumber.Value,
                 VisitHour = Email.Value,
                 Note = References.Value

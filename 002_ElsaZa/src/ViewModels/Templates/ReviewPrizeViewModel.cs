@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ElsaZa.Common;
 using ElsaZa.Models.Entry;
 using ElsaZa.Models.PrizeCatalog;
-using ElsaZa.Views.Templates.Modal;
 using WSClient;
 using WSClient.CustomerArea.Request;
 using WSClient.Model;
@@ -48,11 +47,6 @@ namespace ElsaZa.ViewModels.Templates
         private async void Send()
         {
             if (IsBusy) return;
-            if (Stars <= 0)
-            {
-                ShowToastModal("Evaluación", "Selecciona de 1 a 5 estrellas.", ToastModal.Type.WARNING);
-                return;
-            }
 
             IsBusy = true;
             var response = await new WriteReviewPrizesRQ

@@ -146,13 +146,15 @@ namespace ElsaZa.Views.Templates.Entry
         }
 
         /// <summary>
-        /// The field's label becomes the title; password fields are masked.
+        /// The field's label becomes the title and its message the message's text (as its
+        /// Validate sets it); password fields are masked.
         /// </summary>
         private static void FieldPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
             var formView = (EntryFormView)bindable;
             var field = (BaseEntry)newValue;
             formView.title.Text = field?.Label;
+            formView.alertLabel.BindingContext = field;
             formView.entry.IsPassword = field is PasswordEntry || field is PasswordLoginEntry;
         }
 
@@ -162,14 +164,10 @@ namespace ElsaZa.Views.Templates.Entry
             set { SetValue(ShowMessageProperty, value); }
         }
 
-        /// <summary>
-        /// The message is the field's, read when it is shown.
-        /// </summary>
         private static void ShowMessagePropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
             var formView = (EntryFormView)bindable;
             formView.requiredMessage.IsVisible = (bool)newValue;
-            formView.alertLabel.Text = formView.Field?.Message;
         }
 
         public bool IsReadOnly
