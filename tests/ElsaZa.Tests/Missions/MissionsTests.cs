@@ -241,7 +241,7 @@ namespace ElsaZa.Tests.Missions
             var review = Assert.IsType<MissionAudioReviewPage>(Top).ViewModel;
             Assert.True(File.Exists(review.AudioRecorder.GetAudioFilePath()));
             Assert.InRange(review.TotalTimeRecorded, 0.5, 5);
-            Assert.Equal("00:01", review.TimeLabelText);
+            Assert.Equal($"00:{(int)review.TotalTimeRecorded:00}", review.TimeLabelText);
             Run(review.SendCommand);
 
             AssertCompleted("42");
