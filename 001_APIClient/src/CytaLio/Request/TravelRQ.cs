@@ -55,11 +55,11 @@ namespace APIClient.CytaLio.Request
         }
 
         /// <summary>
-        /// The path is appended directly to Settings.URLFElsaZa with no leading slash.
+        /// The path is appended directly to Settings.URLFElsaZa with a leading slash.
         /// </summary>
         protected override string RequestUri()
         {
-            return Settings.URLFElsaZa + "mx/CytaLio/app/public/call_app_TRAVEL/";
+            return Settings.URLFElsaZa + "/mx/CytaLio/app/public/call_app_TRAVEL/";
         }
     }
 }
