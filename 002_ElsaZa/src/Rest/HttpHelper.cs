@@ -61,10 +61,11 @@ namespace ElsaZa.Rest
 
             // Invocar el servicio
             var response = await client.GetAsync(builder.Uri);
+            response.EnsureSuccessStatusCode();
 
             // Recibir la respuesta y parsearla usando Json.Net
             var content = await response.Content.ReadAsStringAsync();
-            // No status check here, so an error response body is still deserialized as T.
+            // Only a success response body reaches this point to be deserialized as T.
             return JsonConvert.DeserializeObject<T>(content);
         }
     }
