@@ -109,7 +109,13 @@ namespace ElsaZa.ViewModels.MyAccount
                 {
                     Session = await WSClient.TokenResource.Instance.CustomerArea()
                 };
-                Customer = (await CustomerRS.Send()).Customer;
+                var rsCustomer = await CustomerRS.Send();
+                if (rsCustomer.Customer == null)
+                {
+                    ShowToastModal("Ha ocurrido un error", rsCustomer.Message, ToastModal.Type.ERROR);
+                    return;
+                }
+                Customer = rsCustomer.Customer;
             }
             
              var napIndex = Customer.DynamicFields.FindIndex(it => { return it.Id == Configuration.Configuration.Instance.NotificationApp; });
