@@ -106,7 +106,7 @@ namespace ElsaZa.ViewModels.PrizeCatalog
             if (!giftCardResponse.Success)
             {
                 // Cancelar movimiento
-                await new CancelTransactionByIdRQ()
+                var cancelResponse = await new CancelTransactionByIdRQ()
                 {
                     SessionID = await TokenResource.Instance.BackOffice(),
                     MovementID = responseExchange.Movement.Id
@@ -114,6 +114,12 @@ namespace ElsaZa.ViewModels.PrizeCatalog
 
 
                 IsBusy = false;
+
+                if (!cancelResponse.Success)
+                {
+                    ShowToastModal("Ocurrió un error", "No se pudo emitir la tarjeta ni reintegrar los puntos, contacte a soporte.", ToastModal.Type.ERROR);
+                    return;
+                }
                 ShowToastModal("Ocurrió un error", giftCardResponse.Response?.Message ?? giftCardResponse.Message, ToastModal.Type.ERROR);
                 return;
             }
