@@ -145,15 +145,21 @@ namespace ElsaZa.ViewModels.PrizeCatalog
 				SendMail = false
 			}.Send();
 
-			// Returns the points through the back office by movement id; the cancel result is
-			// ignored and the failure page opens.
+			// Returns the points through the back office by movement id; if the cancel fails the
+			// member is told, then the failure page opens.
 			if (!responseTransfer.Success)
 			{
 				var cancelTransactionByIdRQ = new CancelTransactionByIdRQ();
 				cancelTransactionByIdRQ.SessionID = await TokenResource.Instance.BackOffice();
 				cancelTransactionByIdRQ.MovementID = responseExchange.Movement.Id;
 
-				await cancelTransactionByIdRQ.Send();
+				var responseCancel = await cancelTransactionByIdRQ.Send();
+				if (!responseCancel.Success)
+				{
+					ShowToastModal("Canje de premios",
+						"No se pudieron reintegrar sus puntos, comuníquese con atención a clientes.",
+						ToastModal.Type.ERROR);
+				}
 
 				IsBusy = false;
 				await NavigationHolder.Shared.BenefitsNavigation.PushAsync(new FailedExchangeModalPage());
