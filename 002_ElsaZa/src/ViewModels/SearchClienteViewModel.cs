@@ -98,6 +98,11 @@ namespace ElsaZa.ViewModels
             if (ClientsHolder.Shared.ListOfClients() == null)
             {
                 await ClientsHolder.Shared.SearchClients();
+                if (ClientsHolder.Shared.ListOfClients() == null)
+                {
+                    IsBusy = false;
+                    return;
+                }
                 SelectLevel.Options.Clear();
                 SelectRoute.Options.Clear();
                 SelectDeveloper.Options.Clear();
