@@ -28,7 +28,7 @@ namespace ElsaZa.Tests.MyAccount
 
             Assert.Equal("maria.lopez@correo.example", profile.Customer.Email.Value);
             Assert.Equal("5556781234", profile.Customer.Phone.Value);
-            Assert.True(profile.Customer.MobilePhone.IsReadOnly);
+            Assert.False(profile.Customer.MobilePhone.IsReadOnly);
             var address = Assert.IsType<PhysicalAddress>(profile.Addresses[0]);
             Assert.Equal(("Av. Insurgentes Sur", "Del Valle Sur", "Benito Juárez", "Ciudad de México"),
                 (address.Street, address.Colony, address.Municipality, address.State));

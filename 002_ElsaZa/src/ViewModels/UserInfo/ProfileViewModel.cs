@@ -53,10 +53,10 @@ namespace ElsaZa.ViewModels.UserInfo
         {
             IsBusy = true;
             await Customer.FillWithSessionData();
-            // Contact fields are marked read-only after filling from the session data.
-            Customer.Email.IsReadOnly = true;
-            Customer.MobilePhone.IsReadOnly = true;
-            Customer.Phone.IsReadOnly = true;
+            // Contact fields are left editable after filling from the session data.
+            Customer.Email.IsReadOnly = false;
+            Customer.MobilePhone.IsReadOnly = false;
+            Customer.Phone.IsReadOnly = false;
             this.IsBusy = false;
         }
         public async void UpdateProfile()
