@@ -124,7 +124,11 @@ namespace ElsaZa.ViewModels.UserInfo
 
         public async void RefreshList()
         {
-            if (IsBusy) return;
+            if (IsBusy)
+            {
+                IsRefreshing = false;
+                return;
+            }
 
             IsBusy = true;
 
