@@ -11,7 +11,7 @@ namespace FormsControls.Base
     /// </summary>
     public enum AnimationDuration
     {
-        DEFAULT,
+        Default,
         Medium,
         Middle,
         Long,
@@ -25,8 +25,7 @@ namespace FormsControls.Base
     {
         FromBottom,
         FromLeft,
-        FromRight,
-        FROMRIGHT
+        FromRight
     }
 
     /// <summary>

@@ -17,8 +17,8 @@ namespace ElsaZa.Views.Missions {
         /// </summary>
         public MissionTriviaPage(MissionTrivia mission) {
             PageAnimation = new SlidePageAnimation() {
-                Duration = AnimationDuration.DEFAULT,
-                Subtype = AnimationSubtype.FROMRIGHT
+                Duration = AnimationDuration.Default,
+                Subtype = AnimationSubtype.FromRight
             };
             // Must run before using baseLayout and options, which exist only after
             // InitializeComponent.
