@@ -230,7 +230,7 @@ namespace ElsaZa.Views.PrizeCatalog
         {
             // Starts hidden and slides down; Animate later fades the list in to full opacity.
             prizes.Opacity = 0;
-            prizes.Animate("translate", new Animation(v => prizes.TranslationY = v, 0, 200), 16, 360, Easing.CubicOut);
+            prizes.Animate("translate", new Animation(v => prizes.TranslationY = v, -200, 0), 16, 360, Easing.CubicOut);
         }
 
         private void OnTabReselected(object sender, EventArgs e)
