@@ -202,6 +202,7 @@ namespace ElsaZa.Views.Templates.Entry
         {
             var control = (AutocompleteFormView)bindable;
             control.Data.Clear();
+            control.CompleteData.Clear();
 
             var list = (IList)newValue;
 
