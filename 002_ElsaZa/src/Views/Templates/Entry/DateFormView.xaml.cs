@@ -82,6 +82,8 @@ namespace ElsaZa.Views.Templates.Entry
         {
             var obj = (DateFormView)bindable;
             var fieldData = (DateEntry)newValue;
+            if (fieldData == null)
+                return;
             obj.title.Text = fieldData.Label;
             obj.required.IsVisible = fieldData.Required;
         }
