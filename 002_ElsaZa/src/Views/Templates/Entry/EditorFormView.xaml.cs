@@ -234,9 +234,9 @@ namespace ElsaZa.Views.Templates.Entry
         {
             var entryFormView = (EditorFormView)bindable;
             var entry = (BaseEntry)newValue;
-            // A null Field throws here. Only the label is copied, and the required asterisk keeps
+            // A null Field clears the label. Only the label is copied, and the required asterisk keeps
             // its XAML visibility.
-            entryFormView.title.Text = entry.Label;
+            entryFormView.title.Text = entry?.Label;
         }
 
         /// <summary>
@@ -261,10 +261,10 @@ namespace ElsaZa.Views.Templates.Entry
         {
             var formView = (EditorFormView)bindable;
             formView.requiredMessage.IsVisible = (bool)newValue;
-            // The message is read from Field only when ShowMessage changes. Field must be set
-            // first, and a later change to Field.Message is not shown until ShowMessage changes
+            // The message is read from Field only when ShowMessage changes. An unset Field leaves
+            // the message empty, and a later change to Field.Message is not shown until ShowMessage changes
             // again.
-            formView.alertLabel.Text = formView.Field.Message;
+            formView.alertLabel.Text = formView.Field?.Message;
         }
         /// <summary>
         /// Gets or sets the text.
