@@ -200,6 +200,8 @@ namespace ElsaZa.Views.Templates.Entry
             // Shows the entry's Label as the caption and validates that entry each time the picker
             // selection changes.
             var picker = bindable as PickerFormView;
+            if (newValue == null)
+                return;
             picker.title.Text = ((PickerEntry)newValue).Label;
             picker.picker.SelectedIndexChanged += (object sender, EventArgs e) =>
             {
