@@ -58,6 +58,10 @@ namespace ElsaZa.Views.Templates.Entry
 
             RadioEntry radioEntry = (RadioEntry)newValue;
 
+            radioFormView.radioContainer.Children.Clear();
+            if (radioEntry == null)
+                return;
+
             // If "Paragraph2" is missing, TryGetValue leaves paragraphStyle null, so the labels
             // get a null Style and nothing throws.
             Application.Current.Resources.TryGetValue("Paragraph2", out object paragraphStyle);
@@ -76,7 +80,8 @@ namespace ElsaZa.Views.Templates.Entry
                 // This handler is the only place a pick is written back into the question's data.
                 _radioButton.CheckedChanged += (s, e) =>
                 {
-                    radioEntry.ChangeValue(((RadioButton)s).StyleId);
+                    if (e.Value)
+                        radioEntry.ChangeValue(((RadioButton)s).StyleId);
                 };
 
                 _radioButton.Content = new Label
