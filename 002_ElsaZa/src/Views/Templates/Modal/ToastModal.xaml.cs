@@ -17,6 +17,7 @@ namespace ElsaZa.Views.Templates.Modal
         }
 
         public uint Duration { get; } = 300;
+        private int showVersion;
         public ToastModal()
         {
             InitializeComponent();
@@ -79,12 +80,13 @@ namespace ElsaZa.Views.Templates.Modal
 
             // Runs after the grow animation is queued, not after it ends: the five seconds count
             // from the call, including the 300 ms scale-in.
+            var version = ++showVersion;
             await Task.Delay(5000);
             Device.BeginInvokeOnMainThread(async () =>
             {
-                // Reached only if the tap or swipe path has not already hidden the toast, so
-                // FinishedCallback is not raised a second time by the five-second timer.
-                if (!IsVisible)
+                // Reached only if neither the tap or swipe path nor a newer call has taken over
+                // the toast, so FinishedCallback is not raised a second time by the five-second timer.
+                if (!IsVisible || version != showVersion)
                 {
                     return;
                 }
@@ -100,6 +102,7 @@ namespace ElsaZa.Views.Templates.Modal
 
         void closeButton_Clicked(object sender, EventArgs e)
         {
+            ++showVersion;
             Device.BeginInvokeOnMainThread(async () =>
             {
                 toast.Scale = 1;
