@@ -52,6 +52,14 @@ namespace ElsaZa.Views.Tracking
         /// </summary>
         private void SetupUI()
         {
+            var cancelButton = new FilledButton()
+            {
+                 Text="Cancelar",
+                 Type=ButtonType.Default,
+                 HorizontalOptions = LayoutOptions.CenterAndExpand,
+            };
+            cancelButton.Clicked += CancelButton_Clicked;
+
             GridTransport.Children.Add(new StackLayout()
             {
                 Padding = new Thickness(10, 0),
@@ -100,12 +108,7 @@ namespace ElsaZa.Views.Tracking
                             },
                         },
                     },
-                    new FilledButton()
-                    {
-                         Text="Cancelar",
-                         Type=ButtonType.Default,
-                         HorizontalOptions = LayoutOptions.CenterAndExpand,
-                    },
+                    cancelButton,
                 }
             });
         }
