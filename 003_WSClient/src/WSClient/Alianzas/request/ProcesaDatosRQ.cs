@@ -41,9 +41,10 @@ namespace WSClient.Alianzas.request
                                  <idSistemaOperativo xsi:type='xsd:int'></idSistemaOperativo>", bravovan.Settings.ALIANZAS_NS, EscapeXml(Token), bravovan.Settings.AlianzasidCanal,bravovan.Settings.AlianzasidPrograma,IdTipoOperacion);
             base_body +="<CO_ArregloCamposFijosValor xsi:type='fm:CO_ArregloCamposFijosValor' soapenc:arrayType='fm:CO_CampoFijoRegistro[]'>";
             // An empty CamposFijos list yields an empty array element. Each field's values are
-            // written in sequence with no per-item wrapper element.
+            // written inside their own item element.
             foreach(CamposFijo campo in CamposFijos)
             {
+                base_body += "<item xsi:type='fm:CO_CampoFijoRegistro'>";
                 base_body += String.Format("<idcampo xsi:type='xsd:int'>{0}</idcampo>",campo.Id);
                 base_body += "<titulo xsi:type='xsd:string'>"+EscapeXml(campo.Titulo)+"</titulo>";
                 base_body += String.Format("<tipocampo xsi:type='xsd:int'>{0}</tipocampo>", campo.TipoCampo);
@@ -58,6 +59,7 @@ namespace WSClient.Alianzas.request
                 base_body += String.Format("<visible xsi:type='xsd:int'>{0}</visible>", campo.Visible);
                 base_body += String.Format("<orden xsi:type='xsd:int'>{0}</orden>",campo.Orden);
                 base_body += "<mapeo xsi:type='xsd:string'>"+EscapeXml(campo.Mapeo)+"</mapeo>";
+                base_body += "</item>";
             }
             base_body += "</CO_ArregloCamposFijosValor>";
             base_body += @"<CO_ArregloCamposDinamicosValor xsi:type='fm:CO_ArregloCamposDinamicosValor' soapenc:arrayType='fm:CO_CamposDinamicoRegistro[]'/>
