@@ -114,7 +114,7 @@ namespace WSClient.BackOffice.Request
                                             Address = x1.Element(n2 + "address").Value,
                                             GeoLat = Common.Utilities.ConvertDouble(x1.Element(n2 + "geoLat").Value),
                                             GeoLong = Common.Utilities.ConvertDouble(x1.Element(n2 + "geoLong").Value),
-                                            ContactName = x1.Element(n2 + "address").Value,
+                                            ContactName = x1.Element(n2 + "contactName").Value,
                                             LocalCurrency = int.Parse(x1.Element(n2 + "localCurrency").Value),
                                             AddressNumber = x1.Element(n2 + "addressNumber").Value,
                                             Zip = x1.Element(n2 + "zip").Value,
