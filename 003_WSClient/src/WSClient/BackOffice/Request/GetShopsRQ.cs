@@ -42,8 +42,8 @@ namespace WSClient.BackOffice.Request
                                  " + (CategoryId.HasValue ? String.Format("<fid:categoryId>{0}</fid:categoryId>", CategoryId.Value) : "") + @"
                                  " + (NetId.HasValue ? String.Format("<fid:netId>{0}</fid:netId>", NetId.Value) : "") + @"
                                  " + (ShopGroupId.HasValue ? String.Format("<fid:shopGroupId>{0}</fid:shopGroupId>", ShopGroupId.Value) : "") + @"
-                                 " + (Enabled.HasValue ? String.Format("<fid:enabled>{0}</fid:enabled>", Enabled.Value) : "") + @"
-                                 " + (Visible.HasValue ? String.Format("<fid:visible>{0}</fid:visible>", Visible.Value) : "") + @"
+                                 " + (Enabled.HasValue ? String.Format("<fid:enabled>{0}</fid:enabled>", XmlConvert.ToString(Enabled.Value)) : "") + @"
+                                 " + (Visible.HasValue ? String.Format("<fid:visible>{0}</fid:visible>", XmlConvert.ToString(Visible.Value)) : "") + @"
                                  " + (Pagination != null ? Pagination.toXMLString() : "") + @"
                               </fid:GetShopsRequest>
                            </soapenv:Body>
