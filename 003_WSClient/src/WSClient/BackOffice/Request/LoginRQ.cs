@@ -68,7 +68,7 @@ namespace WSClient.BackOffice.Request
                                                // reply fails.
                                                Id = int.Parse(x1.Element(n2 + "id").Value),
                                                Username = x1.Element(n2 + "username").Value,
-                                               Name = x1.Elements().First().Name.Namespace.ToString(),
+                                               Name = (string)x1.Element(n2 + "name"),
                                                Surname = x1.Element(n2 + "surname").Value,
                                                Language = short.Parse(x1.Element(n2 + "language").Value),
                                                Flags = (from x2 in x1.Descendants(n + "flags")
