@@ -315,7 +315,7 @@ namespace WSClient.CustomerArea
                                                                            {
                                                                                // Pagination is matched by local name at any depth.
                                                                                // Its InitLimit element starts with a capital
-                                                                               // letter, unlike the other fields. First() throws
+                                                                               // letter, unlike the other fields. Pagination is null
                                                                                // when the reply has no pagination block, including
                                                                                // replies to requests sent without Pagination.
                                                                                InitLimit = Int32.Parse(x1.Element(ns + "InitLimit").Value),
@@ -323,12 +323,12 @@ namespace WSClient.CustomerArea
                                                                                RecordsTotal = Int32.Parse(x1.Element(ns + "recordsTotal").Value),
                                                                                ActualPage = Int32.Parse(x1.Element(ns + "actualPage").Value),
                                                                                TotalPages = Int32.Parse(x1.Element(ns + "totalPages").Value),
-                                                                           }).First()
+                                                                           }).FirstOrDefault()
                                                          }
                     ).First();
 
                 // On success the result always carries a Prizes list, which is empty when there
-                // are no prizes, and a Pagination object.
+                // are no prizes, and a Pagination object when the reply has a pagination block.
                 return response;
             }
         }
