@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Security;
@@ -153,20 +154,20 @@ namespace WSClient.CustomerArea.Request
                         Operator = int.Parse(x1.Element(ns + "operator").Value),
                         DateTime = x1.Element(ns + "dateTime").Value.ParseDate(),
                         LocalTime = x1.Element(ns + "localTime").Value.ParseDate(),
-                        ChargedCredits = double.Parse(x1.Element((ns + "chargedCredits")).Value),
-                        DischargedCredits = double.Parse(x1.Element((ns + "dischargedCredits")).Value),
-                        ChargedGiftCredits = double.Parse(x1.Element((ns + "chargedGiftCredits")).Value),
-                        DischargedGiftCredits = double.Parse(x1.Element((ns + "dischargedGiftCredits")).Value),
+                        ChargedCredits = double.Parse(x1.Element((ns + "chargedCredits")).Value, CultureInfo.InvariantCulture),
+                        DischargedCredits = double.Parse(x1.Element((ns + "dischargedCredits")).Value, CultureInfo.InvariantCulture),
+                        ChargedGiftCredits = double.Parse(x1.Element((ns + "chargedGiftCredits")).Value, CultureInfo.InvariantCulture),
+                        DischargedGiftCredits = double.Parse(x1.Element((ns + "dischargedGiftCredits")).Value, CultureInfo.InvariantCulture),
                         ChargedPoints = x1.Element(ns + "chargedPoints").Value.ConvertDouble(),
                         DischargedPoints = x1.Element(ns + "dischargedPoints").Value.ConvertDouble(),
-                        ChargedPointsStatus = double.Parse(x1.Element((ns + "chargedPointsStatus")).Value),
-                        DischargedPointsStatus = double.Parse(x1.Element((ns + "dischargedPointsStatus")).Value),
-                        CurrencyConversion = double.Parse(x1.Element((ns + "currencyConversion")).Value),
-                        ProfitMoneyLocal = double.Parse(x1.Element((ns + "profitMoneyLocal")).Value),
-                        TotalMoney = double.Parse(x1.Element((ns + "totalMoney")).Value),
-                        TotalBenefits = double.Parse(x1.Element((ns + "totalBenefits")).Value),
+                        ChargedPointsStatus = double.Parse(x1.Element((ns + "chargedPointsStatus")).Value, CultureInfo.InvariantCulture),
+                        DischargedPointsStatus = double.Parse(x1.Element((ns + "dischargedPointsStatus")).Value, CultureInfo.InvariantCulture),
+                        CurrencyConversion = double.Parse(x1.Element((ns + "currencyConversion")).Value, CultureInfo.InvariantCulture),
+                        ProfitMoneyLocal = double.Parse(x1.Element((ns + "profitMoneyLocal")).Value, CultureInfo.InvariantCulture),
+                        TotalMoney = double.Parse(x1.Element((ns + "totalMoney")).Value, CultureInfo.InvariantCulture),
+                        TotalBenefits = double.Parse(x1.Element((ns + "totalBenefits")).Value, CultureInfo.InvariantCulture),
                         Notes = x1.Element((ns + "notes"))?.Value,
-                        Discount = double.Parse(x1.Element((ns + "discount")).Value),
+                        Discount = double.Parse(x1.Element((ns + "discount")).Value, CultureInfo.InvariantCulture),
                         KindCharge = int.Parse(x1.Element((ns + "kindCharge")).Value),
                         Flags = x1.Elements(ns + "flags").Select(x2 => new FlagMovement
                         {
@@ -240,25 +241,25 @@ namespace WSClient.CustomerArea.Request
                                         }).FirstOrDefault(),
                                     PathImage = x3.Element(ns + "pathImage")?.Value,
                                     IssueDate = x3.Element(ns + "issueDate").Value.ParseDate(),
-                                    ForeignId = double.Parse(x3.Element(ns + "foreignId").Value),
+                                    ForeignId = double.Parse(x3.Element(ns + "foreignId").Value, CultureInfo.InvariantCulture),
                                     IdCatalog = int.Parse(x3.Element(ns + "idCatalog").Value),
-                                    MinimunPointsEP = double.Parse(x3.Element(ns + "minimunPointsEP").Value),
-                                    ShippingCostLocal = double.Parse(x3.Element(ns + "shippingCostLocal").Value),
-                                    ShippingCostForeign = double.Parse(x3.Element(ns + "shippingCostForeign").Value),
-                                    SuggestedRetailPrice = double.Parse(x3.Element(ns + "suggestedRetailPrice").Value),
+                                    MinimunPointsEP = double.Parse(x3.Element(ns + "minimunPointsEP").Value, CultureInfo.InvariantCulture),
+                                    ShippingCostLocal = double.Parse(x3.Element(ns + "shippingCostLocal").Value, CultureInfo.InvariantCulture),
+                                    ShippingCostForeign = double.Parse(x3.Element(ns + "shippingCostForeign").Value, CultureInfo.InvariantCulture),
+                                    SuggestedRetailPrice = double.Parse(x3.Element(ns + "suggestedRetailPrice").Value, CultureInfo.InvariantCulture),
                                     CurrencyId = int.Parse(x3.Element(ns + "currencyId").Value),
                                     CurrencySymbol = x3.Element(ns + "currencySymbol").Value
                                 }).FirstOrDefault(),
                                 Name = x2.Element(ns + "name").Value,
                                 ShippingCost = x2.Descendants(ns + "shippingCost").Select(x3 => new ShippingCost
                                 {
-                                    ShippingCostValue = double.Parse(x3.Element(ns + "shippingCost").Value),
-                                    ShippingTaxes = double.Parse(x3.Element(ns + "shippingTaxes").Value)
+                                    ShippingCostValue = double.Parse(x3.Element(ns + "shippingCost").Value, CultureInfo.InvariantCulture),
+                                    ShippingTaxes = double.Parse(x3.Element(ns + "shippingTaxes").Value, CultureInfo.InvariantCulture)
                                 }).FirstOrDefault(),
                                 TrackingSend = x2.Descendants(ns + "trackingSend").Select(x3 => new TrackingSend
                                 {
                                     ShippingDate = x3.Element(ns + "shippingDate").Value.ParseDate(),
-                                    ShippingDocumentNbr = x3.Element(ns + "shippingDate").Value,
+                                    ShippingDocumentNbr = x3.Element(ns + "shippingDocumentNbr").Value,
                                     SendingCompany = x3.Element(ns + "sendingCompany").Value,
                                     TrackingNumber = x3.Element(ns + "trackingNumber").Value
                                 }).FirstOrDefault()
