@@ -74,8 +74,8 @@ namespace WSClient.CustomerArea.Request
                                 ProductName = x2.Element(ns + "productName")?.Value,
                                 BillingTarget = Common.Utilities.ConvertDouble(x2.Element(ns + "billingTarget")?.Value),
 								Products = x2.Descendants(ns + "productGroup").Select(x3=>new ProductBillingDetail{
-                                    Sku = x2.Element(ns + "sku")?.Value,
-                                    ProductName = x2.Element(ns + "productName")?.Value
+                                    Sku = x3.Element(ns + "sku")?.Value,
+                                    ProductName = x3.Element(ns + "productName")?.Value
 								}).ToList()
                             }).ToList()
                 }).FirstOrDefault(),
