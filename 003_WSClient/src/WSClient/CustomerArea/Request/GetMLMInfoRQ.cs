@@ -130,7 +130,7 @@ namespace WSClient.CustomerArea.Request
                     Zip = x1.Element(ns + "zip")?.Value,
                     Balance_points = ConvertDouble(x1.Element(ns + "balance_points")?.Value),
                     Balance_credits = ConvertDouble(x1.Element(ns + "balance_credits")?.Value),
-                    Balance_status_points = ConvertDouble(x1.Element(ns + "balance_gift_credits")?.Value),
+                    Balance_status_points = ConvertDouble(x1.Element(ns + "balance_status_points")?.Value),
                     PointsToExpire = ConvertDouble(x1.Element(ns + "pointsToExpire")?.Value),
                     ExpiredPoints = ConvertDouble(x1.Element(ns + "expiredPoints")?.Value),
                     DynamicFields = x1.Descendants().Where(x2 => x2.Name.LocalName == "customerDynamicFields").Select(x2 => new PersonalInfoDynamicField
