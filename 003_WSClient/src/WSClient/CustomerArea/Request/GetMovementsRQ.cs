@@ -234,16 +234,15 @@ namespace WSClient.CustomerArea.Request
                         {
                             // The element name is InitLimit, starting with a capital letter,
                             // unlike the other camelCase names here. XML names are case-sensitive,
-                            // so this must match the reply exactly. Because of the First() below,
-                            // a response with no pagination element makes the whole parse throw,
-                            // even when the caller did not send Pagination.
+                            // so this must match the reply exactly. A response with no pagination
+                            // element leaves Pagination null.
                             InitLimit = int.Parse(pagination.Element(ns + "InitLimit").Value),
                             RowCount = int.Parse(pagination.Element(ns + "rowCount").Value),
                             RecordsTotal = int.Parse(pagination.Element(ns + "recordsTotal").Value),
                             ActualPage = int.Parse(pagination.Element(ns + "actualPage").Value),
                             TotalPages = int.Parse(pagination.Element(ns + "totalPages").Value)
                         }
-                    ).First()
+                    ).FirstOrDefault()
                 }
             ).First();
 
