@@ -42,10 +42,10 @@ namespace WSClient.CustomerArea.Request
                                  " + (CatalogId.HasValue ? string.Format("<fid:catalogId>{0}</fid:catalogId>", CatalogId.Value) : "") + @"
                                  " + (PrizeID.HasValue ? string.Format("<fid:prizeID>{0}</fid:prizeID>", PrizeID.Value) : "") + @"
                                  " + (CategoryId.HasValue ? string.Format("<fid:categoryId>{0}</fid:categoryId>", CategoryId.Value) : "") + @"
-                                 " + (PrizeEnabled.HasValue ? string.Format("<fid:prizeEnabled>{0}</fid:prizeEnabled>", PrizeEnabled.Value) : "") + @"
+                                 " + (PrizeEnabled.HasValue ? string.Format("<fid:prizeEnabled>{0}</fid:prizeEnabled>", PrizeEnabled.Value.ToLowerString()) : "") + @"
                                  " + (PrizeCode != null ? "<fid:prizeCode>" + System.Security.SecurityElement.Escape(PrizeCode) + "</fid:prizeCode>" : "") + @"
                                  " + (OnlyOutstandingPrize != null ? "<fid:onlyOutstandingPrize>" + OnlyOutstandingPrize.Value.ToLowerString() + "</fid:onlyOutstandingPrize>" : "") + @"
-                                 " + (UseBalanceCustomer.HasValue ? string.Format("<fid:useBalanceCustomer>{0}</fid:useBalanceCustomer>", UseBalanceCustomer.Value) : "") + @"
+                                 " + (UseBalanceCustomer.HasValue ? string.Format("<fid:useBalanceCustomer>{0}</fid:useBalanceCustomer>", UseBalanceCustomer.Value.ToLowerString()) : "") + @"
                                  " + (Pagination != null ? Pagination.toXMLString() : "") + @"
                               </fid:GetPrizesByCustomerRequest>
                            </soapenv:Body>
