@@ -120,7 +120,7 @@ namespace WSClient.CustomerArea.Request
                                                                             Imported = x2.Element(ns + "imported")?.Value == "true",
                                                                             WonPointsByCompleteAllData = x2.Element(ns + "wonPointsByCompleteAllData")?.Value == "true",
                                                                             DecrementCardStockByImport = x2.Element(ns + "decrementCardStockByImport")?.Value == "true",
-                                                                            NotGivePointsOnActivationFromExternalComponent = x2.Element(ns + "decrementCardStockByImport")?.Value == "true",
+                                                                            NotGivePointsOnActivationFromExternalComponent = x2.Element(ns + "notGivePointsOnActivationFromExternalComponent")?.Value == "true",
                                                                         }).First(),
                                        Privacy = x1.Descendants().Where(x2 => x2.Name.LocalName == "privacy")
                                                                         .Select(x2 => new CustomerLoginPrivacy()
@@ -166,7 +166,7 @@ namespace WSClient.CustomerArea.Request
                                        GeoLevel5 = Utilities.SaveInt64(x1.Element(ns + "geoLevel5")?.Value),
                                        Balance_points = Utilities.ConvertDouble(x1.Element(ns + "balance_points")?.Value),
                                        Balance_credits = Utilities.ConvertDouble(x1.Element(ns + "balance_credits")?.Value),
-                                       Balance_status_points = Utilities.ConvertDouble(x1.Element(ns + "balance_gift_credits")?.Value),
+                                       Balance_status_points = Utilities.ConvertDouble(x1.Element(ns + "balance_status_points")?.Value),
                                        PointsToExpire = Utilities.ConvertDouble(x1.Element(ns + "pointsToExpire")?.Value),
                                        ExpiredPoints = Utilities.ConvertDouble(x1.Element(ns + "expiredPoints")?.Value),
                                        Customer_area_status = short.Parse(x1.Element(ns + "customer_area_status")?.Value),
