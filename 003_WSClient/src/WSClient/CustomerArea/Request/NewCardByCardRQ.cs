@@ -107,12 +107,11 @@ namespace WSClient.CustomerArea.Request
             foreach (PersonalInfoInterestArea a in Customer_PersonalInfo.InterestArea)
             {
 
-                // Active is written with its default ToString, not the lowercase form used for
-                // privacy flags, so a bool would be sent as "True" or "False".
+                // Active is written in lower case, the form used for privacy flags.
                 body = body + String.Format(@"<fid:interestAreas>
                                       <fid:id>{0}</fid:id>
                                       <fid:active>{1}</fid:active>
-                                   </fid:interestAreas>", a.Id, a.Active);
+                                   </fid:interestAreas>", a.Id, a.Active.ToLowerString());
             }
 
             // This final piece closes personalInfo and customer, so any field added after this
@@ -121,10 +120,9 @@ namespace WSClient.CustomerArea.Request
                                    {1}
                                 </fid:personalInfo>
                              </fid:customer>
-                             {2}
                           </fid:NewCardByCardRequest>
                        </soapenv:Body>
-                    </soapenv:Envelope>", Customer_PersonalInfo.AccountNumber != null ? "<fid:accountNumber>" + EscapeXml(Customer_PersonalInfo.AccountNumber) + "</fid:accountNumber>" : "", Customer_PersonalInfo.FrequentFlyerNumber != null ? "<fid:frequentFlyerNumber>" + EscapeXml(Customer_PersonalInfo.FrequentFlyerNumber) + "</fid:frequentFlyerNumber>" : "", Customer_PersonalInfo.Notes != null ? "<fid:notes>" + EscapeXml(Customer_PersonalInfo.Notes) + "</fid:notes>" : "");
+                    </soapenv:Envelope>", Customer_PersonalInfo.AccountNumber != null ? "<fid:accountNumber>" + EscapeXml(Customer_PersonalInfo.AccountNumber) + "</fid:accountNumber>" : "", Customer_PersonalInfo.FrequentFlyerNumber != null ? "<fid:frequentFlyerNumber>" + EscapeXml(Customer_PersonalInfo.FrequentFlyerNumber) + "</fid:frequentFlyerNumber>" : "");
 
 
             return body;
