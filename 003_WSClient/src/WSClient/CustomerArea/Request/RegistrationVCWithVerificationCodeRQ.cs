@@ -161,12 +161,12 @@ namespace WSClient.CustomerArea.Request
             }
             foreach (PersonalInfoInterestArea p in Customer.PersonalInfo.InterestArea)
             {
-                // Active is written with bool.ToString, giving "True" or "False", unlike the
-                // privacy flags, which use ToLowerString.
+                // Active is written in lower case, giving "true" or "false", like the privacy
+                // flags.
                 xml += String.Format(@"<fid:interestAreas>
                                                             <fid:id>{0}</fid:id>
                                                             <fid:active>{1}</fid:active>
-                                                       </fid:interestAreas>", p.Id, p.Active);
+                                                       </fid:interestAreas>", p.Id, p.Active.ToString().ToLowerInvariant());
             }
             // Closes personalInfo before the invite fields, because inviteCustomerId and
             // invitor_code are children of customer, not of personalInfo. The closing tags must
