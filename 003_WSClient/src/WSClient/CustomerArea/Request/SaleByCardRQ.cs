@@ -55,9 +55,9 @@ namespace WSClient.CustomerArea.Request
         /// </summary>
         protected override string Body()
         {
-            // Numbers are formatted with the current culture, so decimal and group separators
-            // depend on the device locale. TotalMoney uses "#,0.000": for example, 1234.5 becomes
-            // "1,234.500" in an English locale, and a null value becomes an empty string.
+            // Other numbers are formatted with the current culture, so their separators depend on
+            // the device locale. TotalMoney uses "0.000" with the invariant culture: for example,
+            // 1234.5 becomes "1234.500", and a null value becomes an empty string.
             var strXml = string.Format(
                               @"<soapenv:Envelope xmlns:soapenv='http://schemas.xmlsoap.org/soap/envelope/' xmlns:fid='{0}'>
                        <soapenv:Header/>
@@ -93,7 +93,7 @@ namespace WSClient.CustomerArea.Request
                              this.NodeId,
                              this.DischargedCredits != null ? this.DischargedCredits.Value.ToString() : "",
                              this.DischargedPoints != null ? this.DischargedPoints.Value.ToString() : "",
-                             string.Format("{0:#,0.000}", this.TotalMoney),
+                             string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.000}", this.TotalMoney),
                              this.TicketID != null ? this.TicketID.Value.ToString() : "",
                              this.VoucherID != null ? this.VoucherID.Value.ToString() : "",
                              this.OperatorForeignId != null ? this.OperatorForeignId.Value.ToString() : "",
@@ -106,8 +106,8 @@ namespace WSClient.CustomerArea.Request
             {
                 strXml += @"<fid:productList>
                                 <fid:code>" + XmlText(p.Code) + @"</fid:code>
-                                <fid:price>" + string.Format("{0:#,0.000}", p.Price) + @"</fid:price>
-                                <fid:amount>" + string.Format("{0:#,0.000}", p.Amount) + @"</fid:amount>
+                                <fid:price>" + string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.000}", p.Price) + @"</fid:price>
+                                <fid:amount>" + string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.000}", p.Amount) + @"</fid:amount>
                                 <fid:saleTicketId>" + (p.SaleTicketId != null ? string.Format("{0}", p.SaleTicketId.Value) : "") + @"</fid:saleTicketId>
                              </fid:productList>";
             }
