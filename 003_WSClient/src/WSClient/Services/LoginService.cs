@@ -21,11 +21,13 @@ namespace WSClient.Services
         public static LoginService Instance { get; } = new LoginService();
 
         /// <summary>
-        /// When no handler is set, the null-conditional yields a null task and awaiting it throws.
+        /// When no handler is set, nothing is invoked.
         /// </summary>
         public async Task LoginCustomerArea()
         {
-            await CustomerLogin?.InvokeAsync(this, EventArgs.Empty);
+            var handler = CustomerLogin;
+            if (handler != null)
+                await handler.InvokeAsync(this, EventArgs.Empty);
         }
 
         public void CloseSession()
