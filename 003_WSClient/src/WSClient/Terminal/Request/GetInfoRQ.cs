@@ -57,8 +57,8 @@ namespace WSClient.Terminal.Request
             string ns = "{" + Settings.TERMINAL_AREA_NS + "}";
             string ns2 = "{" + Settings.TERMINAL_AREA_NS2 + "}";
 
-            // The customer is taken with First(), so a reply with several customer elements keeps
-            // only the first, and a reply with none throws InvalidOperationException.
+            // The customer is taken with FirstOrDefault(), so a reply with several customer elements keeps
+            // only the first, and a reply with none leaves Customer null.
             return ( from p in doc.Descendants()
                         where p.Name.LocalName == "GetInfoResponse"
                         select new GetInfoRP {
@@ -193,7 +193,7 @@ namespace WSClient.Terminal.Request
                                         UseJME = af.Element(ns2 + "useJME").Value == "true",
                                         UseBB = af.Element(ns2 + "useBB").Value == "true"
                                     }).First()
-                            }).First()
+                            }).FirstOrDefault()
                         }).First();
         }
 
