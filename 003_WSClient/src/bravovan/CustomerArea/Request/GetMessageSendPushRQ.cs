@@ -88,7 +88,7 @@ namespace bravovan.CustomerArea.Request
                     RecordsTotal = int.Parse(x1.Element(ns + "recordsTotal").Value),
                     ActualPage = int.Parse(x1.Element(ns + "actualPage").Value),
                     TotalPages = int.Parse(x1.Element(ns + "totalPages").Value),
-                }).First()
+                }).FirstOrDefault()
             }).First();
             return result;
         }
