@@ -220,7 +220,7 @@ namespace bravovan.CustomerArea.Request
                        GeoLevel5 = Common.Utilities.SaveInt64(x1.Element(ns + "geoLevel5")?.Value),
                        Balance_points = Common.Utilities.ConvertDouble(x1.Element(ns + "balance_points")?.Value),
                        Balance_credits = Common.Utilities.ConvertDouble(x1.Element(ns + "balance_credits")?.Value),
-                       Balance_status_points = Common.Utilities.ConvertDouble(x1.Element(ns + "balance_gift_credits")?.Value),
+                       Balance_status_points = Common.Utilities.ConvertDouble(x1.Element(ns + "balance_status_points")?.Value),
                        PointsToExpire = Common.Utilities.ConvertDouble(x1.Element(ns + "pointsToExpire")?.Value),
                        ExpiredPoints = Common.Utilities.ConvertDouble(x1.Element(ns + "expiredPoints")?.Value),
                        TotalManualDischargedPoints = Common.Utilities.ConvertDouble(x1.Element(ns + "totalManualDischargedPoints")?.Value),
