@@ -39,6 +39,10 @@ namespace ElsaZa.ViewModels.SearchClient
             {
                 await ClientsHolder.Shared.SearchClients();
                 list = ClientsHolder.Shared.ListOfClients();
+                if (list == null)
+                {
+                    return;
+                }
             }
 
             // Every set criterion must match; a null or empty criterion is skipped and lets every
