@@ -171,15 +171,20 @@ namespace ElsaZa.ViewModels.PrizeCatalog
 			}.Send();
 
 			// Cancelling by the movement id from the exchange returns the points when the transfer
-			// was not made. The cancel result is not checked, so the failure page shows either
-			// way.
+			// was not made; if the cancel fails the member is told, then the failure page opens.
 			if (!responseTransfer.Success)
 			{
 				var cancelTransactionByIdRQ = new CancelTransactionByIdRQ();
 				cancelTransactionByIdRQ.SessionID = await TokenResource.Instance.BackOffice();
 				cancelTransactionByIdRQ.MovementID = responseExchange.Movement.Id;
 
-				await cancelTransactionByIdRQ.Send();
+				var responseCancel = await cancelTransactionByIdRQ.Send();
+				if (!responseCancel.Success)
+				{
+					ShowToastModal("Canje de premios",
+						"No se pudieron reintegrar sus puntos, comuníquese con atención a clientes.",
+						ToastModal.Type.ERROR);
+				}
 
 				IsBusy = false;
 				await NavigationHolder.Shared.BenefitsNavigation.PushAsync(new FailedExchangeModalPage());
