@@ -163,7 +163,7 @@ namespace ElsaZa.Views.Templates.Entry
         {
             var control = (AutocompleteFormView)bindable;
             var newField = newValue as AutocompleteEntry;
-            control.title.Text = newField.Label;
+            control.title.Text = newField?.Label;
         }
 
         public string Text

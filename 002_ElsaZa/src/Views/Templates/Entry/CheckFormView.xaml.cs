@@ -37,9 +37,8 @@ namespace ElsaZa.Views.Templates.Entry
         {
             var view = (CheckFormView)bindable;
             var entry = (Models.Entry.BooleanEntry)newValue;
-            // Field must not be null, because Label is read without a check. Only the label text
-            // is taken from the entry.
-            view.check.Text = entry.Label;
+            // A null Field clears the text. Only the label text is taken from the entry.
+            view.check.Text = entry?.Label;
         });
         public Models.Entry.BooleanEntry Field
         {

@@ -137,9 +137,9 @@ namespace ElsaZa.Views.Templates.Entry {
         private static void ShowMessagePropertyChanged(BindableObject bindable, object oldValue, object newValue) {
             var view = (CodeFormView)bindable;
             view.alertLabel.IsVisible = (bool)newValue;
-            // Field.Message is copied only when ShowMessage changes, so Field must be set before
-            // that. Later changes to the message appear only after ShowMessage changes again.
-            view.alertLabel.Text = view.Field.Message;
+            // Field.Message is copied only when ShowMessage changes; an unset Field leaves it
+            // empty. Later changes to the message appear only after ShowMessage changes again.
+            view.alertLabel.Text = view.Field?.Message;
             if ((bool)newValue) {
                 view.title.TextColor = view.AlertMessageColor;
             } else {
