@@ -433,19 +433,19 @@ namespace WSClient.CustomerArea
                                                                       where x1.Name.LocalName == "pagination"
                                                                       select new Pagination
                                                                       {
-                                                                          // Pagination is required in the reply: First()
-                                                                          // throws without it. InitLimit is capitalised,
-                                                                          // unlike the other fields.
+                                                                          // Pagination is null when the reply has none.
+                                                                          // InitLimit is capitalised, unlike the other
+                                                                          // fields.
                                                                           InitLimit = Int32.Parse(x1.Element(ns + "InitLimit").Value),
                                                                           RowCount = Int32.Parse(x1.Element(ns + "rowCount").Value),
                                                                           RecordsTotal = Int32.Parse(x1.Element(ns + "recordsTotal").Value),
                                                                           ActualPage = Int32.Parse(x1.Element(ns + "actualPage").Value),
                                                                           TotalPages = Int32.Parse(x1.Element(ns + "totalPages").Value),
-                                                                      }).First()
+                                                                      }).FirstOrDefault()
                                                     }
                     ).First();
 
-                // On success GeoLevelList is never null and Pagination is always filled.
+                // On success GeoLevelList is never null; Pagination is filled when the reply has one.
                 return response;
             }
         }

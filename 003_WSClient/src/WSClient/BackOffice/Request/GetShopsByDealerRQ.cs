@@ -129,14 +129,14 @@ namespace WSClient.BackOffice.Request
                                              where x1.Name.LocalName == "pagination"
                                              select new bravovan.Model.Pagination
                                              {
-                                                 // First above throws when the reply has no
-                                                 // pagination element, even if shops were returned.
+                                                 // A reply with no pagination element leaves
+                                                 // Pagination null.
                                                  InitLimit = int.Parse(x1.Element(n2 + "initLimit").Value),
                                                  RowCount = int.Parse(x1.Element(n2 + "rowCount").Value),
                                                  RecordsTotal = int.Parse(x1.Element(n2 + "recordsTotal").Value),
                                                  ActualPage = int.Parse(x1.Element(n2 + "actualPage").Value),
                                                  TotalPages = int.Parse(x1.Element(n2 + "totalPages").Value),
-                                             }).First()
+                                             }).FirstOrDefault()
                            };
             return response.First();
         }

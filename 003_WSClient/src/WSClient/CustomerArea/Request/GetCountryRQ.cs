@@ -54,8 +54,8 @@ namespace WSClient.CustomerArea.Request
             string ns = "{" + Settings.CUSTOMER_AREA_NS + "}";
 
             // The reply is located by its local name only, so any namespace prefix works. The
-            // First calls throw if the reply or its pagination block is absent, and int.Parse
-            // throws if a required child element is missing.
+            // outer First throws if the reply is absent, a missing pagination block leaves
+            // Pagination null, and int.Parse throws if a required child element is missing.
             return xdoc.Descendants().Where(x => x.Name.LocalName == "GetCountriesResponse").Select(x => new GetCountryRP
             {
                 AnswerCode = int.Parse(x.Element(ns + "answerCode").Value),
@@ -71,7 +71,7 @@ namespace WSClient.CustomerArea.Request
                     RecordsTotal = int.Parse(x1.Element(ns + "recordsTotal").Value),
                     ActualPage = int.Parse(x1.Element(ns + "actualPage").Value),
                     TotalPages = int.Parse(x1.Element(ns + "totalPages").Value),
-                }).First()
+                }).FirstOrDefault()
 
             }).First();
 

@@ -90,7 +90,7 @@ namespace WSClient.CustomerArea.Request
                     RecordsTotal = int.Parse(x1.Element(ns + "recordsTotal").Value),
                     ActualPage = int.Parse(x1.Element(ns + "actualPage").Value),
                     TotalPages = int.Parse(x1.Element(ns + "totalPages").Value),
-                }).First()
+                }).FirstOrDefault()
             }).First(); 
         }
     }

@@ -72,8 +72,8 @@ namespace WSClient.CustomerArea.Request
 
             // The response root is found by local name alone, so any namespace prefix matches, but
             // child fields are read with the namespace in ns and must be in it. The outer First()
-            // throws InvalidOperationException when no GetMLMInfoResponse element exists, and so
-            // does the pagination First() when the response has no pagination element.
+            // throws InvalidOperationException when no GetMLMInfoResponse element exists; a
+            // response with no pagination element leaves Pagination null.
             return doc.Descendants().Where(x1 => x1.Name.LocalName == "GetMLMInfoResponse").Select(x => new GetMLMInfoRP
             {
                 AnswerCode = int.Parse(x.Element(ns + "answerCode").Value),
@@ -147,7 +147,7 @@ namespace WSClient.CustomerArea.Request
                     RecordsTotal = int.Parse(x1.Element(ns + "recordsTotal").Value),
                     ActualPage = int.Parse(x1.Element(ns + "actualPage").Value),
                     TotalPages = int.Parse(x1.Element(ns + "totalPages").Value),
-                }).First()
+                }).FirstOrDefault()
             }).First();
         }
     }

@@ -219,9 +219,8 @@ namespace WSClient.Terminal.Request {
                      Pagination = (from x1 in x.Descendants()
                                    where x1.Name.LocalName == "pagination"
                                    select new Pagination {
-                                       // Pagination is required in every reply even if none was
-                                       // requested, since First throws when it is missing. The
-                                       // search covers the whole response subtree, so the first
+                                       // A reply with no pagination element leaves Pagination
+                                       // null. The search covers the whole response subtree, so the first
                                        // pagination element in document order is the one read, and
                                        // all five counters must parse as int.
                                        InitLimit = int.Parse(x1.Element(url2 + "initLimit").Value),
@@ -229,7 +228,7 @@ namespace WSClient.Terminal.Request {
                                        RecordsTotal = int.Parse(x1.Element(url2 + "recordsTotal").Value),
                                        ActualPage = int.Parse(x1.Element(url2 + "actualPage").Value),
                                        TotalPages = int.Parse(x1.Element(url2 + "totalPages").Value)
-                                   }).First()
+                                   }).FirstOrDefault()
                  }).First();
         }
     }
