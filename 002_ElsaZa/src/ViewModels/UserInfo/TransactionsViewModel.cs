@@ -159,14 +159,13 @@ namespace ElsaZa.ViewModels.UserInfo
                 Pagination = new bravovan.Model.Pagination { InitLimit = initLimit, RowCount = SHIFT, Orders = new List<bravovan.Model.Order> { new bravovan.Model.Order() { ColumnName = "MOVEMENT_LOCAL_DATE", Criterial = false } } }
             };
 
-            var rq = request;
             if (MovementId != 0)
             {
                 // A MovementId of 0 means no filter: Kind is left unset.
-                rq.Kind = (int?)MovementId;
+                request.Kind = (int?)MovementId;
             }
 
-            var response = await rq.Send();
+            var response = await request.Send();
             if (response.AnswerCode != 0)
             {
                 ShowToastModal("", response.Message, ToastModal.Type.ERROR);
