@@ -67,8 +67,7 @@ namespace WSClient.CustomerArea.Request
 	        // written, even if null; only telephone and visit hour are dropped when null.
 	        if (ShippingInformation != null)
 	        {
-				// ForeignShipping is written through its ToString; for a bool this yields "True"
-				// or "False".
+				// ForeignShipping is a string and is written as it is.
 				body += $@"<fid:shippingInformation>
                                 <fid:address1>{Escape(ShippingInformation.Address1)}</fid:address1>
                                 <fid:address2>{Escape(ShippingInformation.Address2)}</fid:address2>
