@@ -159,12 +159,11 @@ namespace WSClient.BackOffice.Request
 
             foreach (PersonalInfoInterestArea interestArea in Customer.PersonalInfo.InterestArea)
             {
-                // Active is lower-cased, so a bool becomes "true" or "false", the same form that
-                // ToLowerString gives the privacy flags.
+                // Active goes through ToLowerString, as the privacy flags do.
                 body += string.Format(@"<fid1:interestAreas>
                                             <fid1:id>{0}</fid1:id>
                                             <fid1:active>{1}</fid1:active>
-                                       </fid1:interestAreas>", XmlText(interestArea.Id), XmlText(interestArea.Active).ToLowerInvariant());
+                                       </fid1:interestAreas>", XmlText(interestArea.Id), interestArea.Active.ToLowerString());
             }
 
 

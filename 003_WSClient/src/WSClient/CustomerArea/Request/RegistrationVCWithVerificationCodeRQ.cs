@@ -161,12 +161,11 @@ namespace WSClient.CustomerArea.Request
             }
             foreach (PersonalInfoInterestArea p in Customer.PersonalInfo.InterestArea)
             {
-                // Active is written in lower case, giving "true" or "false", like the privacy
-                // flags.
+                // Active goes through ToLowerString, as the privacy flags do.
                 xml += String.Format(@"<fid:interestAreas>
                                                             <fid:id>{0}</fid:id>
                                                             <fid:active>{1}</fid:active>
-                                                       </fid:interestAreas>", p.Id, p.Active.ToString().ToLowerInvariant());
+                                                       </fid:interestAreas>", p.Id, p.Active.ToLowerString());
             }
             // Closes personalInfo before the invite fields, because inviteCustomerId and
             // invitor_code are children of customer, not of personalInfo. The closing tags must
