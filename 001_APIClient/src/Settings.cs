@@ -26,9 +26,15 @@ namespace APIClient
         /// is present.
         /// </summary>
         public static string AppPortalURL { get; set; } = "https://www.loyalty-portal.example";
+        /// <summary>
+        /// Basic credentials of ConfigRQ and VersionRQ. SetConfiguration changes them only when
+        /// their keys are present.
+        /// </summary>
+        public static string AppPortalUsername { get; set; } = "YOUR_APP_USER";
+        public static string AppPortalPassword { get; set; } = "YOUR_APP_PASSWORD";
 
         /// <summary>
-        /// Every key but AppPortalURL must be present and hold a string. A missing key throws
+        /// Every key but AppPortalURL, AppPortalUsername and AppPortalPassword must be present and hold a string. A missing key throws
         /// KeyNotFoundException, and a non-string value throws InvalidCastException. Values set
         /// before the throw stay set.
         /// </summary>
@@ -48,6 +54,8 @@ namespace APIClient
             ApiMissionsUserName = (string)data["ApiMissionsUserName"];
             ApiMissionsPassword = (string)data["ApiMissionsPassword"];
             if (data.ContainsKey("AppPortalURL")) AppPortalURL = (string)data["AppPortalURL"];
+            if (data.ContainsKey("AppPortalUsername")) AppPortalUsername = (string)data["AppPortalUsername"];
+            if (data.ContainsKey("AppPortalPassword")) AppPortalPassword = (string)data["AppPortalPassword"];
         }
     }
 }

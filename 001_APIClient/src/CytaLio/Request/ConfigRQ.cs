@@ -22,7 +22,7 @@ namespace APIClient.CytaLio.Request
 
         protected override void Authorization(HttpClient client)
         {
-            var byteArray = Encoding.ASCII.GetBytes($"YOUR_APP_USER:YOUR_APP_PASSWORD");
+            var byteArray = Encoding.ASCII.GetBytes($"{Settings.AppPortalUsername}:{Settings.AppPortalPassword}");
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(byteArray));
         }
 
