@@ -125,6 +125,20 @@ namespace ElsaZa.Tests.Benefits
         }
 
         [Fact]
+        public void Filter_CleanUnticksTopTen_AndTheFilterOpensUnticked()
+        {
+            var catalog = Tab.OpenCatalog();
+            var filter = Tab.OpenFilter(catalog);
+            AppHost.OnMain(() => Tab.Find<CheckBox>(filter, it => it.Text == "Top 10").IsChecked = true);
+            Tab.Tap(filter, "Aplicar");
+
+            Tab.Tap(Tab.OpenFilter(catalog), "Limpiar Filtros");
+
+            Assert.IsType<MainPage>(AppHost.ShownPage(app));
+            Assert.False(Tab.Find<CheckBox>(Tab.OpenFilter(catalog), it => it.Text == "Top 10").IsChecked);
+        }
+
+        [Fact]
         public void Categories_NarrowTheCatalogToTheOneTapped()
         {
             var catalog = Tab.OpenCatalog();

@@ -139,8 +139,8 @@ namespace ElsaZa.ViewModels.PrizeCatalog
             Order.Value = null;
             MinPrice.Value = null;
             MaxPrice.Value = null;
-            // The checkboxes show false here, while StaticFilter.Outstading is set to null and
-            // TopTen is left unchanged.
+            // The checkboxes show false here, while StaticFilter.Outstading and TopTen are set to
+            // null.
             this.OutstadingPrize = false;
             this.TopTen = false;
 
@@ -150,6 +150,7 @@ namespace ElsaZa.ViewModels.PrizeCatalog
             PrizesViewModel.StaticFilter.MinPoints = null;
             PrizesViewModel.StaticFilter.MaxPoints = null;
             PrizesViewModel.StaticFilter.Outstading = null;
+            PrizesViewModel.StaticFilter.TopTen = null;
             
             ApplyFilter = true;
             CleanFilter = true;
