@@ -217,13 +217,17 @@ namespace ElsaZa.ViewModels.PrizeCatalog
                     });
 
                     var response1 = await request1.Send();
-                    // A failed reply adds nothing to responses and leaves the balance unchanged,
-                    // so the next unit is still tried.
+                    // A failed reply adds its answer code and leaves the balance unchanged, so
+                    // the next unit is still tried.
                     if (response1.AnswerCode == 0)
                     {
                         responses.Add(0);
 
                         customerPoints = (int)response1.Customer.BalancePoints;
+                    }
+                    else
+                    {
+                        responses.Add(response1.AnswerCode);
                     }
 
                 }
