@@ -73,7 +73,7 @@ namespace WSClient.CustomerArea.Request
                                     <fid:money>?</fid:money>
                                  </fid:paymentMethod>-->
 
-                                 <fid:foreignID>{13}</fid:foreignID>", Settings.CUSTOMER_AREA_NS, Session, EscapeXml(Card), Mobile != null ? "<fid:mobile>" + EscapeXml(Mobile) + "</fid:mobile>" : "", Email != null ? "<fid:email>" + EscapeXml(Email) + "</fid:email>" : "", IdentityCard != null ? "<fid:identityCard>" + EscapeXml(IdentityCard) + "</fid:identityCard>" : "", NodeId, DischargedCredits.HasValue ? String.Format("<fid:dischargedCredits>{0}</fid:dischargedCredits>", DischargedCredits.Value) : "", DischargedPoints.HasValue ? "<fid:dischargedPoints>" + DischargedPoints.Value + "</fid:dischargedPoints>" : "", TotalMoney.HasValue ? "<fid:totalMoney>" + String.Format(new CultureInfo("es-MX"), "{0:#0.000}", TotalMoney) + "</fid:totalMoney>" : "", TicketID != null ? "<fid:ticketID>" + EscapeXml(TicketID) + "</fid:ticketID>" : "", VoucherID.HasValue ? "" + VoucherID.Value + "" : "", OperatorForeignId.HasValue ? "" + OperatorForeignId.Value + "" : "", ForeignId.HasValue ? "" + ForeignId.Value + "" : "");
+                                 <fid:foreignID>{13}</fid:foreignID>", Settings.CUSTOMER_AREA_NS, Session, EscapeXml(Card), Mobile != null ? "<fid:mobile>" + EscapeXml(Mobile) + "</fid:mobile>" : "", Email != null ? "<fid:email>" + EscapeXml(Email) + "</fid:email>" : "", IdentityCard != null ? "<fid:identityCard>" + EscapeXml(IdentityCard) + "</fid:identityCard>" : "", NodeId, DischargedCredits.HasValue ? String.Format(CultureInfo.InvariantCulture, "<fid:dischargedCredits>{0}</fid:dischargedCredits>", DischargedCredits.Value) : "", DischargedPoints.HasValue ? "<fid:dischargedPoints>" + DischargedPoints.Value + "</fid:dischargedPoints>" : "", TotalMoney.HasValue ? "<fid:totalMoney>" + String.Format(new CultureInfo("es-MX"), "{0:#0.000}", TotalMoney) + "</fid:totalMoney>" : "", TicketID != null ? "<fid:ticketID>" + EscapeXml(TicketID) + "</fid:ticketID>" : "", VoucherID.HasValue ? "" + VoucherID.Value + "" : "", OperatorForeignId.HasValue ? "" + OperatorForeignId.Value + "" : "", ForeignId.HasValue ? "" + ForeignId.Value + "" : "");
 
             // ProductList must be non-null; each product becomes its own productList element, and
             // an empty list sends none.
@@ -129,11 +129,11 @@ namespace WSClient.CustomerArea.Request
             return (from response in xmlDoc.Descendants().Where(x => x.Name.LocalName == "OfflineSaleByCardResponse")
                     select new OfflineSaleByCardRP()
                     {
-                        // customer/pointsCharged and movement/chargedPoints are read without null
-                        // checks, so a reply lacking either element throws NullReferenceException.
+                        // A reply lacking customer/pointsCharged or movement/chargedPoints, as a
+                        // failure's can, reads 0 there.
                         AnswerCode = int.Parse(response.Element(ns + "answerCode")?.Value),
-                        Customer_PointsCharged = ConvertDouble(response.Element(ns + "customer").Element(ns + "pointsCharged").Value),
-                        Movement_ChargedPoints = ConvertDouble(response.Element(ns + "movement").Element(ns + "chargedPoints").Value)
+                        Customer_PointsCharged = ConvertDouble(response.Element(ns + "customer")?.Element(ns + "pointsCharged")?.Value),
+                        Movement_ChargedPoints = ConvertDouble(response.Element(ns + "movement")?.Element(ns + "chargedPoints")?.Value)
                     })?.First();
         }
 

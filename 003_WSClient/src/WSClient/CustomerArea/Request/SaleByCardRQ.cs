@@ -55,8 +55,8 @@ namespace WSClient.CustomerArea.Request
         /// </summary>
         protected override string Body()
         {
-            // Other numbers are formatted with the current culture, so their separators depend on
-            // the device locale. TotalMoney uses "0.000" with the invariant culture: for example,
+            // DischargedCredits is written with the invariant culture, whatever the device locale.
+            // TotalMoney uses "0.000" with the invariant culture: for example,
             // 1234.5 becomes "1234.500", and a null value becomes an empty string.
             var strXml = string.Format(
                               @"<soapenv:Envelope xmlns:soapenv='http://schemas.xmlsoap.org/soap/envelope/' xmlns:fid='{0}'>
@@ -91,7 +91,7 @@ namespace WSClient.CustomerArea.Request
                              XmlText(this.Email),
                              this.IdentityCard != null ? XmlText(this.IdentityCard) : "",
                              this.NodeId,
-                             this.DischargedCredits != null ? this.DischargedCredits.Value.ToString() : "",
+                             this.DischargedCredits != null ? this.DischargedCredits.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : "",
                              this.DischargedPoints != null ? this.DischargedPoints.Value.ToString() : "",
                              string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.000}", this.TotalMoney),
                              this.TicketID != null ? this.TicketID.Value.ToString() : "",
