@@ -34,9 +34,9 @@ namespace APIClient
         public static string AppPortalPassword { get; set; } = "YOUR_APP_PASSWORD";
 
         /// <summary>
-        /// Every key but AppPortalURL, AppPortalUsername and AppPortalPassword must be present and hold a string. A missing key throws
-        /// KeyNotFoundException, and a non-string value throws InvalidCastException. Values set
-        /// before the throw stay set.
+        /// Every key but AppPortalURL, AppPortalUsername and AppPortalPassword must be present and
+        /// hold a string. A missing key throws KeyNotFoundException, and a non-string value throws
+        /// InvalidCastException. Values set before the throw stay set.
         /// </summary>
         public static void SetConfiguration(Dictionary<string, object> data)
         {
